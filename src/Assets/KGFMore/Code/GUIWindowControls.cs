@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class GUIWindowControls : GUIMyWindowBase
+{
+    public GUIWindowControls(GUIBase parent) : base(parent)
+    {
+        Rebuild();
+    }
+
+    public override void Rebuild()
+    {
+        base.Rebuild();
+        ClearElements();
+
+        //------------------------------------------------------------------------------------------------------------------
+        //move mouse images so the screen is optically centered
+        Rect backBtnRect = new Rect(77.5f, MyConst.SCREEN_HEIGHT - 95 - 10, 95, 95);
+        GUIMyControls element = new GUIMyControls();
+        float moveX = element.rect.xMin - 10f - 47.5f;
+        float moveY = backBtnRect.center.y - element.rect.yMax;
+        Matrix4x4 moveMatrix = Matrix4x4.TRS(new Vector3(-moveX, moveY, 0), Quaternion.identity, Vector3.one);
+        element.mGUIMatrix = moveMatrix;
+        AddElement(element);
+        //------------------------------------------------------------------------------------------------------------------
+
+        //back button
+        AddElement(new GUIMyButton(backBtnRect, string.Empty, () => GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN), true, "v3_btn_home"));
+    }
+}

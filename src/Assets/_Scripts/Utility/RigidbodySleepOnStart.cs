@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RigidbodySleepOnStart : MonoBehaviour
+{
+    void Start()
+    {
+        GetComponent<Rigidbody>().Sleep();
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class GUIWindowLevel : GUIMyWindowBase
+{
+    public GUIWindowLevel(GUILevelBase parent, bool pIsSetGhostHidden) : base(parent)
+    {
+        PlayerInput.Create();
+    }
+
+    public override void Draw()
+    {
+        if (!IsPopupDrawn)
+        {
+            PlayerInput.Draw();
+        }
+    }
+}

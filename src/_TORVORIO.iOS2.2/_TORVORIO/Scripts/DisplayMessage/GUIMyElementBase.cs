@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public abstract class GUIMyElementBase {
+	public abstract void Draw(GUIMyISoundHandler pSound);
+}
