@@ -71,7 +71,7 @@ public class vrUI : MonoBehaviour {
     // finish time/score text
     GUILevelAchievements achievements = GUILevelBase.LevelAchievements;
     if (achievements != null) {
-      if (achievements.GuiType == GUILevelAchievements.GUILevelType.SCORE) {
+      if (achievements.GuiType == LevelLoader.GUIType.TRICK) {
         m_timeIcon.enabled = false;
         m_scoreIcon.enabled = true;
         m_scoreTimeTextSmall.text = "score:";

@@ -134,13 +134,13 @@ public static class UtilityLevelSerialization
 	}
 
 
-	public static string GetFilePathData(string p_levelName, bool p_isBuildInLevel, bool p_isWriteAccess)
+	public static string GetFilePathData(string p_levelName, bool p_isBuildInLevel = false, bool p_isWriteAccess = true)
 	{
 		return GetFilePathWithoutExtension(p_levelName, p_isBuildInLevel, p_isWriteAccess) + ".lvl1";
 	}
 
 
-	public static string GetFilePathMeta(string p_levelName, bool p_isBuildInLevel, bool p_isWriteAccess)
+	public static string GetFilePathMeta(string p_levelName, bool p_isBuildInLevel = false, bool p_isWriteAccess = true)
 	{
 		return GetFilePathWithoutExtension(p_levelName, p_isBuildInLevel, p_isWriteAccess) + ".lvl2";
 	}

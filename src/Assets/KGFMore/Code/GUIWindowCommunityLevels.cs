@@ -39,7 +39,7 @@ public class GUIWindowCommunityLevels : GUIWindowWithLevelPreviewBase
     private void OnLevelDeleteButtonClick(GUIMyLevelDownloadListing p_levelToDelete)
     {
         GUIMyText text = new GUIMyText(MyConst.MF_POPUP_BIG_RECT, "Do you really want to delete\n'" + p_levelToDelete.text + "'?\nIf you have modified this level\nALL CHANGES WILL BE LOST!", "v3_popup_text_big");
-        GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(m_parent, MyConst.MF_POPUP_BIG_RECT, "Delete?", text, GUIWindowPopupCircleButtons.ButtonType.CLOSE, GUIWindowPopupCircleButtons.ButtonType.ACCEPT);
+        GUIWindowPopupCircleButtons popup = new GUIWindowPopupCircleButtons(m_parent, MyConst.MF_POPUP_BIG_RECT, "Delete?", text, new GUIWindowPopupCircleButtons.ButtonType[] { GUIWindowPopupCircleButtons.ButtonType.CLOSE, GUIWindowPopupCircleButtons.ButtonType.ACCEPT });
         popup.AddOnButtonFunction(GUIWindowPopupCircleButtons.ButtonType.ACCEPT, () =>
         {
             //delete data and meta (if meta is dirty)

@@ -90,7 +90,7 @@ public class GUIMyMedal : GUIMyElementBase {
 
     private void SetMedalTextures(LevelLoader.GUIType p_levelType) {
 
-        if (p_levelType == LevelLoader.GUIType.STAR) {
+        if (p_levelType == LevelLoader.GUIType.TRICK) {
             m_goldTex = MyConst.Textures.STAR_GOLD;
             m_greyTex = MyConst.Textures.STAR_GREY;
         } else {

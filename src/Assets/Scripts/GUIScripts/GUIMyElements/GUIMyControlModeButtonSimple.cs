@@ -5,7 +5,7 @@ public class GUIMyControlModeButtonSimple : GUIMyElement
 	protected GUIMyButton m_ctrlModeBtn = null;
 	
 	public GUIMyControlModeButtonSimple(Rect p_rect, string p_text, string p_style, bool p_isSelected, GUIMyButton.ButtonFunction p_onClick)
-		:base(p_rect, p_text)
+		:base(p_rect, p_text, true)
 	{
 		m_ctrlModeBtn = new GUIMyButton(rect, string.Empty, p_onClick, true, p_style);
 		SetIsSelected(p_isSelected);

@@ -251,5 +251,16 @@ public class GUIMyLevelButton : GUIMyLevelButtonBase
         }
     }
 
-    public delegate void ButtonFunction();
+    // medals in two columns of three (gold on top), vertically centered in the area, beside the round buttons on its edges: race at the left, trick at the right
+    public static void GetAchievementRects(Rect p_area, float p_scale, out Rect o_bronzeTrick, out Rect o_silverTrick, out Rect o_goldTrick, out Rect o_bronzeRace, out Rect o_silverRace, out Rect o_goldRace)
+    {
+        float size = MyConst.Rects.COIN_INDICATOR_SIZE * p_scale;
+        o_goldRace = new Rect(p_area.xMin + 52.5f * p_scale, p_area.center.y - 1.5f * size, size, size);
+        o_silverRace = new Rect(o_goldRace.x, o_goldRace.y + size, size, size);
+        o_bronzeRace = new Rect(o_goldRace.x, o_goldRace.y + 2f * size, size, size);
+        float trickX = p_area.xMax - 52.5f * p_scale - size;
+        o_goldTrick = new Rect(trickX, o_goldRace.y, size, size);
+        o_silverTrick = new Rect(trickX, o_silverRace.y, size, size);
+        o_bronzeTrick = new Rect(trickX, o_bronzeRace.y, size, size);
+    }
 }

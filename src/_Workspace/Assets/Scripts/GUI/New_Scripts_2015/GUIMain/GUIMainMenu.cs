@@ -285,7 +285,7 @@ public class GUIMainMenu : GUIBase
 						() =>
 						{
 							// NOTE: When it is called within the GUILevelBase, it should come back to GUILevelBase and open the popup, not to main menu.
-							m_currentWindow.SetPopup(new GUIWindowHighscoresPopup(this, m_currentWindow, WebDatabase.GlobalRankTableName, isBackEnabled: false, playerXP: int.Parse(p_globalXPSum)));
+							m_currentWindow.SetPopup(new GUIWindowHighscoresPopup(this, m_currentWindow, WebDatabase.GlobalRankTableName, false, int.Parse(p_globalXPSum)));
 
 						}, true, "v3_btn_ranking"));
 			});

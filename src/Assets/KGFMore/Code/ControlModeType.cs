@@ -1,0 +1,7 @@
+// stored as int in DBVars.CtrlMode
+public enum ControlModeType
+{
+	TILT,
+	VR_ARCADE,
+	VR_REALISTIC
+}

@@ -1,0 +1,5 @@
+// values of GUIMySettings.Quality
+public static class GameQualityType
+{
+	public const int LOW = 0;
+}

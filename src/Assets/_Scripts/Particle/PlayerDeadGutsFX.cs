@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// guts flying from a dead body part (nothing is rendered here)
+public class PlayerDeadGutsFX : MonoBehaviour
+{
+}
