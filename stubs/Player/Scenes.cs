@@ -2,13 +2,15 @@
 using System.Reflection;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
 		PlayerLoop.RegisterScene("_Start", BuildStart);
 		PlayerLoop.RegisterScene("_LoadingScene", BuildLoadingScene);
 		PlayerLoop.RegisterScene("Menu", BuildMenu);
+		PlayerLoop.RegisterScene("Game", BuildGame);
+		PlayerLoop.RegisterScene("LevelEditor", BuildLevelEditor);
 	}
 
 	/// sets a [SerializeField] as Unity's scene loading does

@@ -1,7 +1,7 @@
-// stored as int in DBVars.CtrlMode
+// stored as int in DBVars.CtrlMode (DatabaseHelper.GetInitialControlMode: 0, the VR mode of the settings' Arcade button)
 public enum ControlModeType
 {
-	TILT,
 	VR_ARCADE,
-	VR_REALISTIC
+	VR_REALISTIC,
+	TILT
 }
