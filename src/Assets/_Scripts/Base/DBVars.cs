@@ -85,14 +85,14 @@ public static class DBVars
 	
 	public static DBVar<string> LevelHash( string pLevelName, bool pIsMeta )
 	{
-		if( pLevelName == "level_1" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "40f0d5a84c9fb7fb97ea4eb58838652620745357" ); }
-		if( pLevelName == "level_1" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "c6339f7488d7201ab3377177ca4bd4cef32b22fb" ); }
-		if( pLevelName == "level_2" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "4f403049f6ac01adcec6790a547b66104f1c1d25" ); }
-		if( pLevelName == "level_2" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "c6e1a210d52206f649461fa4db9af19662fb4ef5" ); }
-		if( pLevelName == "level_3" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "c398b7a2b5617c69aa9858fc476432372ac8e161" ); }
-		if( pLevelName == "level_3" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "d819b0b45a9871fdcd8eae2b36d39bc56e12c04c" ); }
-		if( pLevelName == "level_4" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "b1b5440bb7714cbfbb2c04be6f6deca4218140ab" ); }
-		if( pLevelName == "level_4" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "8f56fb066f7b4c8eb832d9d800c03cd4a61e4674" ); }
+		if( pLevelName == "level_1" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "27309d0d773cf47455a62d725fd32bf9d2e9ab46" ); }
+		if( pLevelName == "level_1" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "693b3f8a72c98d66d1bdfcbe8b37d85bc83df30d" ); }
+		if( pLevelName == "level_2" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "44b158e68467b6d76745cab54323759882f824ce" ); }
+		if( pLevelName == "level_2" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "79d31c2b6aacaf7d6c50a5b75c829c66366801b0" ); }
+		if( pLevelName == "level_3" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "aebb6665468bb723097ecd52afda4600e2ad182c" ); }
+		if( pLevelName == "level_3" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "649cad44f2d4ca12cb03701b6077d8273aba1346" ); }
+		if( pLevelName == "level_4" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "f5b82dcc915bc398b0a10c86b9c5d104d3d5f48c" ); }
+		if( pLevelName == "level_4" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "646bf93160d3da0efc9a5bc73cd289a6333de0fd" ); }
 		return DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + ( ( pIsMeta ) ? ( "HM" ) : ( "H" ) ), null );
 	}
 	
