@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-	private const int IDLE_FRAMES = 30;
+	private static int s_idleFrames = 30;
 	private const int MAX_FRAMES_PER_COMMAND = 3600;
 
 	public static int Main(string[] p_args)
@@ -51,6 +51,7 @@ public static class Program
 			case "quit": return false;
 			case "show": Show(); break;
 			case "frames": RunFrames(int.Parse(argument)); break;
+			case "idle": s_idleFrames = int.Parse(argument); break;
 			case "wait":
 				float end = Time.time + float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
 				while (Time.time < end && !PlayerLoop.QuitRequested) { Frame(); }
@@ -139,7 +140,7 @@ public static class Program
 	{
 		string scene = Application.loadedLevelName;
 		int stable = 0;
-		for (int i = 0; i < MAX_FRAMES_PER_COMMAND && stable < IDLE_FRAMES && !PlayerLoop.QuitRequested; i++)
+		for (int i = 0; i < MAX_FRAMES_PER_COMMAND && stable < s_idleFrames && !PlayerLoop.QuitRequested; i++)
 		{
 			Frame();
 			if (WWW.OpenRequests > 0) { System.Threading.Thread.Sleep(2); stable = 0; }
