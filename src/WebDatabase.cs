@@ -32,6 +32,11 @@ public static class WebDatabase
 
 	private const string GLOBAL_RANK_TABLE_NAME = "GlobalRank";
 
+	/// <summary>
+	/// What WebRequestRetryHandler does with a request that failed: nothing, send each again, or send only the latest again.
+	/// </summary>
+	private enum RetryMode { NONE, EACH, LATEST }
+
 	private static IWebRequestRetryHandler	s_requestRetryHandler	= null;
 	private static WWW						s_runningRequest		= null;
 
@@ -114,7 +119,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createForm("CheckIfAccountExists");
 		form.AddField("name", p_name);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "CheckIfAccountExists", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -129,7 +134,7 @@ public static class WebDatabase
 		{
 			form.AddField("email", p_email);
 		}
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "CreateAccount", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -140,7 +145,7 @@ public static class WebDatabase
 		WWWForm form = createForm("LoadAccountData");
 		form.AddField("name", p_name);
 		form.AddField("pass", p_pass);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "LoadAccountData", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -150,7 +155,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createAccountForm("SaveAccountData");
 		form.AddField("data", p_savedGame);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "SaveAccountData", form, RetryMode.LATEST, p_onAnswer);
 	}
 
 	#endregion
@@ -165,7 +170,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createAccountForm("GetScore");
 		form.AddField("table", p_tableName);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "GetScore", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -176,7 +181,7 @@ public static class WebDatabase
 		WWWForm form = createAccountForm("SubmitScore");
 		form.AddField("table", p_tableName);
 		form.AddField("score", p_score.ToString());
-		request(p_worker, form, true, p_onAnswer);
+		request(p_worker, "SubmitScore", form, RetryMode.EACH, p_onAnswer);
 	}
 
 	/// <summary>
@@ -186,7 +191,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createForm("ReportPlayOffline");
 		form.AddField("table", p_tableName);
-		request(p_worker, form, true, p_onAnswer);
+		request(p_worker, "ReportPlayOffline", form, RetryMode.EACH, p_onAnswer);
 	}
 
 	/// <summary>
@@ -199,7 +204,7 @@ public static class WebDatabase
 		form.AddField("replay", p_replayData);
 		form.AddField("score", p_score.ToString());
 		form.AddField("platform", ((int)MyConst.GetPlatform()).ToString());
-		request(p_worker, form, true, p_onAnswer);
+		request(p_worker, "SubmitReplay", form, RetryMode.EACH, p_onAnswer);
 	}
 
 	/// <summary>
@@ -209,7 +214,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createAccountForm("GetReplaysList");
 		form.AddField("table", p_tableName);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "GetReplaysList", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -221,7 +226,7 @@ public static class WebDatabase
 		form.AddField("table", p_tableName);
 		form.AddField("player", p_name);
 		form.AddField("score", p_score.ToString());
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "GetReplay", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	#endregion
@@ -234,7 +239,7 @@ public static class WebDatabase
 	/// </summary>
 	public static void GetFriends(MonoBehaviour p_worker, Action<string> p_onAnswer)
 	{
-		request(p_worker, createAccountForm("GetFriends"), false, p_onAnswer);
+		request(p_worker, "GetFriends", createAccountForm("GetFriends"), RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -244,7 +249,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createAccountForm("AddFriend");
 		form.AddField("friend", p_friendName);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "AddFriend", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -254,7 +259,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createAccountForm("RemoveFriend");
 		form.AddField("friend", p_friendName);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "RemoveFriend", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	#endregion
@@ -270,7 +275,7 @@ public static class WebDatabase
 		WWWForm form = createForm("GetLevelList");
 		form.AddField("sort", p_sortMode.ToString());
 		form.AddField("offset", p_offset.ToString());
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "GetLevelList", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -280,7 +285,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createForm("GetLevelMeta");
 		form.AddField("level", p_levelName);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "GetLevelMeta", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -290,7 +295,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createForm("GetLevelData");
 		form.AddField("level", p_levelName);
-		request(p_worker, form, false, p_onAnswer);
+		request(p_worker, "GetLevelData", form, RetryMode.NONE, p_onAnswer);
 	}
 
 	/// <summary>
@@ -300,7 +305,7 @@ public static class WebDatabase
 	{
 		WWWForm form = createForm("ReportLevelDownload");
 		form.AddField("level", p_levelName);
-		request(p_worker, form, true, p_onAnswer);
+		request(p_worker, "ReportLevelDownload", form, RetryMode.EACH, p_onAnswer);
 	}
 
 	#endregion
@@ -347,12 +352,17 @@ public static class WebDatabase
 		return form;
 	}
 
-	private static void request(MonoBehaviour p_worker, WWWForm p_form, bool p_isRetriedOnError, Action<string> p_onAnswer)
+	/// <summary>
+	/// Posts the form to the server address with the action as query, so that WebRequestRetryHandler keeps the failed requests of
+	/// each action apart (RetryMode.LATEST drops only the older requests of the same action).
+	/// </summary>
+	private static void request(MonoBehaviour p_worker, string p_action, WWWForm p_form, RetryMode p_retryMode, Action<string> p_onAnswer)
 	{
-		p_worker.StartCoroutine(requestRoutine(Urls.GAME_SERVER_URL, p_form, p_isRetriedOnError, p_onAnswer));
+		string url = Urls.GAME_SERVER_URL;
+		p_worker.StartCoroutine(requestRoutine(url == null ? null : url + "?" + p_action, p_form, p_retryMode, p_onAnswer));
 	}
 
-	private static IEnumerator requestRoutine(string p_url, WWWForm p_form, bool p_isRetriedOnError, Action<string> p_onAnswer)
+	private static IEnumerator requestRoutine(string p_url, WWWForm p_form, RetryMode p_retryMode, Action<string> p_onAnswer)
 	{
 		if (p_url == null) // offline
 		{
@@ -368,9 +378,9 @@ public static class WebDatabase
 		if (!string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogError("WebDatabase: request to '" + p_url + "' failed: " + www.error);
-			if (p_isRetriedOnError && s_requestRetryHandler != null)
+			if (p_retryMode != RetryMode.NONE && s_requestRetryHandler != null)
 			{
-				s_requestRetryHandler.Retry(p_url, p_form, false);
+				s_requestRetryHandler.Retry(p_url, p_form, p_retryMode == RetryMode.LATEST);
 			}
 			p_onAnswer(null);
 		}
