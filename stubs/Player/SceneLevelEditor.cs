@@ -6,5 +6,10 @@ public static partial class Scenes
 	private static void BuildLevelEditor()
 	{
 		MainCamera();
+		GameObject editor = new GameObject("LevelEditor");
+		editor.AddComponent<AudioSource>();
+		editor.AddComponent<LE_Config>();
+		SetField(editor.AddComponent<LE_GUILevelEditor>(), "m_skin", MyConst.FBGUISkin);
+		editor.AddComponent<LevelEditorLogic>();
 	}
 }

@@ -25,10 +25,12 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 		InitSelectedButtons();
 
 		// create buttons
-		m_buttons = new GUIMyLevelButtonBase[p_levelNames.Length];
+		m_buttons = new GUIMyLevelButtonBase[p_levelNames.Length + 2];
 
 		// init buttons
 		InitLevelButtons(pSound, pParentWindow, p_levelNames, p_isBuiltIn, p_isFinished, p_isUnlocked, p_functions);
+		m_buttons[p_levelNames.Length] = new GUIMyLevelButtonSimple(m_rects[RECT_MIDDLE_INDEX], "Level Editor", p_onLevelEditorButton);
+		m_buttons[p_levelNames.Length + 1] = new GUIMyLevelButtonSimple(m_rects[RECT_MIDDLE_INDEX], "Community Levels", p_onCommunityLevelsButton);
 
 		// init scrolling
 		UpdateSelectedButtons();
