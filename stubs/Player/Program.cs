@@ -81,6 +81,11 @@ public static class Program
 				if (a == null || b == null) { Console.WriteLine("no object " + (a == null ? names[0] : names[1])); }
 				else { Physics.ReportTrigger(a, b); }
 				break;
+			case "texture": // what the named object's renderer shows (no renderer here to look at)
+				GameObject shown = GameObject.Find(argument);
+				Renderer renderer = shown != null ? shown.GetComponent<Renderer>() : null;
+				Console.WriteLine(renderer == null ? "no renderer " + argument : "texture " + argument + " " + (renderer.material.mainTexture != null ? renderer.material.mainTexture.name : "none"));
+				break;
 			default: Console.WriteLine("unknown command " + command); break;
 		}
 		return true;

@@ -30,13 +30,17 @@ public static partial class Scenes
 
 	private static void BuildStart()
 	{
-		MainCamera();
 		new GameObject("AdsManager").AddComponent<AdsManager>();
+		// the debug codes are entered on any screen of the run: the object stays while the menu loads
+		GameObject debug = new GameObject("GUIDebug");
+		debug.AddComponent<GUIDebug>();
+		Object.DontDestroyOnLoad(debug);
 		BuildLoadingScene();
 	}
 
 	private static void BuildLoadingScene()
 	{
+		MainCamera(); // UtilityQuality.HandleQuality works on Camera.main in each scene
 		GameObject gui = new GameObject("GUI");
 		gui.AddComponent<AudioSource>();
 		gui.AddComponent<GUIStart>();

@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		// no sound device: a clip counts as playing from Play until Stop
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
+		public void Play() { isPlaying = clip != null; System.Console.WriteLine("AudioSource.Play " + (clip != null ? clip.name : "null") + " volume " + volume.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture)); }
 		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}

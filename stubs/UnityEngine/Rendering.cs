@@ -186,7 +186,7 @@ namespace UnityEngine
 
 		public static int antiAliasing { get; set; }
 		public static int GetQualityLevel() => s_level;
-		public static void SetQualityLevel(int index) { s_level = index; }
+		public static void SetQualityLevel(int index) { s_level = index; System.Console.WriteLine("QualitySettings.SetQualityLevel " + index); }
 	}
 
 	public static class RenderSettings

@@ -49,6 +49,7 @@ public class AdsManager : MonoBehaviour
 			m_ads.HideBannerAds();
 			m_ads = null;
 		}
+		MyConst.IsAds = false;
 	}
 
 	/*****************
@@ -75,6 +76,7 @@ public class AdsManager : MonoBehaviour
 			m_ads = new AD_AdsManager(m_isBannerAdsInMenu, m_isBannerAdsInGame, AMAZON_ID, ADMOB_BANNER_ID, ADMOB_INTERSTITIAL_ID, CHARTBOOST_INTERSTITIAL_ID, CHARTBOOST_INTERSTITIAL_SIGNATURE);
 			m_ads.OnStart();
 		}
+		MyConst.IsAds = m_ads != null;
 	}
 
 	private void Update()
@@ -89,7 +91,12 @@ public class AdsManager : MonoBehaviour
 			return;
 
 		switch(Application.loadedLevelName) {
-			case "Menu":	m_ads.OnLevelWasLoaded(AD_ELevelType.MENU); break;
+			case "Menu":
+				// the interstitial comes with each menu load unless the level already showed it on its way back
+				if(!m_ads.WasInterstitialAdShown)
+					OnBeforeLoadMenuLevel();
+				m_ads.OnLevelWasLoaded(AD_ELevelType.MENU);
+				break;
 			case "_Start":
 			case "_LoadingScene":	m_ads.OnLevelWasLoaded(AD_ELevelType.INTERMEDIATE); break;
 			default:	m_ads.OnLevelWasLoaded(AD_ELevelType.GAME); break;
