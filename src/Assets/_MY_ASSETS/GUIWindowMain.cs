@@ -34,6 +34,7 @@ public class GUIWindowMain : GUIMyWindowBase
         AddElement(new GUIMyButton(playR, "Play", OnPlayButtonClick, true, MyConst.Skins.V3_BTN_PLAY));
         AddElement(new GUIMyButton(setR, "Settings", OnSettingsButtonClick, true, MyConst.Skins.V3_BTN_SETTINGS));
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, X, Y), "Credits", OnCreditsButtonClick));
+        AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(-1, X, Y), "Controls", OnControlsButtonClick));
 
         float creditsX = MyConst.SCREEN_WIDTH - 190 - 10;
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, creditsX, Y), "More Games", UtilityPlatform.MoreGamesBtn, true, MyConst.Skins.V3_BTN_HIGHLIGHTED_SMALL_TEXT));
