@@ -261,12 +261,11 @@ public class GUIMainMenu : GUIBase
 			{
 				if(s_currentWindowType == GUIWindowType.MAIN || s_currentWindowType == GUIWindowType.PLAY)
 				{
-					m_isRatePopupShown = true; // We set it here to prevent recurring shows on skipped frames.
-
 					// Wait for a number [0, 1] of frames. Otherwise sometimes the pop-up is shown but
 					// it never gets closed and it stucks the screen:
 					if(Time.frameCount % 2 == 0)
 					{
+						m_isRatePopupShown = true; // We set it here to prevent recurring shows on skipped frames.
 						m_currentWindow.SetPopup(new GUIWindowRatePopup(this));
 					}
 				}
