@@ -61,4 +61,27 @@ public class HighscoresTests
 		player.Run("frames 100\nclick v3_btn_ranking\nclick v3_btn_community\nclick v3_btn_close", server.Url);
 		Assert.Equal(string.Empty, Post(server.Url, "action", "GetFriends", "name", "alice", "pass", "pw"));
 	}
+
+	[Fact]
+	public void ReplayRoundTripKeepsModelAndSamples()
+	{
+		if (Application.persistentDataPath == "") { Application.SetPersistentDataPathForPlayer(Directory.CreateTempSubdirectory("msvr").FullName); }
+		Transform rider = new GameObject("Rider").transform;
+		rider.position = new Vector3(1.5f, 2f, -3.25f);
+		rider.rotation = Quaternion.Euler(0f, 90f, 0f);
+		PlayerReplay.Reset();
+		PlayerReplay.Record(rider);
+		string replay = PlayerReplay.SaveToString();
+		Assert.Matches("^" + DB.GetInt(DBVars.CharacterID) + @";[\d.]+,1\.5,2,-3\.25,0,0\.7071,0,0\.7071$", replay);
+
+		PlayerReplayWorker worker = new GameObject("Replay").AddComponent<PlayerReplayWorker>();
+		worker.Init("3;0,1.5,2,-3.25,0,0.7071,0,0.7071;1,3.5,2,-3.25,0,0.7071,0,0.7071");
+		Assert.Equal(3, worker.ModelID);
+		worker.SetTime(0.5f);
+		Assert.True((worker.transform.position - new Vector3(2.5f, 2f, -3.25f)).magnitude < 1e-4f);
+		worker.Init(replay);
+		worker.SetTime(0f);
+		Assert.Equal(DB.GetInt(DBVars.CharacterID), worker.ModelID);
+		Assert.True((worker.transform.position - rider.position).magnitude < 1e-4f);
+	}
 }
