@@ -30,13 +30,13 @@ public static partial class Scenes
 
 	private static void BuildStart()
 	{
-		MainCamera();
 		new GameObject("AdsManager").AddComponent<AdsManager>();
 		BuildLoadingScene();
 	}
 
 	private static void BuildLoadingScene()
 	{
+		MainCamera();
 		GameObject gui = new GameObject("GUI");
 		gui.AddComponent<AudioSource>();
 		gui.AddComponent<GUIStart>();

@@ -67,12 +67,13 @@ namespace UnityEngine
 			return null;
 		}
 
-		// a GameObject asset (not in the scene): each non-empty line names a component class to add
+		// a GameObject asset (not in the scene): each non-empty line names a component class to add, or "child NAME" an empty child object
 		private static GameObject LoadPrefab(string p_file)
 		{
 			GameObject prefab = new GameObject(Path.GetFileNameWithoutExtension(p_file), true);
 			foreach (string line in File.ReadAllLines(p_file).Select(l => l.Trim()).Where(l => l.Length > 0))
 			{
+				if (line.StartsWith("child ")) { new GameObject(line.Substring(6), true).transform.SetParent(prefab.transform, false); continue; }
 				Type type = FindType(line);
 				if (type == null) { Debug.LogWarning("The referenced script (" + line + ") on prefab '" + prefab.name + "' is missing!"); }
 				else { prefab.AddComponent(type); }

@@ -9,6 +9,8 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 
 	private Rect[] m_rects;
 	private Rect m_hiddenRect;
+	private GUIMyButton m_levelEditorBtn;
+	private GUIMyButton m_communityLevelsBtn;
 
 	public GUIMyLevelSelection(GUIMyISoundHandler pSound, GUIMyWindowBase pParentWindow, string[] p_levelNames, bool[] p_isBuiltIn, bool[] p_isFinished, bool[] p_isUnlocked, System.Action[] p_functions, System.Action p_onLevelEditorButton, System.Action p_onCommunityLevelsButton)
 	{
@@ -23,6 +25,12 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 
 		// set initial selected index
 		InitSelectedButtons();
+
+		// level editor and community levels buttons below the levels
+		Rect btnRect = new Rect(MyConst.Rects.LEVEL_BOX_RECT.xMin, MyConst.Rects.LEVEL_BOX_RECT.yMax - MyConst.POSITION_BUTTON_SIZE, MyConst.Rects.LEVEL_BOX_RECT.width * 0.5f - 5, MyConst.POSITION_BUTTON_SIZE);
+		m_levelEditorBtn = new GUIMyButton(btnRect, "Level Editor", p_onLevelEditorButton.Invoke);
+		btnRect.x = MyConst.Rects.LEVEL_BOX_RECT.center.x + 5;
+		m_communityLevelsBtn = new GUIMyButton(btnRect, "Community Levels", p_onCommunityLevelsButton.Invoke);
 
 		// create buttons
 		m_buttons = new GUIMyLevelButtonBase[p_levelNames.Length];
@@ -49,6 +57,8 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 		DrawButton(-1, pSound);
 		DrawButton(1, pSound);
 		DrawButton(0, pSound);
+		m_levelEditorBtn.Draw(pSound);
+		m_communityLevelsBtn.Draw(pSound);
 
 		base.Draw(pSound);
 	}

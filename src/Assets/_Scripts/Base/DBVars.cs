@@ -85,13 +85,13 @@ public static class DBVars
 	
 	public static DBVar<string> LevelHash( string pLevelName, bool pIsMeta )
 	{
-		if( pLevelName == "level_1" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "27309d0d773cf47455a62d725fd32bf9d2e9ab46" ); }
+		if( pLevelName == "level_1" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "8412b2a4686c9b0169a6f00640622f67b89cf4f8" ); }
 		if( pLevelName == "level_1" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "693b3f8a72c98d66d1bdfcbe8b37d85bc83df30d" ); }
-		if( pLevelName == "level_2" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "44b158e68467b6d76745cab54323759882f824ce" ); }
+		if( pLevelName == "level_2" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "57ccffef75096f4a33fbb9d335b41dd833cc2e15" ); }
 		if( pLevelName == "level_2" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "79d31c2b6aacaf7d6c50a5b75c829c66366801b0" ); }
-		if( pLevelName == "level_3" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "aebb6665468bb723097ecd52afda4600e2ad182c" ); }
+		if( pLevelName == "level_3" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "d5cb09e7b3ea843abc45fd1c14acecab1e4b3bd9" ); }
 		if( pLevelName == "level_3" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "649cad44f2d4ca12cb03701b6077d8273aba1346" ); }
-		if( pLevelName == "level_4" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "f5b82dcc915bc398b0a10c86b9c5d104d3d5f48c" ); }
+		if( pLevelName == "level_4" && pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "HM", "efacd1c500cc7e81af06fb16a7f104970845aa5b" ); }
 		if( pLevelName == "level_4" && !pIsMeta ) { DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + "H", "646bf93160d3da0efc9a5bc73cd289a6333de0fd" ); }
 		return DBVarCreator.GetOrCreateString( DBVarType.LOCAL, pLevelName + ( ( pIsMeta ) ? ( "HM" ) : ( "H" ) ), null );
 	}
