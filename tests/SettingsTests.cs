@@ -35,7 +35,7 @@ public class SettingsTests
 	public void SettingsAreStoredReloadTheMenuAnswerRestoreAndComeBack()
 	{
 		PlayerRun player = new PlayerRun();
-		string output = player.Run("click Settings\nshow\nclick High\nclick Shadow\nclick 0.75\nclick 0.6\nclick v3_btn_highlighted_small_text\nshow\n"
+		string output = player.Run("click Settings\nshow\nclick High\nclick Shadow\nclick 0.75\nclick 0.6\nclick <size=21>Restore\\nPurchases</size>\nshow\n"
 			+ "click v3_btn_accept\nclick v3_btn_home\nshow");
 		string[] shows = Shows(output);
 		Assert.Matches("Toggle \"Low\"[\\s\\S]*Toggle \"Medium\"[\\s\\S]*Toggle \"High\"[\\s\\S]*Toggle \\(disabled\\) \"Shadow\"[\\s\\S]*Slider \"0.75\"[\\s\\S]*Slider \"0.6\"[\\s\\S]*Restore[\\s\\S]*v3_btn_home", shows[0]);

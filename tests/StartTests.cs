@@ -1,6 +1,9 @@
 using System.Linq;
 using Xunit;
 
+// the in-process tests share the engine stand-in's and the game's static state
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class StartTests
 {
 	[Fact]

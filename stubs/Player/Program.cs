@@ -99,7 +99,7 @@ public static class Program
 		{
 			return index >= 0 && index < controls.Count ? controls[index] : null;
 		}
-		return controls.FirstOrDefault(c => c.Clickable && (c.Text == p_name || c.Style == p_name || c.Texture == p_name));
+		return controls.FirstOrDefault(c => c.Clickable && (c.Text?.Replace("\n", "\\n") == p_name || c.Style == p_name || c.Texture == p_name));
 	}
 
 	private static void Show()
