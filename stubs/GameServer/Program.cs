@@ -25,6 +25,7 @@ public static class Program
 		}
 
 		GameServer server = new GameServer(ReadSalt(Path.Combine(AppContext.BaseDirectory, "MissionInfo.asset")), dataFile);
+		server.LoadLevels(Path.Combine(AppContext.BaseDirectory, "Levels")); // the community levels it starts with (stubs/GameServer/Levels)
 		if (levelsFolder != null)
 		{
 			server.LoadLevels(levelsFolder);

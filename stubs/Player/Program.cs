@@ -70,6 +70,10 @@ public static class Program
 				string[] xy = argument.Split(' ');
 				Input.SimulateTouch(new Vector2(float.Parse(xy[0]), float.Parse(xy[1])));
 				break;
+			case "wheel":
+				string[] wheel = argument.Split(' ');
+				GUIRecorder.QueueScrollWheel(new Vector2(float.Parse(wheel[0]), float.Parse(wheel[1])), float.Parse(wheel[2]));
+				break;
 			case "press":
 				Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.name == argument);
 				if (button == null) { Console.WriteLine("no button " + argument); }

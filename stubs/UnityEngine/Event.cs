@@ -6,6 +6,7 @@ namespace UnityEngine
 		MouseDown = 0,
 		MouseUp = 1,
 		KeyDown = 4,
+		ScrollWheel = 6,
 		Repaint = 7,
 		Layout = 8,
 		Used = 12
@@ -26,6 +27,7 @@ namespace UnityEngine
 		public EventType type { get; set; }
 		public KeyCode keyCode { get; internal set; }
 		public char character { get; internal set; }
+		public Vector2 delta { get; internal set; }
 		// the screen point in GUI space: the inverse of GUI.matrix, then the open scroll views
 		public Vector2 mousePosition { get { return GUI.ToGUIPoint(m_screenPos); } }
 

@@ -226,6 +226,11 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Rect p_position, Vector2 p_scrollPosition, Rect p_viewRect)
 		{
 			Rect screen = ToScreen(p_position);
+			if (Event.current.type == EventType.ScrollWheel && Hit(screen)) // the wheel over the view scrolls it, 20 a line
+			{
+				p_scrollPosition.y = Math.Clamp(p_scrollPosition.y + Event.current.delta.y * 20f, 0f, Math.Max(0f, p_viewRect.height - p_position.height));
+				Event.current.Use();
+			}
 			s_scrollViews.Push((s_offset, s_clip));
 			s_offset = new Vector2(s_offset.x + p_position.x - p_scrollPosition.x - p_viewRect.x, s_offset.y + p_position.y - p_scrollPosition.y - p_viewRect.y);
 			s_clip = screen;

@@ -57,6 +57,12 @@ namespace UnityEngine
 			s_queue.Add(new Event(EventType.MouseUp, p_screenPos));
 		}
 
+		public static void QueueScrollWheel(Vector2 p_screenPos, float p_lines)
+		{
+			s_mousePos = p_screenPos;
+			s_queue.Add(new Event(EventType.ScrollWheel, p_screenPos) { delta = new Vector2(0, p_lines) });
+		}
+
 		public static void QueueKey(KeyCode p_key)
 		{
 			s_queue.Add(new Event(EventType.KeyDown, s_mousePos) { keyCode = p_key });

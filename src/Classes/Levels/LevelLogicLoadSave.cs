@@ -59,12 +59,19 @@ public static class LevelLogicLoadSave
 	public static void Load(string p_fileNameWithoutExtension, bool p_isLevelDataLoaded, bool p_isLevelMetaLoaded, bool p_isComputeFileHash, Action<LoadedData> p_onLoaded)
 	{
 		// accept paths in base folder and accept raw paths
+		string filePathWithoutExtension = p_fileNameWithoutExtension;
 		p_fileNameWithoutExtension = p_fileNameWithoutExtension.Substring(p_fileNameWithoutExtension.LastIndexOf("/") + 1);
 
 		LoadedData result = new LoadedData();
 
 		// try to load 'normal' resources from resources first
 		TextAsset existingLevelData = (TextAsset)Resources.Load(p_fileNameWithoutExtension + ".lvl1");
+		if(existingLevelData == null) // not a resource: read it from its path
+		{
+			UtilityWorkerBehaviour worker = UtilityWorkerBehaviour.GetWorker();
+			worker.StartCoroutine(LoadRoutine(worker, filePathWithoutExtension, p_isLevelDataLoaded, p_isLevelMetaLoaded, p_isComputeFileHash, p_onLoaded));
+			return;
+		}
 		if(existingLevelData != null)
 		{
 			string dataAsString = existingLevelData.text;
