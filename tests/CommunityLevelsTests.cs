@@ -11,8 +11,18 @@ using Xunit;
 /// Issue 8: the community levels window (GUIWindowCommunityLevels, GUIMyCommunityTab, GUIMyLevelDownloadListing) over the server stand-in.
 public class CommunityLevelsTests
 {
-	// the Play window opens once level_1 is finished; its community button opens the community levels
-	private const string OPEN = "frames 100\nclick Play\nclick v3_btn_accept\nclick v3_btn_community\n";
+	// the Play window opens once level_1 is finished; the community levels are the level selection's last entry, four to the right of the first unfinished level (level_2)
+	private static readonly Lazy<string> s_open = new Lazy<string>(() =>
+	{
+		string open = "frames 100\nclick Play\nclick v3_btn_accept\nframes 50\n";
+		for (int i = 0; i < 4; i++) // the arrow's number changes with what the selection shows
+		{
+			open += "click " + NewPlayer().Run(open + "show").Split('\n').Last(l => l.Contains("style=v3_btn_right")).Split(' ')[0] + "\nframes 30\n";
+		}
+		return open + "click none\n";
+	});
+
+	private static string OPEN => s_open.Value;
 
 	private static PlayerRun NewPlayer()
 	{
@@ -50,7 +60,7 @@ public class CommunityLevelsTests
 		string output = NewPlayer().Run(OPEN + "show\nclick longest\nshow\nclick date\nshow\nwheel 640 400 200\nclick more levels\nwheel 640 400 200\nshow", server.Url);
 		Assert.Contains("\"Community Levels\"", output);
 		Assert.Contains("\"<size=25>0</size><size=19>  (0.00Mb)</size>\"", output); // downloads and size
-		Assert.Equal(new[] { "Extra_00", "Extra_01", "Extra_02" }, Names(output, "click v3_btn_community")); // plays, then name
+		Assert.Equal(new[] { "Extra_00", "Extra_01", "Extra_02" }, Names(output, "click none")); // plays, then name
 		Assert.Equal(new[] { "Long_Valley", "Steep_Gully", "Extra_00" }, Names(output, "click longest"));
 		Assert.Equal("Extra_07", Names(output, "click date")[0]);
 		Assert.Equal(new[] { "Extra_17", "Extra_18", "Extra_19" }, Names(output, "click more levels").TakeLast(3)); // page 2 by date

@@ -9,7 +9,6 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 
 	private Rect[] m_rects;
 	private Rect m_hiddenRect;
-	private GUIMyButton m_communityLevelsBtn;
 
 	public GUIMyLevelSelection(GUIMyISoundHandler pSound, GUIMyWindowBase pParentWindow, string[] p_levelNames, bool[] p_isBuiltIn, bool[] p_isFinished, bool[] p_isUnlocked, System.Action[] p_functions, System.Action p_onLevelEditorButton, System.Action p_onCommunityLevelsButton)
 	{
@@ -24,7 +23,6 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 
 		// set initial selected index
 		InitSelectedButtons();
-		m_communityLevelsBtn = new GUIMyButton(new Rect(SelectionRect.xMax - 95, SelectionRect.yMax + 20, 95, 95), string.Empty, delegate { p_onCommunityLevelsButton(); }, true, MyConst.Styles.BUTTON_COMMUNITY);
 
 		// create buttons
 		m_buttons = new GUIMyLevelButtonBase[p_levelNames.Length + 2];
@@ -53,7 +51,6 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 		DrawButton(-1, pSound);
 		DrawButton(1, pSound);
 		DrawButton(0, pSound);
-		m_communityLevelsBtn.Draw(pSound);
 
 		base.Draw(pSound);
 	}
