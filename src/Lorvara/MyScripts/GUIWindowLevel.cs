@@ -9,6 +9,7 @@ public class GUIWindowLevel : GUIMyWindowBase
 
     public override void Draw()
     {
+        base.Draw();
         if (!IsPopupDrawn)
         {
             PlayerInput.Draw();
