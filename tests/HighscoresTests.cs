@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
@@ -28,6 +29,90 @@ public class HighscoresTests
 		PlayerRun player = new PlayerRun();
 		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), p_prefs.Replace(' ', '\t'));
 		return player;
+	}
+
+	// level_2 (race, table level_2Race) from the Play window, then a run to its finish line
+	private const string LEVEL_2 = "frames 100\nclick Play\nclick v3_btn_accept\nframes 30\nclick none\nclick v3_btn_play\nframes 50\n";
+	private const string FINISH = "press StartButton\nwait 3\ntrigger Player FinishLine\nframes 50\n";
+	private const string BOB_REPLAY = "1;0,0,0,0,0,0,0,1;5,0,0,50,0,0,0,1";
+
+	/// a server whose saved state (--data) holds these accounts (password "pw"), scores and replays, each "table name value daysAgo"
+	private static ServerRun ServerWith(string[] p_accounts, string[] p_scores, string[] p_replays)
+	{
+		string Entries(string[] p_lines, string p_format) => string.Join(",", Array.ConvertAll(p_lines, line =>
+		{
+			string[] v = line.Split(' ');
+			return string.Format(p_format, v[0], v[1], v[2], DateTime.UtcNow.AddDays(-double.Parse(v[3])).ToString("o"));
+		}));
+		string file = Path.Combine(Directory.CreateTempSubdirectory("msvr").FullName, "server.json");
+		File.WriteAllText(file, "{\"Accounts\":{" + string.Join(",", Array.ConvertAll(p_accounts, n => "\"" + n + "\":{\"Pass\":\"pw\",\"SavedGame\":\"\",\"Friends\":[]}"))
+			+ "},\"Scores\":[" + Entries(p_scores, "{{\"Table\":\"{0}\",\"Name\":\"{1}\",\"Value\":{2},\"Time\":\"{3}\"}}")
+			+ "],\"Replays\":[" + Entries(p_replays, "{{\"Table\":\"{0}\",\"Name\":\"{1}\",\"Score\":{2},\"Platform\":1,\"Data\":\"" + BOB_REPLAY + "\",\"Time\":\"{3}\"}}")
+			+ "],\"Levels\":[],\"Plays\":{}}");
+		return new ServerRun("--data " + file);
+	}
+
+	[Fact]
+	public void LevelEndOpensHighscoresWithLocalAndServerTabsOrOfflineMessage()
+	{
+		using ServerRun server = ServerWith(new[] { "bob", "erin" }, new[] { "level_2Race bob 3500 0" }, new string[0]);
+		string output = PlayerWithPrefs("level_1F i 1\nlg3 s erin\nlg4 s pw\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nshow\nclick v3_btn_account\nshow", server.Url);
+		Assert.Contains("\"Top 10 (24 hours)\"", output);
+		Assert.Contains("\"2nd\" style=v3_btn_toggle_empty", output);
+		Assert.Contains("\"bob\\n<color=#d03c01ff>erin</color>\\n\" style=v3_score_left", output);
+		Assert.Matches("\"3,500\\\\n<color=#d03c01ff>4,0\\d\\d</color>\\\\n\" style=v3_score_right", output);
+		Assert.Contains("\"Best local scores\" style=v3_score_left", output);
+		Assert.Matches("\"4,0\\d\\d\" style=v3_score_right", output);
+
+		string offline = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick 24h\nshow");
+		Assert.Contains("\"<color=#f9e484ff>Could not load highscores!\\nPlease check your internet connection!</color>\" style=box", offline);
+	}
+
+	[Fact]
+	public void SetPlayerNameCreatesAccountOrLogsInAndShowsInputErrors()
+	{
+		using ServerRun server = ServerWith(new[] { "bob" }, new string[0], new string[0]);
+		PlayerRun player = PlayerWithPrefs("level_1F i 1\n");
+		string output = player.Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick <size=29>Set Player Name</size>\nclick v3_btn_accept\nshow\nclick v3_btn_accept\n"
+			+ "click textfield\ntype bob\nclick v3_btn_accept\nshow\nclick v3_btn_accept\nclick textfield\ntype by\nclick v3_btn_accept\nshow", server.Url);
+		Assert.Contains("\"Empty name or secret\\n\\nPlease enter\\nname and secret!\"", output);
+		Assert.Contains("\"Sorry,\\n'bob'\\nis already registered,\\nplease try another name...\"", output);
+		string secret = System.Text.RegularExpressions.Regex.Match(player.PlayerPrefs, "(?m)^lg4\ts\t([A-Za-z0-9]{8})$").Groups[1].Value;
+		Assert.Matches("(?m)^lg3\ts\tbobby$", player.PlayerPrefs);
+		Assert.StartsWith("bobby#0#", Post(server.Url, "action", "GetScore", "table", "level_2Race", "name", "bobby", "pass", secret));
+		Assert.Contains("\"Top 10 (24 hours)\"", output.Substring(output.LastIndexOf("> show")));
+
+		PlayerRun existing = PlayerWithPrefs("level_1F i 1\n");
+		output = existing.Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick <size=29>Set Player Name</size>\nclick I have a player name\nshow\n"
+			+ "click #3\ntype bob\nclick #5\ntype p\nclick v3_btn_accept\nshow\nclick v3_btn_accept\nclick #5\ntype w\nclick v3_btn_accept\nshow", server.Url);
+		Assert.Contains("\"Given name and password\\ndo not match!\"", output);
+		Assert.Matches("(?m)^lg3\ts\tbob$", existing.PlayerPrefs);
+		Assert.Matches("(?m)^lg4\ts\tpw$", existing.PlayerPrefs);
+	}
+
+	[Fact]
+	public void ChosenGhostIsPlayedInTheNextRun()
+	{
+		using ServerRun server = ServerWith(new[] { "bob" }, new[] { "level_2Race bob 3500 0" }, new[] { "level_2Race bob 3500 0" });
+		string output = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + "trigger GhostReplay FinishLine\nclick Ghost\nshow\nclick v3_btn_toggle_empty\nclick v3_btn_accept\n"
+			+ FINISH + "click v3_btn_restart\nframes 50\npress StartButton\nframes 10\ntrigger GhostReplay FinishLine", server.Url);
+		Assert.Contains("\"<size=21>bob\\n3,500</size>\"", output);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "no object GhostReplay")); // only before a ghost was chosen
+	}
+
+	[Fact]
+	public void ReplayPopupPlaysReplayWithPauseAndExit()
+	{
+		using ServerRun server = ServerWith(new[] { "bob" }, new[] { "level_2Race bob 3500 0" }, new[] { "level_2Race bob 3500 0" });
+		string output = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick v3_btn_replay\nshow\nclick v3_btn_replay\nshow\n"
+			+ "click v3_btn_pause\nshow\nclick v3_btn_play\nshow\nclick v3_btn_close\nshow", server.Url);
+		string[] shows = output.Split("> show");
+		Assert.Contains("\"<size=21>bob\\n1st   3,500</size>\"", shows[1]);
+		Assert.Contains("\"bob\\n00:03\" style=v3_label_middle_left", shows[2]);
+		Assert.Contains("style=v3_btn_pause", shows[2]);
+		Assert.Contains("style=v3_btn_play rect=(115,10,95,95)", shows[3]);
+		Assert.Contains("style=v3_btn_pause", shows[4]);
+		Assert.Contains("\"Top 10 (24 hours)\"", shows[5]);
 	}
 
 	[Fact]
