@@ -148,6 +148,51 @@ public class HighscoresTests
 	}
 
 	[Fact]
+	public void LoggedInScoreTabsShowEachPeriodsTopTenAndRank()
+	{
+		using ServerRun server = ServerWith(new[] { "alice", "bob", "carl", "dan" },
+			new[] { "GlobalRank bob 9000 40", "GlobalRank carl 8000 10", "GlobalRank dan 7000 3", "GlobalRank alice 6000 0" }, new string[0]);
+		Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "bob");
+		string[] tabs = PlayerWithPrefs("lg3 s alice\nlg4 s pw\ng4 i 6000\n").Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nshow\n"
+			+ "click 24h\nshow\nclick 7d\nshow\nclick 30d\nshow\nclick all\nshow", server.Url).Split("> show");
+		string[] heads = { "friends", "24 hours", "7 days", "30 days", "all time" };
+		string[] ranks = { "2nd", "1st", "2nd", "3rd", "4th" };
+		string[] names = { "bob\\n", "", "dan\\n", "carl\\ndan\\n", "bob\\ncarl\\ndan\\n" };
+		for (int i = 0; i < 5; i++)
+		{
+			Assert.Contains("\"Top 10 (" + heads[i] + ")\"", tabs[i + 1]);
+			Assert.Contains("\"" + ranks[i] + "\" style=v3_btn_toggle_empty", tabs[i + 1]);
+			Assert.Contains("\"6.000\" style=v3_score_level_end_box_blue", tabs[i + 1]);
+			Assert.Contains("\"" + names[i] + "<color=#d03c01ff>alice</color>\\n\" style=v3_score_left", tabs[i + 1]);
+		}
+	}
+
+	[Fact]
+	public void NotLoggedInAnswerGivesFourPeriodTabsAndOfflineFriendsTab()
+	{
+		using ServerRun server = ServerWith(new[] { "bob", "carl" }, new[] { "level_2Race bob 3500 0", "level_2Race carl 3000 10" }, new string[0]);
+		string[] tabs = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nshow\nclick 30d\nshow\nclick v3_btn_community\nshow", server.Url).Split("> show");
+		Assert.Contains("\"Top 10 (24 hours)\"", tabs[1]);
+		Assert.Contains("\"bob\\n\" style=v3_score_left", tabs[1]);
+		Assert.Contains("\"carl\\nbob\\n\" style=v3_score_left", tabs[2]);
+		Assert.Contains("\"3,000\\n3,500\\n\" style=v3_score_right", tabs[2]);
+		Assert.Contains("With a player name you can add friends!", tabs[3]);
+		for (int i = 1; i < 4; i++) { Assert.Contains("\"<size=29>Set Player Name</size>\"", tabs[i]); }
+	}
+
+	[Fact]
+	public void GhostListHasFriendsThenAllTimeMonthWeekAndDayGhosts()
+	{
+		using ServerRun server = ServerWith(new[] { "alice", "bob", "carl", "dan" }, new string[0],
+			new[] { "level_2Race bob 3000 40", "level_2Race carl 3500 10", "level_2Race dan 4000 0" });
+		Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "carl");
+		string[] shows = PlayerWithPrefs("level_1F i 1\nlg3 s alice\nlg4 s pw\n").Run(LEVEL_2 + "click Ghost\nshow\nwheel 250 400 20\nshow\nwheel 250 400 20\nshow", server.Url).Split("> show");
+		Assert.Matches(@"(?s)you\\nno ghost data yet.*>Friends<.*carl\\n3,500.*>All Time<.*bob\\n3,000.*carl\\n3,500", shows[1]);
+		Assert.Matches(@"(?s)dan\\n4,000.*>Month<.*carl\\n3,500.*dan\\n4,000", shows[2]);
+		Assert.Matches(@"(?s)>Week<.*dan\\n4,000.*>24h<.*dan\\n4,000", shows[3]);
+	}
+
+	[Fact]
 	public void ReplayRoundTripKeepsModelAndSamples()
 	{
 		if (Application.persistentDataPath == "") { Application.SetPersistentDataPathForPlayer(Directory.CreateTempSubdirectory("msvr").FullName); }
