@@ -111,6 +111,7 @@ public class LevelEditorTests
 	public void MetaDataCollectedBeforeSave()
 	{
 		List<GameObject> created = new List<GameObject>();
+		foreach (GameObject left in UnityEngine.Object.FindObjectsOfType<GameObject>()) { UnityEngine.Object.DestroyImmediate(left); } // other in-process tests' objects
 		try
 		{
 			GameObject camera = new GameObject("Main Camera");

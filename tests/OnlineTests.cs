@@ -169,6 +169,7 @@ public class OnlineRuleTests
 	{
 		string saved = "1|3|0|2|10|20|||||";
 		WebDatabase.CacheAccountNamePass(null, null);
+		DB.SetInt(DBVars.Level, 1); // the greater value is kept: other in-process tests may have raised it
 		Assert.Equal((false, "Server message corrupted!"), Login(WebDatabase.GetSHA1Hash(saved + Salt()) + ";" + saved.Replace("|2|", "|9|")));
 		Assert.False(WebDatabase.IsNamePassLogin);
 
