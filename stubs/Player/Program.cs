@@ -53,8 +53,8 @@ public static class Program
 			case "frames": RunFrames(int.Parse(argument)); break;
 			case "idle": s_idleFrames = int.Parse(argument); break;
 			case "wait":
-				float end = Time.time + float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
-				while (Time.time < end && !PlayerLoop.QuitRequested) { Frame(); }
+				float end = Time.realtimeSinceStartup + float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture);
+				while (Time.realtimeSinceStartup < end && !PlayerLoop.QuitRequested) { Frame(); }
 				break;
 			case "click":
 				GUIRecorder.Control control = FindControl(argument);
