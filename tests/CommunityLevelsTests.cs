@@ -93,10 +93,10 @@ public class CommunityLevelsTests
 		Assert.Contains("scene loaded: Game", race);
 		Assert.DoesNotContain("No level found", race);
 		Assert.DoesNotContain("not found at", race);
-		if (race.Contains("\nbutton StartButton")) // the Game scene (issue 6): a verified hash saves the local score
-		{
-			Assert.Contains("Long_ValleyRaceS0S\t", player.PlayerPrefs);
-		}
+		string end = race.Substring(race.IndexOf("> trigger Player FinishLine", StringComparison.Ordinal)); // its hash verifies: the normal level end popup, the local score saved
+		Assert.Contains("\"Completed\" style=v3_box_head", end);
+		Assert.DoesNotContain("Preview", end);
+		Assert.Contains("Long_ValleyRaceS0S\t", player.PlayerPrefs);
 		string trick = player.Run(OPEN + "click v3_btn_play\nclick #8\nframes 100\nshow", server.Url);
 		Assert.Contains("scene loaded: Game", trick);
 		Assert.DoesNotContain("No level found", trick);

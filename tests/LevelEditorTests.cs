@@ -80,14 +80,18 @@ public class LevelEditorTests
 		PlayerRun player = NewPlayer();
 		string levels = Directory.CreateDirectory(Path.Combine(player.DataPath, "Levels")).FullName;
 		string resources = Path.Combine(AppContext.BaseDirectory, "Resources");
-		File.Copy(Path.Combine(resources, "level_2.lvl1.txt"), Path.Combine(levels, "level_2.lvl1"));
-		File.Copy(Path.Combine(resources, "level_2.lvl2.txt"), Path.Combine(levels, "level_2.lvl2"));
-		string output = RunEditor("click Terrain\nshow\nclick Load\nshow\nclick Load level_2\nclick Level\nclick Terrain\nshow\nclick Level\nclick Play\nframes 30", player);
+		File.Copy(Path.Combine(resources, "level_2.lvl1.txt"), Path.Combine(levels, "my_level.lvl1"));
+		File.Copy(Path.Combine(resources, "level_2.lvl2.txt"), Path.Combine(levels, "my_level.lvl2"));
+		string output = RunEditor("click Terrain\nshow\nclick Load\nshow\nclick Load my_level\nclick Level\nclick Terrain\nshow\nclick Level\nclick Play\nframes 30\n"
+			+ "press StartButton\ntrigger Player FinishLine\npress HomeButton\nwait 5\nclick Terrain\nshow", player);
 		string[] shows = output.Split("> show");
 		Assert.DoesNotContain("\"Terrain: ", shows[1]);
-		Assert.Contains("Button \"Load level_2\"", shows[2]);
+		Assert.Contains("Button \"Load my_level\"", shows[2]);
 		Assert.Contains("\"Terrain: ", shows[3]);
 		Assert.Contains("scene loaded: Game", shows[3]);
+		// the played level's Home comes back to the editor with the level loaded again (LevelEditorLogic.s_isComingBackFromGame)
+		Assert.Contains("scene loaded: LevelEditor", After(output, "press HomeButton"));
+		Assert.Contains("\"Terrain: ", After(output, "press HomeButton"));
 	}
 
 	[Fact]
