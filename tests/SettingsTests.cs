@@ -85,14 +85,14 @@ public class SettingsTests
 		Assert.Contains("\"Play\"", shows[1]);
 	}
 
-	[Theory(Skip = "needs the Game scene (issue 6): a level has to end in this run")]
+	[Theory]
 	[InlineData("Rate :)", true, true)]
 	[InlineData("<size=23>No, thanks!</size>", true, false)]
 	[InlineData("<size=21>Remind me later</size>", false, false)]
 	public void RatePopupOpensOnceAfterFourFinishedLevels(string p_answer, bool p_isRated, bool p_isStoreOpened)
 	{
 		PlayerRun player = WithPrefs("u00\ti\t3\n");
-		string output = player.Run($"click Play\nclick v3_btn_accept\npress StartBtn\ntrigger Player FinishLine\npress HomeBtn\nshow\nclick {p_answer}\nshow\nclick v3_btn_home\nshow");
+		string output = player.Run($"click Play\nclick v3_btn_accept\npress StartButton\ntrigger Player FinishLine\npress HomeButton\nwait 5\nshow\nclick {p_answer}\nshow\nclick v3_btn_home\nshow");
 		string[] shows = Shows(output);
 		Assert.Contains("\"Rate :)\"", shows[0]);
 		Assert.DoesNotContain("\"Rate :)\"", shows[1] + shows[2]);
@@ -100,12 +100,15 @@ public class SettingsTests
 		Assert.Equal(p_isRated, Regex.IsMatch(player.PlayerPrefs, "(?m)^lg1\ti\t1$"));
 	}
 
-	[Fact(Skip = "needs the Game scene (issue 6): GUILevelBase in the Game scene")]
+	[Fact]
 	public void TiltOpensTheCalibratePopupAndClosingItLetsTheLevelGoOn()
 	{
-		string[] shows = Shows(WithPrefs("s4\ti\t2\n").Run("click Play\nclick v3_btn_accept\nshow\nkey Return\nshow"));
-		Assert.DoesNotContain("Button \">\"", shows[0]);
-		Assert.Contains("Button \">\"", shows[1]);
+		string[] shows = Shows(WithPrefs("s4\ti\t2\n").Run("click Play\nclick v3_btn_accept\npress StartButton\nwait 2\nshow\nclick v3_btn_accept\nwait 3\nshow"));
+		Assert.Contains("\"Calibrate Tilt\"", shows[0]);
+		Assert.Contains("text TimerText \"00:59\"", shows[0]); // paused while the popup is open
+		Assert.DoesNotContain("Calibrate Tilt", shows[1]);
+		Assert.Contains("Button \">\"", shows[1]); // the tilt buttons of PlayerInput
+		Assert.Matches("text TimerText \"00:5[5-7]\"", shows[1]);
 	}
 
 	[Fact]
