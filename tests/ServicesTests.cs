@@ -42,6 +42,17 @@ public class ServicesTests
 	}
 
 	[Fact]
+	public void LevelEndAndNextXPLevelEventsReachUnityAnalytics()
+	{
+		PlayerRun player = WithPrefs("g3\ti\t200", "g4\ti\t200"); // 50 XP short of level 2
+		string output = player.Run("click Play\nclick v3_btn_accept\npress StartButton\nwait 2\ntrigger Player FinishLine\npress HomeButton\nwait 5");
+		// the playtime event is sent on a third of the level ends (the code's random pick)
+		Assert.Matches("CustomEvent map \\{name=level_1, char=0, milli=\\d+, score=0\\}\n(UnityAnalytics.CustomEvent playtime \\{mins=0\\}\n)?", output);
+		Assert.Contains("scene loaded: Menu\nUnityAnalytics.CustomEvent lvl {#=2}", output);
+		Assert.Matches("(?m)^lg6\tf\t[1-9]", player.PlayerPrefs); // the playtime summed up
+	}
+
+	[Fact]
 	public void MenuMusicPlaysAtSettingsVolume()
 	{
 		// MusicPlayer: music volume 0.5 times the menu's scale 0.3
