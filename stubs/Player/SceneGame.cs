@@ -9,6 +9,7 @@ public static partial class Scenes
 		GameObject player = new GameObject("Player");
 		player.tag = "Player";
 		player.AddComponent<PlayerController>();
+		new GameObject("SnowParticleSystem").AddComponent<SnowParticleSystem>().Player = player.transform; // its code follows the player
 
 		GameObject camera = MainCamera();
 		camera.SetActive(false);
