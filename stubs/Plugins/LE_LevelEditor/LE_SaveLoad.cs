@@ -218,6 +218,7 @@ public static class LE_SaveLoad
 		GameObject terrainObject = new GameObject("Terrain");
 		terrainObject.transform.position = p_position;
 		terrainObject.AddComponent<Terrain>().terrainData = terrainData;
+		terrainObject.AddComponent<Collider>(); // the terrain's collider, as a Unity terrain has
 		return terrainObject;
 	}
 
