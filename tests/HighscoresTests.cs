@@ -91,6 +91,18 @@ public class HighscoresTests
 	}
 
 	[Fact]
+	public void PlayerAccountWindowSetsNameAndShowsOnlineNameAndSecret()
+	{
+		using ServerRun server = ServerWith(new string[0], new string[0], new string[0]);
+		PlayerRun player = PlayerWithPrefs("level_1F i 1\n");
+		string output = player.Run("frames 100\nclick Play\nclick v3_btn_accept\nclick Player Account\nclick textfield\ntype alice\nclick v3_btn_accept\nframes 60\nshow", server.Url);
+		string secret = System.Text.RegularExpressions.Regex.Match(player.PlayerPrefs, "(?m)^lg4\ts\t([A-Za-z0-9]{8})$").Groups[1].Value;
+		Assert.Contains("\"Online\" style=v3_box_head", output);
+		Assert.Contains("\"Name: alice\"", output);
+		Assert.Contains("\"Secret: " + secret + "\"", output);
+	}
+
+	[Fact]
 	public void ChosenGhostIsPlayedInTheNextRun()
 	{
 		using ServerRun server = ServerWith(new[] { "bob" }, new[] { "level_2Race bob 3500 0" }, new[] { "level_2Race bob 3500 0" });
