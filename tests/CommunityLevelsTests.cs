@@ -24,12 +24,7 @@ public class CommunityLevelsTests
 
 	private static string OPEN => s_open.Value;
 
-	private static PlayerRun NewPlayer()
-	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), "g0\ti\t1\nlevel_1F\ti\t1\n");
-		return player;
-	}
+	private static PlayerRun NewPlayer() => PlayerRun.WithPrefs("g0\ti\t1\nlevel_1F\ti\t1");
 
 	private static string LevelFile(PlayerRun p_player, string p_name) => Path.Combine(p_player.DataPath, "Levels", p_name);
 

@@ -7,17 +7,11 @@ using Xunit;
 /// The GUIMy framework through the main menu, its popups, the exit dialog and the loading screen; then the framework's rules.
 public class FrameworkTests
 {
-	// what each `show` printed, in order
-	private static string[] Shows(string p_output)
-	{
-		return Regex.Split(p_output, "> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-	}
-
 	[Fact]
 	public void MainMenuShowsItsButtonsSwitchesWindowsAndOpensMoreGames()
 	{
 		string output = new PlayerRun().Run("show\nclick Settings\nshow\nclick v3_btn_home\nclick Credits\nshow\nclick v3_btn_home\nclick More Games");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		foreach (string button in new[] { "\"Play\" style=v3_btn_play", "\"Settings\" style=v3_btn_settings", "\"Credits\" style=button", "\"More Games\"" })
 		{
 			Assert.Contains("Button " + button, shows[0]);
@@ -34,7 +28,7 @@ public class FrameworkTests
 	public void PlayOpensStandUpPopupWhoseButtonClosesItAndStartsTheFirstMission()
 	{
 		string output = new PlayerRun().Run("click Play\nshow\nclick v3_btn_accept\nshow");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		Assert.Contains("\"Stand Up To Play\"", shows[0]);
 		Assert.Contains("Button (disabled) \"Play\"", shows[0]);
 		Assert.Contains("texture=InjuryWaiver", shows[0]);
@@ -48,7 +42,7 @@ public class FrameworkTests
 		PlayerRun player = new PlayerRun();
 		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), "level_1F\ti\t1\n");
 		string output = player.Run("click Play\nkey Return\nshow");
-		string shown = Shows(output)[0];
+		string shown = PlayerRun.Shows(output)[0];
 		Assert.StartsWith("scene Menu", shown);
 		Assert.DoesNotContain("Stand Up To Play", shown);
 		Assert.DoesNotContain("\"Play\"", shown);
@@ -61,7 +55,7 @@ public class FrameworkTests
 	public void EscapeOpensExitDialogThatClosesByButtonOrEscapeAndQuitsOnAccept()
 	{
 		string output = new PlayerRun().Run("key Escape\nshow\nclick v3_btn_close\nshow\nkey Escape\nkey Escape\nshow\nkey Escape\nclick v3_btn_accept\nshow");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		Assert.Equal(3, shows.Length);
 		Assert.Contains("\"Exit Game?\"", shows[0]);
 		Assert.DoesNotContain("\"Play\"", shows[0]);
@@ -78,7 +72,7 @@ public class FrameworkTests
 	public void LoadingScreenShowsGameTipAndLoadingBarWhileASceneLoads()
 	{
 		string output = new PlayerRun().Run("click Settings\nidle 0\nclick Low\nframes 2\nshow\nframes 12\nshow\nidle 30\nframes 1");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		foreach (string shown in shows)
 		{
 			Assert.Contains("Box (disabled) \"\" style=v3_black_screen", shown);

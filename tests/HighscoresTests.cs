@@ -7,29 +7,14 @@ using Xunit;
 
 public class HighscoresTests
 {
-	private static readonly HttpClient s_http = new HttpClient();
-
-	/// posts a form to the server as WebDatabase does
-	private static string Post(string p_url, params string[] p_fields)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i < p_fields.Length; i += 2) { form.Add(new KeyValuePair<string, string>(p_fields[i], p_fields[i + 1])); }
-		return s_http.PostAsync(p_url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-	}
-
 	/// an account on the server with a saved game of that experience (the server's global rank table)
 	private static void Account(string p_url, string p_name, int p_xpSum)
 	{
-		Post(p_url, "action", "CreateAccount", "name", p_name, "pass", "pw");
-		Post(p_url, "action", "SaveAccountData", "name", p_name, "pass", "pw", "data", "1|1|1|7|300|" + p_xpSum + "|||||");
+		ServerRun.Post(p_url, "action", "CreateAccount", "name", p_name, "pass", "pw");
+		ServerRun.Post(p_url, "action", "SaveAccountData", "name", p_name, "pass", "pw", "data", "1|1|1|7|300|" + p_xpSum + "|||||");
 	}
 
-	private static PlayerRun PlayerWithPrefs(string p_prefs)
-	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), p_prefs.Replace(' ', '\t'));
-		return player;
-	}
+	private static PlayerRun PlayerWithPrefs(string p_prefs) => PlayerRun.WithPrefs(p_prefs.Replace(' ', '	'));
 
 	// level_2 (race, table level_2Race) from the Play window, then a run to its finish line
 	private const string LEVEL_2 = "frames 100\nclick Play\nclick v3_btn_accept\nframes 30\nclick none\nclick v3_btn_play\nframes 50\n";
@@ -79,7 +64,7 @@ public class HighscoresTests
 		Assert.Contains("\"Sorry,\\n'bob'\\nis already registered,\\nplease try another name...\"", output);
 		string secret = System.Text.RegularExpressions.Regex.Match(player.PlayerPrefs, "(?m)^lg4\ts\t([A-Za-z0-9]{8})$").Groups[1].Value;
 		Assert.Matches("(?m)^lg3\ts\tbobby$", player.PlayerPrefs);
-		Assert.StartsWith("bobby#0#", Post(server.Url, "action", "GetScore", "table", "level_2Race", "name", "bobby", "pass", secret));
+		Assert.StartsWith("bobby#0#", ServerRun.Post(server.Url, "action", "GetScore", "table", "level_2Race", "name", "bobby", "pass", secret));
 		Assert.Contains("\"Top 10 (24 hours)\"", output.Substring(output.LastIndexOf("> show")));
 
 		PlayerRun existing = PlayerWithPrefs("level_1F i 1\n");
@@ -151,12 +136,12 @@ public class HighscoresTests
 		string output = player.Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nclick v3_btn_community\nclick v3_btn_community\nclick v3_btn_plus\n"
 			+ "click textfield\ntype bob\nclick v3_btn_accept\nshow\nclick v3_btn_accept\nshow", server.Url);
 		Assert.Contains("\"<size=21>bob</size>\" style=v3_label_middle_left", output);
-		Assert.Equal("bob", Post(server.Url, "action", "GetFriends", "name", "alice", "pass", "pw"));
+		Assert.Equal("bob", ServerRun.Post(server.Url, "action", "GetFriends", "name", "alice", "pass", "pw"));
 		Assert.Contains("\"Top 10 (friends)\"", output);
 		Assert.Contains("\"bob\\n<color=#d03c01ff>alice</color>\\n\" style=v3_score_left", output);
 		// the friends tab is selected now: friends popup, remove bob
 		player.Run("frames 100\nclick v3_btn_ranking\nclick v3_btn_community\nclick v3_btn_close", server.Url);
-		Assert.Equal(string.Empty, Post(server.Url, "action", "GetFriends", "name", "alice", "pass", "pw"));
+		Assert.Equal(string.Empty, ServerRun.Post(server.Url, "action", "GetFriends", "name", "alice", "pass", "pw"));
 	}
 
 	[Fact]
@@ -164,7 +149,7 @@ public class HighscoresTests
 	{
 		using ServerRun server = ServerWith(new[] { "alice", "bob", "carl", "dan" },
 			new[] { "GlobalRank bob 9000 40", "GlobalRank carl 8000 10", "GlobalRank dan 7000 3", "GlobalRank alice 6000 0" }, new string[0]);
-		Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "bob");
+		ServerRun.Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "bob");
 		string[] tabs = PlayerWithPrefs("lg3 s alice\nlg4 s pw\ng4 i 6000\n").Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nshow\n"
 			+ "click 24h\nshow\nclick 7d\nshow\nclick 30d\nshow\nclick all\nshow", server.Url).Split("> show");
 		string[] heads = { "friends", "24 hours", "7 days", "30 days", "all time" };
@@ -197,7 +182,7 @@ public class HighscoresTests
 	{
 		using ServerRun server = ServerWith(new[] { "alice", "bob", "carl", "dan" }, new string[0],
 			new[] { "level_2Race bob 3000 40", "level_2Race carl 3500 10", "level_2Race dan 4000 0" });
-		Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "carl");
+		ServerRun.Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "carl");
 		string[] shows = PlayerWithPrefs("level_1F i 1\nlg3 s alice\nlg4 s pw\n").Run(LEVEL_2 + "click Ghost\nshow\nwheel 250 400 20\nshow\nwheel 250 400 20\nshow", server.Url).Split("> show");
 		Assert.Matches(@"(?s)you\\nno ghost data yet.*>Friends<.*carl\\n3,500.*>All Time<.*bob\\n3,000.*carl\\n3,500", shows[1]);
 		Assert.Matches(@"(?s)dan\\n4,000.*>Month<.*carl\\n3,500.*dan\\n4,000", shows[2]);

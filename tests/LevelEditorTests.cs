@@ -10,12 +10,7 @@ using Xunit;
 public class LevelEditorTests
 {
 	// level_1 to level_3 finished: the main menu's Play opens the Play window with level_4 selected, the level editor button is next
-	private static PlayerRun NewPlayer()
-	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), "level_1F\ti\t1\nlevel_2F\ti\t1\nlevel_3F\ti\t1\n");
-		return player;
-	}
+	private static PlayerRun NewPlayer() => PlayerRun.WithPrefs("level_1F\ti\t1\nlevel_2F\ti\t1\nlevel_3F\ti\t1");
 
 	private const string PLAY_WINDOW = "frames 100\nclick Play\nclick v3_btn_accept\nframes 50\n";
 

@@ -12,36 +12,21 @@ public class OnlineInProcessCollection { }
 
 public class OnlineTests
 {
-	private static readonly HttpClient s_http = new HttpClient();
-
-	/// posts a form to the server as WebDatabase does
-	private static string Post(string p_url, params string[] p_fields)
-	{
-		var form = new List<KeyValuePair<string, string>>();
-		for (int i = 0; i < p_fields.Length; i += 2) { form.Add(new KeyValuePair<string, string>(p_fields[i], p_fields[i + 1])); }
-		return s_http.PostAsync(p_url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-	}
-
 	/// the server's saved game of the account: the text after "signature;"
 	private static string ServerSave(string p_url, string p_name, string p_pass)
 	{
-		string answer = Post(p_url, "action", "LoadAccountData", "name", p_name, "pass", p_pass);
+		string answer = ServerRun.Post(p_url, "action", "LoadAccountData", "name", p_name, "pass", p_pass);
 		return answer.Substring(answer.IndexOf(';') + 1);
 	}
 
-	private static PlayerRun PlayerWithPrefs(string p_prefs)
-	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), p_prefs.Replace(' ', '\t'));
-		return player;
-	}
+	private static PlayerRun PlayerWithPrefs(string p_prefs) => PlayerRun.WithPrefs(p_prefs.Replace(' ', '	'));
 
 	[Fact]
 	public void AutoLoginLoadsServerSaveKeepingGreaterValuesAndWrongSecretStaysOffline()
 	{
 		using ServerRun server = new ServerRun();
-		Assert.Equal("OK", Post(server.Url, "action", "CreateAccount", "name", "alice", "pass", "s3cret"));
-		Assert.Equal("OK", Post(server.Url, "action", "SaveAccountData", "name", "alice", "pass", "s3cret", "data", "1|100|2|7|300|4000|||||"));
+		Assert.Equal("OK", ServerRun.Post(server.Url, "action", "CreateAccount", "name", "alice", "pass", "s3cret"));
+		Assert.Equal("OK", ServerRun.Post(server.Url, "action", "SaveAccountData", "name", "alice", "pass", "s3cret", "data", "1|100|2|7|300|4000|||||"));
 
 		PlayerRun wrong = PlayerWithPrefs("lg3 s alice\nlg4 s wrong\ng2 i 3\n");
 		Assert.Contains("ServerError: ERROR: WRONG PASSWORD!", wrong.Run("frames 100", server.Url));
@@ -62,7 +47,7 @@ public class OnlineTests
 	public void SynchronizedChangeWhileLoggedInIsSavedToServer()
 	{
 		using ServerRun server = new ServerRun();
-		Post(server.Url, "action", "CreateAccount", "name", "bob", "pass", "pw1");
+		ServerRun.Post(server.Url, "action", "CreateAccount", "name", "bob", "pass", "pw1");
 		PlayerRun player = PlayerWithPrefs("lg3 s bob\nlg4 s pw1\nlevel_1F i 1\ng1 i 1\n");
 		// Play window, pick the character left of the Golem (the capsule, id 0)
 		player.Run("frames 100\nclick Play\nclick v3_btn_accept\nclick v3_btn_left", server.Url);
@@ -76,7 +61,7 @@ public class OnlineTests
 		string serverData = Path.Combine(Directory.CreateTempSubdirectory("msvr").FullName, "server.json");
 		ServerRun server = new ServerRun("--data " + serverData);
 		string url = server.Url;
-		Post(url, "action", "CreateAccount", "name", "carl", "pass", "pw2");
+		ServerRun.Post(url, "action", "CreateAccount", "name", "carl", "pass", "pw2");
 		PlayerRun data = PlayerWithPrefs("lg3 s carl\nlg4 s pw2\nlevel_1F i 1\ng1 i 1\n");
 		using LivePlayer player = new LivePlayer(data.DataPath, url);
 		player.Send("frames 100\nclick Play\nclick v3_btn_accept");

@@ -14,13 +14,6 @@ public class PlayWindowTests
 	}
 
 	// a player with a save holding these PlayerPrefs lines (key, type, value)
-	private static PlayerRun Player(params string[] p_prefs)
-	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllLines(Path.Combine(player.DataPath, "PlayerPrefs.txt"), p_prefs);
-		return player;
-	}
-
 	private const string OPEN_PLAY = "frames 100\nclick Play\nclick v3_btn_accept\nframes 30\n";
 	private const string LEVEL_1_FINISHED = "level_1F\ti\t1";
 
@@ -32,7 +25,7 @@ public class PlayWindowTests
 	[Fact]
 	public void PlayWindowListsLevelsWithMedalsCharactersEditorCommunityAndHome()
 	{
-		string output = Player(LEVEL_1_FINISHED, "level_1TrickMM\ti\t2").Run(OPEN_PLAY + "show\nclick v3_btn_home\nshow");
+		string output = PlayerRun.WithPrefs(LEVEL_1_FINISHED, "level_1TrickMM\ti\t2").Run(OPEN_PLAY + "show\nclick v3_btn_home\nshow");
 		string[] shows = output.Split("> show");
 		// level_1 finished: 2 of 3 trick medals, no race medal; level_2 to level_4 unfinished (star); level_4 offers its purchase
 		Assert.Equal(2, Count(shows[1], "texture=StarGold"));
@@ -49,7 +42,7 @@ public class PlayWindowTests
 	public void UnlockedCharacterIsChosenAndLockedOneOffersAPurchaseTheStoreRefuses()
 	{
 		// golem (3750 XP) and school girl (11250 XP) unlocked by XP, their popups already shown; u_char needs 22750 XP
-		PlayerRun player = Player(LEVEL_1_FINISHED, "g4\ti\t11250", "u01\ti\t1", "u02\ti\t1");
+		PlayerRun player = PlayerRun.WithPrefs(LEVEL_1_FINISHED, "g4\ti\t11250", "u01\ti\t1", "u02\ti\t1");
 		string output = player.Run(OPEN_PLAY + "click v3_btn_right\nclick v3_btn_right\nclick v3_btn_right\nshow\nclick v3_btn_buy\nshow");
 		Assert.Contains("11.250/<color=#d03c01ff>22.750 XP", output);
 		Assert.Contains("In app purchase failed!\\nThe app store is not available: 'u_char' was not bought.", output);
@@ -60,7 +53,7 @@ public class PlayWindowTests
 	public void LevelButtonOpensPreviewWithNameModesMedalThresholdsAndClose()
 	{
 		// the selected level is the first unfinished one: level_2 (gold score 80000, gold time 40 s)
-		string output = Player(LEVEL_1_FINISHED).Run(OPEN_PLAY + "click none\nshow\nclick v3_btn_close\nshow");
+		string output = PlayerRun.WithPrefs(LEVEL_1_FINISHED).Run(OPEN_PLAY + "click none\nshow\nclick v3_btn_close\nshow");
 		string[] shows = output.Split("> show");
 		Assert.Contains("level 2</size>", shows[1]);
 		Assert.Contains("\"Race\"", shows[1]);
@@ -76,7 +69,7 @@ public class PlayWindowTests
 	[Fact]
 	public void RaceGoesThroughLoadingSceneToGame()
 	{
-		string output = Player(LEVEL_1_FINISHED).Run(OPEN_PLAY + "click none\nclick v3_btn_play\nframes 10");
+		string output = PlayerRun.WithPrefs(LEVEL_1_FINISHED).Run(OPEN_PLAY + "click none\nclick v3_btn_play\nframes 10");
 		Assert.Matches("scene loaded: _LoadingScene\\s+scene loaded: Game", output);
 		Assert.DoesNotContain("Exception", output);
 	}
@@ -87,7 +80,7 @@ public class PlayWindowTests
 		string fresh = new PlayerRun().Run("frames 100\nclick Play\nshow\nclick v3_btn_accept\nframes 10");
 		Assert.Contains("\"Stand Up To Play\"", fresh);
 		Assert.Contains("scene loaded: Game", fresh);
-		string finished = Player(LEVEL_1_FINISHED).Run(OPEN_PLAY + "show");
+		string finished = PlayerRun.WithPrefs(LEVEL_1_FINISHED).Run(OPEN_PLAY + "show");
 		Assert.DoesNotContain("scene loaded: Game", finished);
 		Assert.Contains("style=v3_btn_home", finished);
 	}
@@ -96,7 +89,7 @@ public class PlayWindowTests
 	public void CharacterUnlockedPopupShowsOnceWhenXPSumReachesThreshold()
 	{
 		// exactly the golem's XP (PlayerLevel.GetXPSum(6)), too little for the school girl
-		PlayerRun player = Player("g4\ti\t3750");
+		PlayerRun player = PlayerRun.WithPrefs("g4\ti\t3750");
 		string first = player.Run("frames 100\nshow\nclick v3_btn_accept\nframes 200\nshow");
 		string[] shows = first.Split("> show");
 		Assert.Contains("\"Character Unlocked!\"", shows[1]);

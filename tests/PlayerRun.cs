@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 /// Runs the player (stubs/Player) as the user does: a data folder, commands on standard input, the printed answers back.
 public sealed class PlayerRun
@@ -29,4 +30,18 @@ public sealed class PlayerRun
 	}
 
 	public string PlayerPrefs => File.ReadAllText(Path.Combine(DataPath, "PlayerPrefs.txt"));
+
+	/// a player whose save starts with these PlayerPrefs lines ("key\ttype\tvalue")
+	public static PlayerRun WithPrefs(params string[] p_lines)
+	{
+		PlayerRun player = new PlayerRun();
+		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), string.Join("\n", p_lines) + "\n");
+		return player;
+	}
+
+	/// what each `show` printed, in order
+	public static string[] Shows(string p_output)
+	{
+		return p_output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+	}
 }

@@ -11,13 +11,6 @@ public class ServicesTests
 	// touches in the corners in the code's order (screen pixels from the bottom left): top left, top right, bottom right, bottom left
 	private static readonly string[] CORNERS = { "touch 50 700", "touch 1230 700", "touch 1230 20", "touch 50 20" };
 
-	private static PlayerRun WithPrefs(params string[] p_lines)
-	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllLines(Path.Combine(player.DataPath, "PlayerPrefs.txt"), p_lines);
-		return player;
-	}
-
 	private static string Code(int p_d1, int p_d2, int p_d3, int p_d4)
 	{
 		int[] digits = { p_d1, p_d2, p_d3, p_d4 };
@@ -27,7 +20,7 @@ public class ServicesTests
 	[Fact]
 	public void AdsShownAfterFiveLevelsAndRemoveAdsFailsUnpaid()
 	{
-		string output = WithPrefs("u00\ti\t5", OLD_INSTALL).Run("click Settings\nshow\nclick Remove Ads\nclick v3_btn_home\nkey Escape\nshow\nclick Remove Ads");
+		string output = PlayerRun.WithPrefs("u00\ti\t5", OLD_INSTALL).Run("click Settings\nshow\nclick Remove Ads\nclick v3_btn_home\nkey Escape\nshow\nclick Remove Ads");
 		Assert.Contains(INTERSTITIAL, output);
 		Assert.Equal(2, Regex.Matches(output, "Button \"Remove Ads\"").Count); // settings and the exit dialog
 		Assert.Equal(2, Regex.Matches(output, "In app purchase failed!\nThe app store is not available: 'remove_ads' was not bought.").Count);
@@ -36,7 +29,7 @@ public class ServicesTests
 	[Fact]
 	public void AnalyticsEventReachesUnityAnalytics()
 	{
-		string output = WithPrefs("g4\ti\t100000").Run("frames 10");
+		string output = PlayerRun.WithPrefs("g4\ti\t100000").Run("frames 10");
 		Assert.Contains("UnityAnalytics.StartSDK YOUR_UNITY_ANALYTICS_PROJECT_ID", output);
 		Assert.Contains("UnityAnalytics.CustomEvent char {#=1}", output); // the golem unlocked by XP
 	}
@@ -44,7 +37,7 @@ public class ServicesTests
 	[Fact]
 	public void LevelEndAndNextXPLevelEventsReachUnityAnalytics()
 	{
-		PlayerRun player = WithPrefs("g3\ti\t200", "g4\ti\t200"); // 50 XP short of level 2
+		PlayerRun player = PlayerRun.WithPrefs("g3\ti\t200", "g4\ti\t200"); // 50 XP short of level 2
 		string output = player.Run("click Play\nclick v3_btn_accept\npress StartButton\nwait 2\ntrigger Player FinishLine\npress HomeButton\nwait 5");
 		// the playtime event is sent on a third of the level ends (the code's random pick)
 		Assert.Matches("CustomEvent map \\{name=level_1, char=0, milli=\\d+, score=0\\}\n(UnityAnalytics.CustomEvent playtime \\{mins=0\\}\n)?", output);
@@ -56,7 +49,7 @@ public class ServicesTests
 	public void MenuMusicPlaysAtSettingsVolume()
 	{
 		// MusicPlayer: music volume 0.5 times the menu's scale 0.3
-		Assert.Contains("AudioSource.Play track2 volume 0.15", WithPrefs("s12\tf\t0.5").Run("frames 10"));
+		Assert.Contains("AudioSource.Play track2 volume 0.15", PlayerRun.WithPrefs("s12\tf\t0.5").Run("frames 10"));
 	}
 
 	[Fact]
@@ -117,7 +110,7 @@ public class ServicesTests
 	[Fact]
 	public void ForcedAdsOnlyOnTheNextRunAndNotBeforeFiveLevels()
 	{
-		PlayerRun player = WithPrefs("u00\ti\t4");
+		PlayerRun player = PlayerRun.WithPrefs("u00\ti\t4");
 		string first = player.Run(Code(1, 1, 1, 1) + "\n" + Code(4, 4, 4, 4));
 		Assert.DoesNotContain(INTERSTITIAL, first);
 		Assert.Contains("exec: forceAds", first);
@@ -131,7 +124,7 @@ public class ServicesTests
 		// the saved state of a bought "remove ads": its check sum, as DatabaseHelper.SetUnlockCheckSum stores it
 		string[] c = ((StringHolder)UnityEngine.Resources.Load("Missions/MissionInfo")).content;
 		string sum = WebDatabase.GetSHA1Hash("u0" + c[2] + c[int.Parse(c[11])] + c[int.Parse(c[13]) - int.Parse(c[15])] + "f" + "Main Camera"[8] + "e");
-		string output = WithPrefs("u00\ti\t5", "u0\ts\t" + sum, OLD_INSTALL).Run("click Settings\nshow\nclick v3_btn_home\nkey Escape\nshow");
+		string output = PlayerRun.WithPrefs("u00\ti\t5", "u0\ts\t" + sum, OLD_INSTALL).Run("click Settings\nshow\nclick v3_btn_home\nkey Escape\nshow");
 		Assert.DoesNotContain("AdsForUnity", output);
 		Assert.DoesNotContain("Remove Ads", output);
 		Assert.Contains("Exit Game?", output);

@@ -13,22 +13,10 @@ public class SettingsTests
 	}
 
 	/// what each `show` printed, in order
-	private static string[] Shows(string p_output)
-	{
-		return p_output.Split("\n> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-	}
-
 	/// the "#N" of the control whose line contains p_text
 	private static string At(string p_show, string p_text)
 	{
 		return Regex.Match(p_show, "(?m)^(#\\d+) .*" + Regex.Escape(p_text)).Groups[1].Value;
-	}
-
-	private static PlayerRun WithPrefs(string p_prefs)
-	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), p_prefs);
-		return player;
 	}
 
 	[Fact]
@@ -37,7 +25,7 @@ public class SettingsTests
 		PlayerRun player = new PlayerRun();
 		string output = player.Run("click Settings\nshow\nclick High\nclick Shadow\nclick 0.75\nclick 0.6\nclick <size=21>Restore\\nPurchases</size>\nshow\n"
 			+ "click v3_btn_accept\nclick v3_btn_home\nshow");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		Assert.Matches("Toggle \"Low\"[\\s\\S]*Toggle \"Medium\"[\\s\\S]*Toggle \"High\"[\\s\\S]*Toggle \\(disabled\\) \"Shadow\"[\\s\\S]*Slider \"0.75\"[\\s\\S]*Slider \"0.6\"[\\s\\S]*Restore[\\s\\S]*v3_btn_home", shows[0]);
 		Assert.Equal(3, Regex.Matches(output, "scene loaded: Menu").Count);
 		Assert.Contains("\"Purchases Restored\"", shows[1]);
@@ -58,7 +46,7 @@ public class SettingsTests
 		PlayerRun player = new PlayerRun();
 		string output = player.Run("click Controls\nshow\nclick v3_btn_right\nshow\nclick v3_btn_right\nshow\nclick v3_btn_left\nshow\n"
 			+ "click #12\nshow\nclick #11\nshow\nclick v3_btn_home\nshow");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		Assert.Matches("\"(go left|go right|speed up|slow down)\"[\\s\\S]*Button \"\" style=v3_btn_right[\\s\\S]*Button \\(disabled\\) \"\" style=v3_btn_left", shows[0]);
 		Assert.Matches("\"(touch jump button|move left \\(or right, ...\\))\"[\\s\\S]*Button \"\" style=v3_btn_right[\\s\\S]*Button \"\" style=v3_btn_left", shows[1]);
 		Assert.Matches("\"(grab while in air|grabs increase score|release before landing)\"[\\s\\S]*Button \\(disabled\\) \"\" style=v3_btn_right", shows[2]);
@@ -77,7 +65,7 @@ public class SettingsTests
 	public void CreditsShowTheListAndOpenTheWebPage()
 	{
 		string output = new PlayerRun().Run("click Credits\nshow\nclick Mad Snowboarding Webpage\nclick v3_btn_home\nshow");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		Assert.Contains("\"Credits\"", shows[0]);
 		Assert.Contains("Alex Norden", shows[0]);
 		Assert.Contains("GAME BY", shows[0]);
@@ -91,9 +79,9 @@ public class SettingsTests
 	[InlineData("<size=21>Remind me later</size>", false, false)]
 	public void RatePopupOpensOnceAfterFourFinishedLevels(string p_answer, bool p_isRated, bool p_isStoreOpened)
 	{
-		PlayerRun player = WithPrefs("u00\ti\t3\n");
+		PlayerRun player = PlayerRun.WithPrefs("u00\ti\t3\n");
 		string output = player.Run($"click Play\nclick v3_btn_accept\npress StartButton\ntrigger Player FinishLine\npress HomeButton\nwait 5\nshow\nclick {p_answer}\nshow\nclick v3_btn_home\nshow");
-		string[] shows = Shows(output);
+		string[] shows = PlayerRun.Shows(output);
 		Assert.Contains("\"Rate :)\"", shows[0]);
 		Assert.DoesNotContain("\"Rate :)\"", shows[1] + shows[2]);
 		Assert.Equal(p_isStoreOpened, output.Contains("Application.OpenURL: market://details?id=com.MelrerelSyneren.MadSnowboardingVR"));
@@ -103,7 +91,7 @@ public class SettingsTests
 	[Fact]
 	public void TiltOpensTheCalibratePopupAndClosingItLetsTheLevelGoOn()
 	{
-		string[] shows = Shows(WithPrefs("s4\ti\t2\n").Run("click Play\nclick v3_btn_accept\npress StartButton\nwait 2\nshow\nclick v3_btn_accept\nwait 3\nshow"));
+		string[] shows = PlayerRun.Shows(PlayerRun.WithPrefs("s4\ti\t2\n").Run("click Play\nclick v3_btn_accept\npress StartButton\nwait 2\nshow\nclick v3_btn_accept\nwait 3\nshow"));
 		Assert.Contains("\"Calibrate Tilt\"", shows[0]);
 		Assert.Contains("text TimerText \"00:59\"", shows[0]); // paused while the popup is open
 		Assert.DoesNotContain("Calibrate Tilt", shows[1]);
