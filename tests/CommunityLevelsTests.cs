@@ -12,15 +12,7 @@ using Xunit;
 public class CommunityLevelsTests
 {
 	// the Play window opens once level_1 is finished; the community levels are the level selection's last entry, four to the right of the first unfinished level (level_2)
-	private static readonly Lazy<string> s_open = new Lazy<string>(() =>
-	{
-		string open = "frames 100\nclick Play\nclick v3_btn_accept\nframes 50\n";
-		for (int i = 0; i < 4; i++) // the arrow's number changes with what the selection shows
-		{
-			open += "click " + NewPlayer().Run(open + "show").Split('\n').Last(l => l.Contains("style=v3_btn_right")).Split(' ')[0] + "\nframes 30\n";
-		}
-		return open + "click none\n";
-	});
+	private static readonly Lazy<string> s_open = new Lazy<string>(() => PlayerRun.SelectLevelEntry(NewPlayer, 4));
 
 	private static string OPEN => s_open.Value;
 

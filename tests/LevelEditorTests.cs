@@ -12,15 +12,7 @@ public class LevelEditorTests
 	// level_1 to level_3 finished: the main menu's Play opens the Play window with level_4 selected, the level editor button is next
 	private static PlayerRun NewPlayer() => PlayerRun.WithPrefs("level_1F\ti\t1\nlevel_2F\ti\t1\nlevel_3F\ti\t1");
 
-	private const string PLAY_WINDOW = "frames 100\nclick Play\nclick v3_btn_accept\nframes 50\n";
-
-	// the level selection's right button is the last control the Play window draws
-	private static readonly Lazy<string> s_openEditor = new Lazy<string>(() =>
-	{
-		string show = NewPlayer().Run(PLAY_WINDOW + "show");
-		string rightButton = show.Split('\n').Last(l => l.Contains("style=v3_btn_right")).Split(' ')[0];
-		return PLAY_WINDOW + "click " + rightButton + "\nframes 30\nclick none\nframes 30\n";
-	});
+	private static readonly Lazy<string> s_openEditor = new Lazy<string>(() => PlayerRun.SelectLevelEntry(NewPlayer, 1) + "frames 30\n");
 
 	private static string RunEditor(string p_commands, PlayerRun p_player = null)
 	{

@@ -39,6 +39,18 @@ public sealed class PlayerRun
 		return player;
 	}
 
+	/// the commands that open the Play window and step its level selection p_steps entries to the right, then click the
+	/// selected entry (the right arrow's number changes with what the selection shows, so it is looked up at each step)
+	public static string SelectLevelEntry(Func<PlayerRun> p_newPlayer, int p_steps)
+	{
+		string commands = "frames 100\nclick Play\nclick v3_btn_accept\nframes 50\n";
+		for (int i = 0; i < p_steps; i++)
+		{
+			commands += "click " + p_newPlayer().Run(commands + "show").Split('\n').Last(l => l.Contains("style=v3_btn_right")).Split(' ')[0] + "\nframes 30\n";
+		}
+		return commands + "click none\n";
+	}
+
 	/// what each `show` printed, in order
 	public static string[] Shows(string p_output)
 	{
