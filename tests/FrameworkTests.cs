@@ -39,9 +39,7 @@ public class FrameworkTests
 	[Fact]
 	public void StandUpPopupGoesToThePlayWindowWhenTheFirstMissionIsFinished()
 	{
-		PlayerRun player = new PlayerRun();
-		File.WriteAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), "level_1F\ti\t1\n");
-		string output = player.Run("click Play\nkey Return\nshow");
+		string output = PlayerRun.WithPrefs("level_1F\ti\t1").Run("click Play\nkey Return\nshow");
 		string shown = PlayerRun.Shows(output)[0];
 		Assert.StartsWith("scene Menu", shown);
 		Assert.DoesNotContain("Stand Up To Play", shown);

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -75,8 +73,7 @@ public class GameTests
 		Assert.InRange(int.Parse(Prefs(player, "level_1RaceS0S")), milli - 1, milli + 1);
 
 		// a level file whose hash does not verify: the preview popup, no XP
-		PlayerRun tampered = new PlayerRun();
-		File.WriteAllText(Path.Combine(tampered.DataPath, "PlayerPrefs.txt"), "level_1H\ts\tbad\n");
+		PlayerRun tampered = PlayerRun.WithPrefs("level_1H\ts\tbad");
 		string invalid = tampered.Run(FIRST_MISSION + "press StartButton\ntrigger Player FinishLine\nshow");
 		Assert.Contains("Preview", invalid);
 		Assert.Contains("No score submitted", invalid);
@@ -87,16 +84,15 @@ public class GameTests
 	public void LoggedInFinishSubmitsScoreAndReplayAsNewRecord()
 	{
 		using ServerRun server = new ServerRun();
-		using HttpClient http = new HttpClient();
-		http.PostAsync(server.Url, new FormUrlEncodedContent(new Dictionary<string, string> { { "action", "CreateAccount" }, { "name", "Rider" }, { "pass", "secret1" } })).Result.EnsureSuccessStatusCode();
+		Assert.Equal("OK", ServerRun.Post(server.Url, "action", "CreateAccount", "name", "Rider", "pass", "secret1"));
 		PlayerRun player = new PlayerRun();
 		player.Run(FIRST_MISSION + "press StartButton\ntrigger Player FinishLine");
 		File.AppendAllText(Path.Combine(player.DataPath, "PlayerPrefs.txt"), "lg3\ts\tRider\nlg4\ts\tsecret1\n");
 		string race = player.Run("frames 60\n" + LEVEL_1_RACE + "press StartButton\nwait 2\ntrigger Player FinishLine\nframes 60\nshow", server.Url);
 		Assert.Contains("new record", race);
-		string scores = http.PostAsync(server.Url, new FormUrlEncodedContent(new Dictionary<string, string> { { "action", "GetScore" }, { "table", "level_1Race" } })).Result.Content.ReadAsStringAsync().Result;
+		string scores = ServerRun.Post(server.Url, "action", "GetScore", "table", "level_1Race");
 		Assert.StartsWith("Rider#", scores);
-		string replays = http.PostAsync(server.Url, new FormUrlEncodedContent(new Dictionary<string, string> { { "action", "GetReplaysList" }, { "table", "level_1Race" } })).Result.Content.ReadAsStringAsync().Result;
+		string replays = ServerRun.Post(server.Url, "action", "GetReplaysList", "table", "level_1Race");
 		Assert.Contains("Rider;", replays);
 	}
 

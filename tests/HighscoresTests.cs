@@ -14,8 +14,6 @@ public class HighscoresTests
 		ServerRun.Post(p_url, "action", "SaveAccountData", "name", p_name, "pass", "pw", "data", "1|1|1|7|300|" + p_xpSum + "|||||");
 	}
 
-	private static PlayerRun PlayerWithPrefs(string p_prefs) => PlayerRun.WithPrefs(p_prefs.Replace(' ', '	'));
-
 	// level_2 (race, table level_2Race) from the Play window, then a run to its finish line
 	private const string LEVEL_2 = "frames 100\nclick Play\nclick v3_btn_accept\nframes 30\nclick none\nclick v3_btn_play\nframes 50\n";
 	private const string FINISH = "press StartButton\nwait 3\ntrigger Player FinishLine\nframes 50\n";
@@ -41,7 +39,7 @@ public class HighscoresTests
 	public void LevelEndOpensHighscoresWithLocalAndServerTabsOrOfflineMessage()
 	{
 		using ServerRun server = ServerWith(new[] { "bob", "erin" }, new[] { "level_2Race bob 3500 0" }, new string[0]);
-		string output = PlayerWithPrefs("level_1F i 1\nlg3 s erin\nlg4 s pw\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nshow\nclick v3_btn_account\nshow", server.Url);
+		string output = PlayerRun.WithSpacedPrefs("level_1F i 1\nlg3 s erin\nlg4 s pw\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nshow\nclick v3_btn_account\nshow", server.Url);
 		Assert.Contains("\"Top 10 (24 hours)\"", output);
 		Assert.Contains("\"2nd\" style=v3_btn_toggle_empty", output);
 		Assert.Contains("\"bob\\n<color=#d03c01ff>erin</color>\\n\" style=v3_score_left", output);
@@ -49,7 +47,7 @@ public class HighscoresTests
 		Assert.Contains("\"Best local scores\" style=v3_score_left", output);
 		Assert.Matches("\"4,0\\d\\d\" style=v3_score_right", output);
 
-		string offline = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick 24h\nshow");
+		string offline = PlayerRun.WithSpacedPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick 24h\nshow");
 		Assert.Contains("\"<color=#f9e484ff>Could not load highscores!\\nPlease check your internet connection!</color>\" style=box", offline);
 	}
 
@@ -57,7 +55,7 @@ public class HighscoresTests
 	public void SetPlayerNameCreatesAccountOrLogsInAndShowsInputErrors()
 	{
 		using ServerRun server = ServerWith(new[] { "bob" }, new string[0], new string[0]);
-		PlayerRun player = PlayerWithPrefs("level_1F i 1\n");
+		PlayerRun player = PlayerRun.WithSpacedPrefs("level_1F i 1\n");
 		string output = player.Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick <size=29>Set Player Name</size>\nclick v3_btn_accept\nshow\nclick v3_btn_accept\n"
 			+ "click textfield\ntype bob\nclick v3_btn_accept\nshow\nclick v3_btn_accept\nclick textfield\ntype by\nclick v3_btn_accept\nshow", server.Url);
 		Assert.Contains("\"Empty name or secret\\n\\nPlease enter\\nname and secret!\"", output);
@@ -67,7 +65,7 @@ public class HighscoresTests
 		Assert.StartsWith("bobby#0#", ServerRun.Post(server.Url, "action", "GetScore", "table", "level_2Race", "name", "bobby", "pass", secret));
 		Assert.Contains("\"Top 10 (24 hours)\"", output.Substring(output.LastIndexOf("> show")));
 
-		PlayerRun existing = PlayerWithPrefs("level_1F i 1\n");
+		PlayerRun existing = PlayerRun.WithSpacedPrefs("level_1F i 1\n");
 		output = existing.Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick <size=29>Set Player Name</size>\nclick I have a player name\nshow\n"
 			+ "click #3\ntype bob\nclick #5\ntype p\nclick v3_btn_accept\nshow\nclick v3_btn_accept\nclick #5\ntype w\nclick v3_btn_accept\nshow", server.Url);
 		Assert.Contains("\"Given name and password\\ndo not match!\"", output);
@@ -79,7 +77,7 @@ public class HighscoresTests
 	public void PlayerAccountWindowSetsNameAndShowsOnlineNameAndSecret()
 	{
 		using ServerRun server = ServerWith(new string[0], new string[0], new string[0]);
-		PlayerRun player = PlayerWithPrefs("level_1F i 1\n");
+		PlayerRun player = PlayerRun.WithSpacedPrefs("level_1F i 1\n");
 		string output = player.Run("frames 100\nclick Play\nclick v3_btn_accept\nclick Player Account\nclick textfield\ntype alice\nclick v3_btn_accept\nframes 60\nshow", server.Url);
 		string secret = System.Text.RegularExpressions.Regex.Match(player.PlayerPrefs, "(?m)^lg4\ts\t([A-Za-z0-9]{8})$").Groups[1].Value;
 		Assert.Contains("\"Online\" style=v3_box_head", output);
@@ -91,7 +89,7 @@ public class HighscoresTests
 	public void ChosenGhostIsPlayedInTheNextRun()
 	{
 		using ServerRun server = ServerWith(new[] { "bob" }, new[] { "level_2Race bob 3500 0" }, new[] { "level_2Race bob 3500 0" });
-		string output = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + "trigger GhostReplay FinishLine\nclick Ghost\nshow\nclick v3_btn_toggle_empty\nclick v3_btn_accept\n"
+		string output = PlayerRun.WithSpacedPrefs("level_1F i 1\n").Run(LEVEL_2 + "trigger GhostReplay FinishLine\nclick Ghost\nshow\nclick v3_btn_toggle_empty\nclick v3_btn_accept\n"
 			+ FINISH + "click v3_btn_restart\nframes 50\npress StartButton\nframes 10\ntrigger GhostReplay FinishLine", server.Url);
 		Assert.Contains("\"<size=21>bob\\n3,500</size>\"", output);
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "no object GhostReplay")); // only before a ghost was chosen
@@ -101,7 +99,7 @@ public class HighscoresTests
 	public void ReplayPopupPlaysReplayWithPauseAndExit()
 	{
 		using ServerRun server = ServerWith(new[] { "bob" }, new[] { "level_2Race bob 3500 0" }, new[] { "level_2Race bob 3500 0" });
-		string output = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick v3_btn_replay\nshow\nclick v3_btn_replay\nshow\n"
+		string output = PlayerRun.WithSpacedPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nclick v3_btn_replay\nshow\nclick v3_btn_replay\nshow\n"
 			+ "click v3_btn_pause\nshow\nclick v3_btn_play\nshow\nclick v3_btn_close\nshow", server.Url);
 		string[] shows = output.Split("> show");
 		Assert.Contains("\"<size=21>bob\\n1st   3,500</size>\"", shows[1]);
@@ -118,7 +116,7 @@ public class HighscoresTests
 		using ServerRun server = new ServerRun();
 		Account(server.Url, "bob", 9000);
 		Account(server.Url, "alice", 6000);
-		string output = PlayerWithPrefs("lg3 s alice\nlg4 s pw\ng4 i 5500\n").Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nshow", server.Url);
+		string output = PlayerRun.WithSpacedPrefs("lg3 s alice\nlg4 s pw\ng4 i 5500\n").Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nshow", server.Url);
 		Assert.Contains("\"Global Ranking:\\n<size=26>2nd with 6000XP</size>\" style=v3_btn_ranking", output);
 		Assert.Contains("\"Top 10 (24 hours)\"", output);
 		Assert.Contains("\"bob\\n<color=#d03c01ff>alice</color>\\n\" style=v3_score_left", output);
@@ -131,7 +129,7 @@ public class HighscoresTests
 		using ServerRun server = new ServerRun();
 		Account(server.Url, "bob", 9000);
 		Account(server.Url, "alice", 6000);
-		PlayerRun player = PlayerWithPrefs("lg3 s alice\nlg4 s pw\ng4 i 6000\n");
+		PlayerRun player = PlayerRun.WithSpacedPrefs("lg3 s alice\nlg4 s pw\ng4 i 6000\n");
 		// global ranking popup, friends tab, friends popup: + bob
 		string output = player.Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nclick v3_btn_community\nclick v3_btn_community\nclick v3_btn_plus\n"
 			+ "click textfield\ntype bob\nclick v3_btn_accept\nshow\nclick v3_btn_accept\nshow", server.Url);
@@ -150,7 +148,7 @@ public class HighscoresTests
 		using ServerRun server = ServerWith(new[] { "alice", "bob", "carl", "dan" },
 			new[] { "GlobalRank bob 9000 40", "GlobalRank carl 8000 10", "GlobalRank dan 7000 3", "GlobalRank alice 6000 0" }, new string[0]);
 		ServerRun.Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "bob");
-		string[] tabs = PlayerWithPrefs("lg3 s alice\nlg4 s pw\ng4 i 6000\n").Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nshow\n"
+		string[] tabs = PlayerRun.WithSpacedPrefs("lg3 s alice\nlg4 s pw\ng4 i 6000\n").Run("frames 100\nclick v3_btn_accept\nclick v3_btn_ranking\nshow\n"
 			+ "click 24h\nshow\nclick 7d\nshow\nclick 30d\nshow\nclick all\nshow", server.Url).Split("> show");
 		string[] heads = { "friends", "24 hours", "7 days", "30 days", "all time" };
 		string[] ranks = { "2nd", "1st", "2nd", "3rd", "4th" };
@@ -168,7 +166,7 @@ public class HighscoresTests
 	public void NotLoggedInAnswerGivesFourPeriodTabsAndOfflineFriendsTab()
 	{
 		using ServerRun server = ServerWith(new[] { "bob", "carl" }, new[] { "level_2Race bob 3500 0", "level_2Race carl 3000 10" }, new string[0]);
-		string[] tabs = PlayerWithPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nshow\nclick 30d\nshow\nclick v3_btn_community\nshow", server.Url).Split("> show");
+		string[] tabs = PlayerRun.WithSpacedPrefs("level_1F i 1\n").Run(LEVEL_2 + FINISH + "click v3_btn_play\nshow\nclick 30d\nshow\nclick v3_btn_community\nshow", server.Url).Split("> show");
 		Assert.Contains("\"Top 10 (24 hours)\"", tabs[1]);
 		Assert.Contains("\"bob\\n\" style=v3_score_left", tabs[1]);
 		Assert.Contains("\"carl\\nbob\\n\" style=v3_score_left", tabs[2]);
@@ -183,7 +181,7 @@ public class HighscoresTests
 		using ServerRun server = ServerWith(new[] { "alice", "bob", "carl", "dan" }, new string[0],
 			new[] { "level_2Race bob 3000 40", "level_2Race carl 3500 10", "level_2Race dan 4000 0" });
 		ServerRun.Post(server.Url, "action", "AddFriend", "name", "alice", "pass", "pw", "friend", "carl");
-		string[] shows = PlayerWithPrefs("level_1F i 1\nlg3 s alice\nlg4 s pw\n").Run(LEVEL_2 + "click Ghost\nshow\nwheel 250 400 20\nshow\nwheel 250 400 20\nshow", server.Url).Split("> show");
+		string[] shows = PlayerRun.WithSpacedPrefs("level_1F i 1\nlg3 s alice\nlg4 s pw\n").Run(LEVEL_2 + "click Ghost\nshow\nwheel 250 400 20\nshow\nwheel 250 400 20\nshow", server.Url).Split("> show");
 		Assert.Matches(@"(?s)you\\nno ghost data yet.*>Friends<.*carl\\n3,500.*>All Time<.*bob\\n3,000.*carl\\n3,500", shows[1]);
 		Assert.Matches(@"(?s)dan\\n4,000.*>Month<.*carl\\n3,500.*dan\\n4,000", shows[2]);
 		Assert.Matches(@"(?s)>Week<.*dan\\n4,000.*>24h<.*dan\\n4,000", shows[3]);

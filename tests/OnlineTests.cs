@@ -19,8 +19,6 @@ public class OnlineTests
 		return answer.Substring(answer.IndexOf(';') + 1);
 	}
 
-	private static PlayerRun PlayerWithPrefs(string p_prefs) => PlayerRun.WithPrefs(p_prefs.Replace(' ', '	'));
-
 	[Fact]
 	public void AutoLoginLoadsServerSaveKeepingGreaterValuesAndWrongSecretStaysOffline()
 	{
@@ -28,11 +26,11 @@ public class OnlineTests
 		Assert.Equal("OK", ServerRun.Post(server.Url, "action", "CreateAccount", "name", "alice", "pass", "s3cret"));
 		Assert.Equal("OK", ServerRun.Post(server.Url, "action", "SaveAccountData", "name", "alice", "pass", "s3cret", "data", "1|100|2|7|300|4000|||||"));
 
-		PlayerRun wrong = PlayerWithPrefs("lg3 s alice\nlg4 s wrong\ng2 i 3\n");
+		PlayerRun wrong = PlayerRun.WithSpacedPrefs("lg3 s alice\nlg4 s wrong\ng2 i 3\n");
 		Assert.Contains("ServerError: ERROR: WRONG PASSWORD!", wrong.Run("frames 100", server.Url));
 		Assert.Matches("(?m)^g2\ti\t3$", wrong.PlayerPrefs);
 
-		PlayerRun player = PlayerWithPrefs("lg3 s alice\nlg4 s s3cret\ng2 i 3\ng3 i 900\n");
+		PlayerRun player = PlayerRun.WithSpacedPrefs("lg3 s alice\nlg4 s s3cret\ng2 i 3\ng3 i 900\n");
 		player.Run("frames 100", server.Url);
 		string prefs = player.PlayerPrefs;
 		Assert.Matches("(?m)^g1\ti\t2$", prefs); // character of the newer revision
@@ -48,7 +46,7 @@ public class OnlineTests
 	{
 		using ServerRun server = new ServerRun();
 		ServerRun.Post(server.Url, "action", "CreateAccount", "name", "bob", "pass", "pw1");
-		PlayerRun player = PlayerWithPrefs("lg3 s bob\nlg4 s pw1\nlevel_1F i 1\ng1 i 1\n");
+		PlayerRun player = PlayerRun.WithSpacedPrefs("lg3 s bob\nlg4 s pw1\nlevel_1F i 1\ng1 i 1\n");
 		// Play window, pick the character left of the Golem (the capsule, id 0)
 		player.Run("frames 100\nclick Play\nclick v3_btn_accept\nclick v3_btn_left", server.Url);
 		Assert.Matches("(?m)^g1\ti\t0$", player.PlayerPrefs);
@@ -62,7 +60,7 @@ public class OnlineTests
 		ServerRun server = new ServerRun("--data " + serverData);
 		string url = server.Url;
 		ServerRun.Post(url, "action", "CreateAccount", "name", "carl", "pass", "pw2");
-		PlayerRun data = PlayerWithPrefs("lg3 s carl\nlg4 s pw2\nlevel_1F i 1\ng1 i 1\n");
+		PlayerRun data = PlayerRun.WithSpacedPrefs("lg3 s carl\nlg4 s pw2\nlevel_1F i 1\ng1 i 1\n");
 		using LivePlayer player = new LivePlayer(data.DataPath, url);
 		player.Send("frames 100\nclick Play\nclick v3_btn_accept");
 		server.Dispose();

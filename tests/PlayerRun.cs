@@ -39,6 +39,9 @@ public sealed class PlayerRun
 		return player;
 	}
 
+	/// the same with the fields of each line separated by spaces ("key type value")
+	public static PlayerRun WithSpacedPrefs(string p_lines) => WithPrefs(p_lines.Replace(' ', '\t'));
+
 	/// the commands that open the Play window and step its level selection p_steps entries to the right, then click the
 	/// selected entry (the right arrow's number changes with what the selection shows, so it is looked up at each step)
 	public static string SelectLevelEntry(Func<PlayerRun> p_newPlayer, int p_steps)
