@@ -92,11 +92,18 @@ public class GUILevelDatabase
 
 
 	/// <summary>
-	/// remember that the level was finished and the best medal won in the highscores table of its mode
+	/// remember that the level was finished, reward the new medals' XP and remember the best medal won in the highscores table of its mode
 	/// </summary>
 	void OnLevelFinished(GUILevelAchievements p_achievements)
 	{
 		DB.SetBool(DBVars.IsLevelFinished(p_achievements.LevelName), true);
+
+		// the XP of each new medal, as the level end popup shows it; a level whose file hash is invalid gives no XP
+		GUILevelBase level = UnityEngine.Object.FindObjectOfType<GUILevelBase>();
+		if (level != null && level.IsLevelFileHashValid)
+		{
+			PlayerLevel.RewardXP((p_achievements.IsNewBronzeMedal ? UtilityRPG.XPforBronze : 0) + (p_achievements.IsNewSilverMedal ? UtilityRPG.XPforSilver : 0) + (p_achievements.IsNewGoldMedal ? UtilityRPG.XPforGold : 0));
+		}
 
 		DBVar<int> medalsVar = DBVars.Medals(DatabaseHelper.GetHighscoreTableName(p_achievements.LevelName, p_achievements.GuiType));
 		int medals = p_achievements.IsGoldMedal ? 3 : (p_achievements.IsSilverMedal ? 2 : (p_achievements.IsBronzeMedal ? 1 : 0));

@@ -67,17 +67,37 @@ public class GameTests
 		Assert.Contains("text ScoreTimeTextSmall \"time:\"", race);
 		Assert.Contains("text ScoreTimeTextBig \"00:0" + milli / 1000 + "\"", race);
 		Assert.Contains("new record", race);
-		Assert.Contains("\"" + (100 + (int)((60f - milli / 1000f) * 5f)) + "\" style=v3_level_and_xp", race);
+		Assert.Contains("\"" + RaceXP(milli) + "\" style=v3_level_and_xp", race);
 		Assert.Contains("\"+500XP\"", race);
 		Assert.Equal("3", Prefs(player, "level_1RaceMM")); // gold medal
 		Assert.InRange(int.Parse(Prefs(player, "level_1RaceS0S")), milli - 1, milli + 1);
+		int xpSum = 50 + RaceXP(milli) + UtilityRPG.XPforBronze + UtilityRPG.XPforSilver + UtilityRPG.XPforGold; // the three new medals' XP
+		Assert.Equal(xpSum.ToString(), Prefs(player, "g4"));
 
-		// a level file whose hash does not verify: the preview popup, no XP
-		PlayerRun tampered = PlayerRun.WithPrefs("level_1H\ts\tbad");
-		string invalid = tampered.Run(FIRST_MISSION + "press StartButton\ntrigger Player FinishLine\nshow");
+		// the medals are no longer new: only the run's XP
+		string again = player.Run(LEVEL_1_RACE + "press StartButton\nwait 3\ntrigger Player FinishLine\nshow", server.Url);
+		Assert.DoesNotContain("style=v3_medal_xp", again);
+		Assert.Equal((xpSum + RaceXP(int.Parse(Regex.Match(again, "milli=(\\d+)").Groups[1].Value))).ToString(), Prefs(player, "g4"));
+
+		// a level file whose hash does not verify: the preview popup, no XP, not even for the new medals
+		PlayerRun tampered = PlayerRun.WithPrefs("level_1H\ts\tbad", "level_1F\ti\t1");
+		string invalid = tampered.Run(LEVEL_1_RACE + "press StartButton\ntrigger Player FinishLine\nshow");
 		Assert.Contains("Preview", invalid);
 		Assert.Contains("No score submitted", invalid);
+		Assert.Equal("3", Prefs(tampered, "level_1RaceMM"));
 		Assert.Null(Prefs(tampered, "g4"));
+	}
+
+	private static int RaceXP(int p_milli) => 100 + (int)((60f - p_milli / 1000f) * 5f);
+
+	[Fact]
+	public void ChosenCharacterRidesAndStartCanvasIsPlacedBeforeItsHead()
+	{
+		// the golem (character 1) chosen, unlocked by XP, its popup already shown
+		string output = PlayerRun.WithPrefs("g4\ti\t3750", "u01\ti\t1", "g1\ti\t1").Run(FIRST_MISSION + "find HEAD_VR_POINT\nfind StartCanvas");
+		Assert.Contains("object Player/Golem(Clone)/HEAD_VR_POINT at", output);
+		Assert.Contains("object vrUI/StartCanvas at", output);
+		Assert.DoesNotContain("StartCanvas at (0.0, 0.0, 0.0)", output); // where it stands until vrUI places it
 	}
 
 	[Fact]

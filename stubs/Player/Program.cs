@@ -91,6 +91,12 @@ public static class Program
 				Renderer renderer = shown != null ? shown.GetComponent<Renderer>() : null;
 				Console.WriteLine(renderer == null ? "no renderer " + argument : "texture " + argument + " " + (renderer.material.mainTexture != null ? renderer.material.mainTexture.name : "none"));
 				break;
+			case "find": // where the named object stands in the scene (no renderer here to look at)
+				GameObject found = GameObject.Find(argument);
+				string path = found != null ? found.name : null;
+				for (Transform parent = found != null ? found.transform.parent : null; parent != null; parent = parent.parent) { path = parent.name + "/" + path; }
+				Console.WriteLine(found == null ? "no object " + argument : "object " + path + " at " + found.transform.position);
+				break;
 			default: Console.WriteLine("unknown command " + command); break;
 		}
 		return true;

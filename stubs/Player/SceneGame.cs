@@ -9,6 +9,7 @@ public static partial class Scenes
 		GameObject player = new GameObject("Player");
 		player.tag = "Player";
 		player.AddComponent<PlayerController>();
+		UtilityPlayer.InstantiatePlayerModel(DatabaseHelper.GetModelResourcePath(DB.GetInt(DBVars.CharacterID)), GUIMySettings.Quality).transform.SetParent(player.transform, false); // the chosen rider
 		new GameObject("SnowParticleSystem").AddComponent<SnowParticleSystem>().Player = player.transform; // its code follows the player
 
 		GameObject camera = MainCamera();
