@@ -308,6 +308,18 @@ public static class WebDatabase
 		request(p_worker, "ReportLevelDownload", form, RetryMode.EACH, p_onAnswer);
 	}
 
+	/// <summary>
+	/// Adds a level (the content of its data and meta files) to the community levels. Answer: "OK", an error if the name is taken.
+	/// </summary>
+	public static void UploadLevel(MonoBehaviour p_worker, string p_levelName, string p_data, string p_meta, Action<string> p_onAnswer)
+	{
+		WWWForm form = createForm("UploadLevel");
+		form.AddField("level", p_levelName);
+		form.AddField("data", p_data);
+		form.AddField("meta", p_meta);
+		request(p_worker, "UploadLevel", form, RetryMode.NONE, p_onAnswer);
+	}
+
 	#endregion
 
 	//-------------------------------------------------------------------------------------------------------------------

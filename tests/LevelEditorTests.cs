@@ -14,9 +14,20 @@ public class LevelEditorTests
 
 	private static readonly Lazy<string> s_openEditor = new Lazy<string>(() => PlayerRun.SelectLevelEntry(NewPlayer, 1) + "frames 30\n");
 
-	private static string RunEditor(string p_commands, PlayerRun p_player = null)
+	private static string RunEditor(string p_commands, PlayerRun p_player = null, string p_serverUrl = null)
 	{
-		return (p_player ?? NewPlayer()).Run(s_openEditor.Value + p_commands);
+		return (p_player ?? NewPlayer()).Run(s_openEditor.Value + p_commands, p_serverUrl);
+	}
+
+	// a player with a level of its own in its Levels folder: level_2's files under another name
+	private static PlayerRun PlayerWithLevel(string p_name)
+	{
+		PlayerRun player = NewPlayer();
+		string levels = Directory.CreateDirectory(Path.Combine(player.DataPath, "Levels")).FullName;
+		string resources = Path.Combine(AppContext.BaseDirectory, "Resources");
+		File.Copy(Path.Combine(resources, "level_2.lvl1.txt"), Path.Combine(levels, p_name + ".lvl1"));
+		File.Copy(Path.Combine(resources, "level_2.lvl2.txt"), Path.Combine(levels, p_name + ".lvl2"));
+		return player;
 	}
 
 	private static string After(string p_output, string p_command)
@@ -64,11 +75,7 @@ public class LevelEditorTests
 	[Fact]
 	public void LoadListsTheLocalLevelsAndLoadsTheChosenOne()
 	{
-		PlayerRun player = NewPlayer();
-		string levels = Directory.CreateDirectory(Path.Combine(player.DataPath, "Levels")).FullName;
-		string resources = Path.Combine(AppContext.BaseDirectory, "Resources");
-		File.Copy(Path.Combine(resources, "level_2.lvl1.txt"), Path.Combine(levels, "my_level.lvl1"));
-		File.Copy(Path.Combine(resources, "level_2.lvl2.txt"), Path.Combine(levels, "my_level.lvl2"));
+		PlayerRun player = PlayerWithLevel("my_level");
 		string output = RunEditor("click Terrain\nshow\nclick Load\nshow\nclick Load my_level\nclick Level\nclick Terrain\nshow\nclick Level\nclick Play\nframes 30\n"
 			+ "press StartButton\ntrigger Player FinishLine\npress HomeButton\nwait 5\nclick Terrain\nshow", player);
 		string[] shows = output.Split("> show");
@@ -86,6 +93,31 @@ public class LevelEditorTests
 	{
 		string output = RunEditor("click Terrain\nclick Create Terrain\nclick Objects\nclick PlayerStartPosition\nclick FinishLine\n" + SAVE_AS_MYLEVEL + "click Level\nclick Upload\nshow");
 		Assert.Contains("\"Level icon missing!\"", After(output, "show"));
+	}
+
+	[Fact]
+	public void UploadSendsTheLoadedLevelToTheCommunityLevels()
+	{
+		using ServerRun server = new ServerRun();
+		PlayerRun player = PlayerWithLevel("my_level");
+		string output = RunEditor("click Load\nclick Load my_level\nclick Upload\nshow\nclick Upload\nframes 10\nshow", player, server.Url);
+		string[] shows = output.Split("> show");
+		Assert.Contains("Upload this level to the community levels?", shows[1]);
+		Assert.Contains("\"Level Uploaded\"", shows[2]);
+		Assert.StartsWith("OK#my_level;", ServerRun.Post(server.Url, "action", "GetLevelList", "sort", "2", "offset", "0")); // the newest
+		string data = File.ReadAllText(Path.Combine(player.DataPath, "Levels", "my_level.lvl1"));
+		Assert.Equal("OK#" + data, ServerRun.Post(server.Url, "action", "GetLevelData", "level", "my_level"));
+		Assert.Contains("my_levelH\ts\t" + WebDatabase.GetSHA1Hash(data) + "\n", player.PlayerPrefs); // the uploaded level verifies: its scores count
+	}
+
+	[Fact]
+	public void UploadOfATakenNameOrOfflineShowsTheError()
+	{
+		using ServerRun server = new ServerRun();
+		PlayerRun player = PlayerWithLevel("Long_Valley"); // a name that the server's community levels hold
+		const string UPLOAD = "click Load\nclick Load Long_Valley\nclick Upload\nclick Upload\nframes 10\nshow";
+		Assert.Contains("\"Could not upload level!\\nRejected by server...\\nERROR: LEVEL EXISTS!\"", After(RunEditor(UPLOAD, player, server.Url), "show"));
+		Assert.Contains("\"Could not upload level!\\nPlease check your internet connection!\"", After(RunEditor(UPLOAD, player), "show"));
 	}
 
 	[Fact]

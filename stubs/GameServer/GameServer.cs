@@ -84,6 +84,7 @@ public class GameServer
 			case "GetLevelMeta": answer = WithLevel(Field(p_form, "level"), level => "OK#" + level.Meta); break;
 			case "GetLevelData": answer = WithLevel(Field(p_form, "level"), level => "OK#" + level.Data); break;
 			case "ReportLevelDownload": answer = WithLevel(Field(p_form, "level"), level => { level.Downloads++; return "OK"; }); break;
+			case "UploadLevel": answer = UploadLevel(Field(p_form, "level"), Field(p_form, "data"), Field(p_form, "meta")); break;
 			default: answer = "ERROR: UNKNOWN ACTION!"; break;
 		}
 		Save();
@@ -348,6 +349,16 @@ public class GameServer
 		m_state.Plays.TryGetValue(p_levelName + "Trick", out trick);
 		m_state.Plays.TryGetValue(p_levelName + "Race", out race);
 		return trick + race;
+	}
+
+	private string UploadLevel(string p_name, string p_data, string p_meta)
+	{
+		if (m_state.Levels.Exists(l => l.Name == p_name))
+		{
+			return "ERROR: LEVEL EXISTS!";
+		}
+		m_state.Levels.Add(new Level { Name = p_name, Data = p_data, Meta = p_meta, Added = DateTime.UtcNow });
+		return "OK";
 	}
 
 	private string WithLevel(string p_name, Func<Level, string> p_action)
