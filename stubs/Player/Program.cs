@@ -93,9 +93,10 @@ public static class Program
 				break;
 			case "find": // where the named object stands in the scene (no renderer here to look at)
 				GameObject found = GameObject.Find(argument);
-				string path = found != null ? found.name : null;
-				for (Transform parent = found != null ? found.transform.parent : null; parent != null; parent = parent.parent) { path = parent.name + "/" + path; }
-				Console.WriteLine(found == null ? "no object " + argument : "object " + path + " at " + found.transform.position);
+				if (found == null) { Console.WriteLine("no object " + argument); break; }
+				string path = found.name;
+				for (Transform parent = found.transform.parent; parent != null; parent = parent.parent) { path = parent.name + "/" + path; }
+				Console.WriteLine("object " + path + " at " + found.transform.position);
 				break;
 			default: Console.WriteLine("unknown command " + command); break;
 		}
