@@ -138,6 +138,8 @@ public class CommunityLevelsTests
 		Assert.Contains("\"<size=25>1.234</size><size=19>  (1.50Mb)</size>\"", output); // downloads, size in MB
 		Assert.Contains("\"<size=25>56.789</size><size=19></size>\"", output); // plays
 		Assert.DoesNotContain("more levels", output); // less than a page
+		// the server's sizes have a decimal point whatever the device's locale
+		Assert.Contains("(1,50Mb)", NewPlayer().Run(OPEN + "show", url, "de_DE.UTF-8"));
 	}
 
 	[Fact]

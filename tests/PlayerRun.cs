@@ -13,13 +13,15 @@ public sealed class PlayerRun
 		DataPath = p_dataPath ?? Directory.CreateTempSubdirectory("msvr").FullName;
 	}
 
-	public string Run(string p_commands, string p_serverUrl = null)
+	/// p_culture: the locale the player runs in (LC_ALL), the machine's when null
+	public string Run(string p_commands, string p_serverUrl = null, string p_culture = null)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" --data \"{DataPath}\"")
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
 		};
 		info.Environment["GAME_SERVER_URL"] = p_serverUrl ?? string.Empty;
+		if (p_culture != null) { info.Environment["LC_ALL"] = p_culture; }
 		using Process process = Process.Start(info);
 		var error = process.StandardError.ReadToEndAsync();
 		process.StandardInput.Write(p_commands.Replace("\r", string.Empty) + "\nquit\n");

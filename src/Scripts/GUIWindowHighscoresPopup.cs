@@ -490,9 +490,9 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
             scoreStr += "\n";
 
             // Replay button
-            if (m_parent is GUILevelBase && ((GUILevelBase)m_parent).IsReplayable() && x == 0)
+            if (m_parent is GUILevelBase && ((GUILevelBase)m_parent).IsReplayable() && x == 0 && int.TryParse(playerScoreStr, out score))
             {
-                GhostData ghost = UtilityGhost.GetGhost(playerName, int.Parse(playerScoreStr));
+                GhostData ghost = UtilityGhost.GetGhost(playerName, score);
 
                 if (ghost != null)
                 {

@@ -182,7 +182,7 @@ public class UtilityGUI
 	{
 		playerRank = (int.Parse(playerRank) + 1).ToString();
 
-		switch (playerRank)
+		switch (playerRank.Length > 1 && playerRank[playerRank.Length - 2] == '1' ? "0" : playerRank.Substring(playerRank.Length - 1))
 		{
 			case "1":
 				playerRank += "st";

@@ -86,6 +86,12 @@ namespace UnityEngine
 			lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
 			lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
 
+		public Vector3 MultiplyPoint(Vector3 p)
+		{
+			Vector4 v = this * new Vector4(p.x, p.y, p.z, 1f);
+			return new Vector3(v.x, v.y, v.z) / v.w;
+		}
+
 		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) => System.Linq.Enumerable.SequenceEqual(lhs.ToArray(), rhs.ToArray());
 		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) => !(lhs == rhs);
 	}

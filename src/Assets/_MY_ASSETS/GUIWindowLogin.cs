@@ -357,6 +357,7 @@ public class GUIWindowLogin : GUIMyWindowBase
     {
         if (mIsClosed)
         {
+            pWaitPopup.Close();
             return true;
         }
         pWaitPopup.Close();

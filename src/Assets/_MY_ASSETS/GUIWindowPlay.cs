@@ -65,7 +65,7 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
             {
                 GUIMainMenuPlayerCharacterRenderer.s_isDrawing = !dontDrawCharacterImage;
             }
-            if (!dontDrawCharacterImage)
+            if (!dontDrawCharacterImage && m_lvlPreviewTimer == 0)
             {
                 m_uiContainer.isDrawn = true;
             }

@@ -17,7 +17,7 @@ public class GUIWindowLevelPreviewPopup : GUIMyWindowPopupBase
 		else if(p_serialVersion == 255)
 		{
 			GUIMyWindowPopupBase loadingPopup = UtilityGUI.ShowLoadingPopup(p_parent, this);
-			UtilityLevelSerialization.LoadLevelMetaOnly(p_levelName, false, true, false, delegate(LE_SaveLoad.LevelMetaData pMeta)
+			UtilityLevelSerialization.LoadLevelMetaOnly(p_levelName, p_isBuiltIn, true, false, delegate(LE_SaveLoad.LevelMetaData pMeta)
 			{
 				loadingPopup.Close();
 				

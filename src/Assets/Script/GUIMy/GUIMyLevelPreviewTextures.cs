@@ -10,8 +10,8 @@ public static class GUIMyLevelPreviewTextures {
         var tex = GetCached(p_levelName);
         if (tex != null) {
             Object.Destroy(tex);
-            s_textures.Remove(p_levelName);
         }
+        s_textures.Remove(p_levelName);
     }
 
 

@@ -112,7 +112,7 @@ public abstract class GUIMySelectionBase : GUIMyElementBase {
                 m_bufferedSwipeDelta = change - intChange;
 
                 //---Limit change
-                intChange = Mathf.Min(3, intChange);
+                intChange = Mathf.Clamp(intChange, -3, 3);
 
 
                 m_selectedIndex = Mathf.Max(0, Mathf.Min(MaxIndex, m_selectedIndex - intChange));

@@ -57,7 +57,7 @@ public class GUIWindowWithLevelPreviewBase : GUIMyWindowBase
                 GUIMainMenuPlayerCharacterRenderer.s_isDrawing = !isNeedHide;
                 m_lvlPreviewTimer = 0;
             }
-            if (!isNeedHide) { m_uiContainer.isDrawn = true; }
+            if (!isNeedHide && m_lvlPreviewTimer == 0) { m_uiContainer.isDrawn = true; }
         }
     }
 

@@ -279,7 +279,7 @@ public class GUIMyCommunityTab : GUIMyElement
 				int indexCopy = i;
 				GUIMyLevelDownloadListing downloadLevel = null;
 				downloadLevel = new GUIMyLevelDownloadListing(p_previewListingRect, levelPreviewTexture,
-					levelName, int.Parse(downloadLevelSplit[2]), float.Parse(downloadLevelSplit[1]),
+					levelName, int.Parse(downloadLevelSplit[2]), float.Parse(downloadLevelSplit[1], System.Globalization.CultureInfo.InvariantCulture),
 					int.Parse(downloadLevelSplit[3]), int.Parse(downloadLevelSplit[4]), int.Parse(downloadLevelSplit[5]),
 					int.Parse(downloadLevelSplit[6]),
 					delegate() {

@@ -49,7 +49,7 @@ public static class GUIMySound
 	public static bool IsTouchOverRect(Rect p_rect, Vector2 p_touchPosition)
 	{
 		Vector3 guiPosition = new Vector3(p_touchPosition.x, Screen.height - p_touchPosition.y, 0f);
-		guiPosition = s_guiMatrixInv * guiPosition;
+		guiPosition = s_guiMatrixInv.MultiplyPoint(guiPosition);
 
 		return p_rect.Contains(guiPosition);
 	}

@@ -26,7 +26,7 @@ public class FBScreen
     }
 
     public static void SetAspectRatio(int width,int height) {
-        int newWidth = Screen.height / height * width;
+        int newWidth = Screen.height * width / height;
         Screen.SetResolution(newWidth, Screen.height, Screen.fullScreen);
     }
 }
