@@ -79,11 +79,13 @@ public class PictureVideoPlayer : UnityEngine.MonoBehaviour {
             if (m_streams[i].error != null) {
               m_isFailed = true;
               UnityEngine.Debug.Log("PictureVideoPlayer: Clip: " + m_streams[i].error);
+              m_streams[i].Dispose();
             } else if (UnityEngine.Application.loadedLevelName == "Menu" && m_lastTexLoadFrame + TEX_IDLE_FRAMES < UnityEngine.Time.frameCount) {
               // prevent memory overflow
               m_textures[i] = m_streams[i].texture;
               UnityEngine.Object.DontDestroyOnLoad(m_textures[i]);
               m_lastTexLoadFrame = UnityEngine.Time.frameCount;
+              m_streams[i].Dispose();
             } else {
               loadedTexCount++;
             }
@@ -95,7 +97,7 @@ public class PictureVideoPlayer : UnityEngine.MonoBehaviour {
         int freeStreams = MAX_STREAMS - loadingStreamCount;
         if (freeStreams > 0) {
           for (int i = 0; i < freeStreams && lastLoadedStreamIndex + i < m_streams.Length; i++) {
-            m_streams[i + lastLoadedStreamIndex] = new UnityEngine.WWW(m_folderURL + "/" + (i + lastLoadedStreamIndex) + ".jpg");
+            m_streams[i + lastLoadedStreamIndex] = new UnityEngine.WWW(m_folderURL + (i + lastLoadedStreamIndex) + ".jpg");
           }
         }
       } else if (loadingStreamCount == 0 && loadedTexCount == 0) {
@@ -157,7 +159,7 @@ public class PictureVideoPlayer : UnityEngine.MonoBehaviour {
   private void Update() {
     if (!m_allClipsLoaded && m_lastRefreshTime + REFRESH_TIME < UnityEngine.Time.realtimeSinceStartup) {
       for (int i = 0; i < m_clipList.Length; i++) {
-        if (!m_clipList[i].m_isReady) {
+        if (!m_clipList[i].m_isReady && !m_clipList[i].m_isFailed) {
           m_clipList[i].UpdateLoadingState();
           break;
         } else if (i == m_clipList.Length - 1) {

@@ -80,7 +80,7 @@ public static class WebDatabase
 	/// </summary>
 	public static float Progress
 	{
-		get { return s_runningRequest == null || s_runningRequest.isDone ? 1f : 0f; }
+		get { return s_runningRequest == null ? 1f : s_runningRequest.progress; }
 	}
 
 	#endregion

@@ -72,11 +72,13 @@ public class WebRequestRetryHandler : MonoBehaviour, IWebRequestRetryHandler {
           return;
         } else if (!string.IsNullOrEmpty(reqs.www.error)) {
           // retry
+          reqs.www.Dispose();
           reqs.www = null;
           m_nextRequestTime = Time.realtimeSinceStartup + Mathf.Min(RETRY_OFFSET_MAX, RETRY_OFFSET_MIN * m_failCount);
           m_failCount++;
           break;
         } else {
+          reqs.www.Dispose();
           reqs.www = null;
           m_packetsToSend--;
           m_failCount = 0;

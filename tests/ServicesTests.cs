@@ -65,6 +65,8 @@ public class ServicesTests
 		{
 			Assert.Equal(cycle[(start + i) % 3], changes[i]); // after the intro comes the intro again: the streamed clips have no pictures
 		}
+		// each of the four streamed clips was tried, though the one before it failed (at most three streams a clip at once)
+		Assert.True(Regex.Matches(output, "PictureVideoPlayer: Clip: ").Count >= 4, output);
 	}
 
 	[Fact]

@@ -10,12 +10,15 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public sealed class WWW
+	public sealed class WWW : IDisposable
 	{
 		private static readonly HttpClient s_client = new HttpClient();
 		private static int s_openRequests;
+		// hosts whose lookup failed: not asked for again, as the device's resolver keeps a failed lookup
+		private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> s_unknownHosts = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
 
 		private volatile bool m_isDone;
+		private volatile float m_progress;
 		private byte[] m_bytes;
 		private string m_error;
 		private Texture2D m_texture;
@@ -52,6 +55,7 @@ namespace UnityEngine
 
 		public string url { get; }
 		public bool isDone => m_isDone;
+		public float progress => m_isDone ? 1f : m_progress;
 		public string error => m_isDone ? m_error : null;
 		public string text => m_isDone && m_bytes != null ? Encoding.UTF8.GetString(m_bytes) : "";
 
@@ -64,15 +68,44 @@ namespace UnityEngine
 			}
 		}
 
+		// frees the downloaded data (the request goes on in the background if it is still running)
+		public void Dispose()
+		{
+			m_bytes = null;
+			m_texture = null;
+		}
+
 		private async Task Request(WWWForm p_form)
 		{
+			string host = new Uri(url).Host;
 			try
 			{
-				using (HttpResponseMessage response = p_form == null ? await s_client.GetAsync(url) : await s_client.PostAsync(url, new FormUrlEncodedContent(p_form.m_fields)))
+				if (s_unknownHosts.TryGetValue(host, out string unknown)) { throw new HttpRequestException(unknown); }
+				using HttpRequestMessage request = new HttpRequestMessage(p_form == null ? HttpMethod.Get : HttpMethod.Post, url);
+				if (p_form != null) { request.Content = new FormUrlEncodedContent(p_form.m_fields); }
+				using (HttpResponseMessage response = await s_client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
 				{
-					m_bytes = await response.Content.ReadAsByteArrayAsync();
+					// read in parts, so that progress follows the download
+					long? length = response.Content.Headers.ContentLength;
+					MemoryStream bytes = new MemoryStream();
+					using (Stream stream = await response.Content.ReadAsStreamAsync())
+					{
+						byte[] buffer = new byte[8192];
+						int read;
+						while ((read = await stream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+						{
+							bytes.Write(buffer, 0, read);
+							if (length > 0) { m_progress = (float)bytes.Length / length.Value; }
+						}
+					}
+					m_bytes = bytes.ToArray();
 					if (!response.IsSuccessStatusCode) { m_error = (int)response.StatusCode + " " + response.ReasonPhrase; }
 				}
+			}
+			catch (HttpRequestException e) when (e.InnerException is System.Net.Sockets.SocketException s && s.SocketErrorCode == System.Net.Sockets.SocketError.HostNotFound)
+			{
+				s_unknownHosts[host] = e.Message;
+				m_error = e.Message;
 			}
 			catch (Exception e)
 			{

@@ -98,6 +98,7 @@ public class AD_AdsManager {
 	}
 	
 	public void OnLevelWasLoaded(AD_ELevelType p_levelType) {
+		m_isAdExpanded = false;
 		if(m_worker != null) {
 			m_worker.StopAllCoroutines();
 			GameObject.Destroy(m_worker.gameObject);

@@ -9,7 +9,7 @@ public static class DB
 	public static Action<DBVarType> OnSave { get; set; } //If value != null then it is called after any success save
 
 	private static string databaseFileName {
-		get { return Application.persistentDataPath + "/"; }
+		get { return Application.persistentDataPath + "/localDatabase.txt"; }
 	}
 
 	private static string databaseFileURL {
@@ -28,7 +28,7 @@ public static class DB
 			for(int i = 0; i < entries.Length; ++i) {
 				string[] keyValue = entries[i].Split(';');
 				if(keyValue.Length == 2) {
-					m_localFile.Add(keyValue[0], keyValue[1]);
+					m_localFile.Add(keyValue[0], Uri.UnescapeDataString(keyValue[1]));
 				} else {
 					Debug.LogError("DB: LoadLocalFile: syntax error while parsing local database file at '..." + entries[i] + "...'!");
 				}
@@ -161,7 +161,7 @@ public static class DB
 			}
 			sb.Append(entry.Key);
 			sb.Append(";");
-			sb.Append(entry.Value);
+			sb.Append(Uri.EscapeDataString(entry.Value));
 		}
 		
 		UtilityPlatformIO.SaveToFile(databaseFileName, sb.ToString());
