@@ -55,6 +55,8 @@ public class GUIWindowPopupUpload : GUIMyWindowPopupBtnActionBase
 				m_editor.RightWindow.SetPopup(new LE_GUIWindowPopupSimple(m_editor, m_conf, m_conf.PopupRectNormal, "Level Uploaded",
 					new GUIMyText(m_conf.PopupRectNormal, "'" + m_levelName + "' is now in the community levels.", m_conf.PopupTextStyle), MyConst.ButtonNames.OK));
 			}
+			data.Dispose();
+			meta.Dispose();
 			Object.Destroy(p_worker.gameObject);
 		});
 	}

@@ -152,7 +152,7 @@ public class GameTests
 	{
 		GUILevelBase trick = new GUITrickLevel(), race = new GUIRaceLevel();
 		Assert.True(trick.isBetterScore(100, 200));
-		Assert.True(trick.isBetterScore(200, 200));
+		Assert.False(trick.isBetterScore(200, 200)); // a tie is no new record
 		Assert.False(trick.isBetterScore(200, 100));
 		Assert.True(race.isBetterScore(200, 100));
 		Assert.False(race.isBetterScore(100, 200));

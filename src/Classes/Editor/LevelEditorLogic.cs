@@ -73,6 +73,10 @@ public class LevelEditorLogic : MonoBehaviour
 				{
 					StartCoroutine(LateLoad(loadEvent, p_data, loadingPopup));
 				}
+				else
+				{
+					ShowPopup(m_conf.PopupRectNormal, "No saved level found!", "You first need to save a level!\nNo saved level was found!\nIn the webplayer the level must be in the clipboard!");
+				}
 			});			
 		}
 		else
@@ -279,7 +283,7 @@ public class LevelEditorLogic : MonoBehaviour
 			if(player != null)
 			{
 				RaycastHit hitInfo;
-				if (Physics.Raycast(new Ray(Vector3.up * 1000f, Vector3.down), out hitInfo))
+				if (Physics.Raycast(new Ray(player.transform.position + Vector3.up * 1000f, Vector3.down), out hitInfo))
 				{
 					Camera.main.transform.position = hitInfo.point + Vector3.up * 50f;
 				}

@@ -116,6 +116,7 @@ public static class LevelLogicLoadSave
 				string dataAsString = www.text;
 				ParseDataString(result, pathData, dataAsString, p_isComputeFileHash);
 			}
+			www.Dispose();
 		}
 
 		string pathMeta = p_fileNameWithoutExtension + ".lvl2";
@@ -128,6 +129,7 @@ public static class LevelLogicLoadSave
 				string metaAsString = www.text;
 				ParseMetaString(result, pathMeta, metaAsString, p_isComputeFileHash);
 			}
+			www.Dispose();
 		}
 		
 		p_onLoaded(result);

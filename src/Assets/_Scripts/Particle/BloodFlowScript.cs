@@ -23,7 +23,8 @@ public class BloodFlowScript : MonoBehaviour
 		
 		if (m_BloodPlanes != null)
 			foreach (GameObject planePlane in m_BloodPlanes)
-				planePlane.GetComponent<Renderer>().material.color = color;
+				if (planePlane != null)
+					planePlane.GetComponent<Renderer>().material.color = color;
 	}
 
     private void DrawBlood()

@@ -28,7 +28,6 @@ public class CombineCombinedMeshes : MonoBehaviour {
                 if ((wBounds[iBounds].Contains(rendered.bounds.min)) && (wBounds[iBounds].Contains(rendered.bounds.max)))
                 { 
                     rendered.gameObject.transform.parent = BoundingVolumes[iBounds].transform;
-                    Object.Destroy(wBuildings[iBuild]);
                     wBuildings[iBuild] = null;
                     break;
                 }

@@ -287,7 +287,7 @@ public abstract class GUILevelBase : GUIBase
 		if(this is GUIRaceLevel)
 			return (pOldScore == -1 || pOldScore > pNewScore);
 		else
-			return (pOldScore == -1 || !(pOldScore > pNewScore));
+			return (pOldScore == -1 || pOldScore < pNewScore);
 
 	}
 	#endregion
@@ -705,7 +705,7 @@ public abstract class GUILevelBase : GUIBase
 			{
 
 				//Search where to put the local score:
-				for(int i = 1; i < 10; i++)
+				for(int i = 0; i < 10; i++)
 				{
 					int localScore = DB.GetInt(DBVars.LocalScore(highscoresTableName,i));
 
@@ -847,8 +847,11 @@ public abstract class GUILevelBase : GUIBase
 	/// </summary>
 	public void RestartLevel()
 	{
-		float playtime = DB.GetFloat(DBVars.OverallPlaytime) + Time.timeSinceLevelLoad;
-		DB.SetFloat(DBVars.OverallPlaytime,playtime);
+		if(!GUILevelBase.s_isLevelFinished)
+		{
+			float playtime = DB.GetFloat(DBVars.OverallPlaytime) + Time.timeSinceLevelLoad;
+			DB.SetFloat(DBVars.OverallPlaytime,playtime);
+		}
 
 		if(GUILevelBase.s_levelAchievements != null) GUILevelBase.s_levelAchievements.RestartLevel();
 		this.LoadScene(Application.loadedLevelName);

@@ -75,7 +75,7 @@ public class GhostData
 			m_isDownloading = true;
 
 			string cachedReplayData;
-			if (s_cachedGhosts.TryGetValue(TableName + Name + Score, out cachedReplayData))
+			if (s_cachedGhosts.TryGetValue(TableName + ";" + Name + ";" + Score, out cachedReplayData))
 			{
 				ReplayData = cachedReplayData;
 			}
@@ -100,7 +100,7 @@ public class GhostData
 					else if (serverAnswer.Length > 5)
 					{
 						ReplayData = serverAnswer;
-						s_cachedGhosts[TableName + Name + Score] = serverAnswer;
+						s_cachedGhosts[TableName + ";" + Name + ";" + Score] = serverAnswer;
 					}
 					else
 					{
