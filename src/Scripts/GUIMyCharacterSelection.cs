@@ -26,10 +26,10 @@ public class GUIMyCharacterSelection : GUIMySelectionBase
 
 		// create buy button
 		Rect buyButtonRect = new Rect(imageOverlayRect);
-		buyButtonRect.width = MyConst.POSITION_BUTTON_SIZE;
-		buyButtonRect.height = MyConst.POSITION_BUTTON_SIZE;
-		buyButtonRect.x = imageOverlayRect.center.x - (MyConst.POSITION_BUTTON_SIZE * 0.5f);
-		buyButtonRect.y = imageOverlayRect.yMax - (MyConst.POSITION_BUTTON_SIZE * 0.5f);
+		buyButtonRect.width = MyConst.BTN_SIZE_CIRCLE;
+		buyButtonRect.height = MyConst.BTN_SIZE_CIRCLE;
+		buyButtonRect.x = imageOverlayRect.center.x - (MyConst.BTN_SIZE_CIRCLE * 0.5f);
+		buyButtonRect.y = imageOverlayRect.yMax - (MyConst.BTN_SIZE_CIRCLE * 0.5f);
 		m_unlockBtn = new GUIMyButton(buyButtonRect, string.Empty, null, true, "v3_btn_buy");
 
 		// set initial selected index

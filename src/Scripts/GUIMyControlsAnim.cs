@@ -189,10 +189,10 @@ public class GUIMyControlsAnim : GUIMyElement
 					float width = mDescTex[i].width;
 					float height = mDescTex[i].height;
 					
-					if (slideTop + height + (MyConst.POSITION_BUTTON_SIZE * 0.5f) > MyConst.SCREEN_HEIGHT)
+					if (slideTop + height + (MyConst.BTN_SIZE_CIRCLE * 0.5f) > MyConst.SCREEN_HEIGHT)
 					{
 						// get to container's bottom (3 things: height, y-pos and width correction)
-						float heightCorr = MyConst.SCREEN_HEIGHT - slideTop - (MyConst.POSITION_BUTTON_SIZE * 0.5f);
+						float heightCorr = MyConst.SCREEN_HEIGHT - slideTop - (MyConst.BTN_SIZE_CIRCLE * 0.5f);
 						width *= (heightCorr / height);
 						height = heightCorr;
 					}

@@ -88,7 +88,7 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 	private void InitRects()
 	{
 		float levelWidth = 0;
-		float levelHeight = MyConst.Rects.LEVEL_BOX_RECT.height - 39 - MyConst.POSITION_BUTTON_SIZE - 5 - MyConst.Rects.COIN_INDICATOR_SIZE;
+		float levelHeight = MyConst.Rects.LEVEL_BOX_RECT.height - 39 - MyConst.BTN_SIZE_CIRCLE - 5 - MyConst.Rects.COIN_INDICATOR_SIZE;
 		// this ratio is dependent on the actual size of the image and will NOT change when changing letter image sizes as long as they keep the ratio
 		levelWidth = 1.328125f * levelHeight;
 

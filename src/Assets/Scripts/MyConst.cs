@@ -26,7 +26,6 @@ public static class MyConst {
 	public const int BTN_WIDTH_POPUP = 135;
 	public const int BTN_HEIGHT = 60;
 	public const int BTN_SIZE_CIRCLE = 95;
-	public const int POSITION_BUTTON_SIZE = 95;
 	public const int ICON_SIZE_CIRCLE = 55;
 	public const int STAR_GOLD_SIZE_LEVEL_PREVIEW = 65;
 	public const int MISSION_DESCR_WIDTH = 320;
@@ -386,7 +385,6 @@ public static class MyConst {
 	}
 	
 	public static class Rects {
-		public const int BTN_SIZE = 95;
 		public const int COIN_INDICATOR_SIZE = 40;
 		private static Rect s_listPopupRect;
 		public static Rect LIST_POPUP_RECT {
@@ -776,11 +774,6 @@ public static class MyConst {
 		
 		public const string SCROLL_DOWN_BUTTON = "verticalscrollbardownbutton";
 		public const string SCROLL_UP_BUTTON = "verticalscrollbarupbutton";
-	}
-	public static class Skins {
-		public const string V3_BTN_ACCEPT = Styles.BUTTON_ACCEPT, V3_BTN_CLOSE = Styles.BUTTON_CLOSE, V3_BTN_HELP = Styles.BUTTON_HELP, V3_BTN_HELP_RED = Styles.BUTTON_HELP_RED,
-			V3_BTN_HIGHLIGHTED_SMALL_TEXT = Styles.BUTTON_HIGHLIGHTED_SMALL_TEXT, V3_BTN_HOME = Styles.BUTTON_HOME, V3_BTN_PLAY = Styles.BUTTON_PLAY, V3_BTN_RESTART = Styles.BUTTON_RESTART,
-			V3_BTN_SETTINGS = Styles.BUTTON_SETTINGS, V3_INPUT_BOX_LABEL = Styles.INPUT_BOX_LABEL, V3_POPUP_TEXT_BIG = Styles.POPUP_TEXT_BIG;
 	}
 	
 	public static class Messages {

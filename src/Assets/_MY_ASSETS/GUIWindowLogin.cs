@@ -98,7 +98,7 @@ public class GUIWindowLogin : GUIMyWindowBase
 
         Rect rect = NameInputRect;
         // NAME
-        mNameSetPlayerName = new GUIMyInputBox(rect, string.Empty, MyConst.Skins.V3_INPUT_BOX_LABEL);
+        mNameSetPlayerName = new GUIMyInputBox(rect, string.Empty, MyConst.Styles.INPUT_BOX_LABEL);
         mNameSetPlayerName.mMaxLength = 22;
         mSetPlayerNameUI.Add(mNameSetPlayerName);
 
@@ -114,7 +114,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                                                              "submit ghosts & replays" + "\n" +
                                                              "rate levels" + "\n" +
                                                              "see friend's scores, ghosts & replays");
-        }, true, MyConst.Skins.V3_BTN_HELP));
+        }, true, MyConst.Styles.BUTTON_HELP));
         
         title.rect = GetFixedBgBogRect(new Rect(rect.xMin, rect.yMin, infoBtnRect.xMax - rect.xMin, rect.height));
         
@@ -124,9 +124,9 @@ public class GUIWindowLogin : GUIMyWindowBase
         mSetPlayerNameUI.Add(new GUIMyButton(leftBtn, string.Empty, delegate()
         {
             m_onClose();
-        }, true, MyConst.Skins.V3_BTN_CLOSE));
+        }, true, MyConst.Styles.BUTTON_CLOSE));
 
-        mSetPlayerNameUI.Add(new GUIMyButton(rightBtn, string.Empty, onSetPlayerNameWithGeneratedPassword, true, MyConst.Skins.V3_BTN_ACCEPT));
+        mSetPlayerNameUI.Add(new GUIMyButton(rightBtn, string.Empty, onSetPlayerNameWithGeneratedPassword, true, MyConst.Styles.BUTTON_ACCEPT));
 
         Rect backBtnRect = new Rect(MyConst.Rects.BACK_BUTTON);
         backBtnRect.xMin = 10;
@@ -148,14 +148,14 @@ public class GUIWindowLogin : GUIMyWindowBase
         nameInputRect.x -= nameInputRect.width * 0.4f * 0.5f;
         nameInputRect.width *= 1.4f;
 
-        mNameLogin = new GUIMyInputBox(nameInputRect, "Name:", MyConst.Skins.V3_INPUT_BOX_LABEL, 0.2857143f);
+        mNameLogin = new GUIMyInputBox(nameInputRect, "Name:", MyConst.Styles.INPUT_BOX_LABEL, 0.2857143f);
         mNameLogin.mMaxLength = 22;
         mLoginUI.Add(mNameLogin);
 
         var passInputRect = nameInputRect;
         passInputRect.y += (10 + nameInputRect.height);
 
-        mPass = new GUIMyInputBox(passInputRect, "Secret:", MyConst.Skins.V3_INPUT_BOX_LABEL, 0.2857143f);
+        mPass = new GUIMyInputBox(passInputRect, "Secret:", MyConst.Styles.INPUT_BOX_LABEL, 0.2857143f);
         mLoginUI.Add(mPass);
 
         Rect infoBtnRect = passInputRect;
@@ -169,7 +169,7 @@ public class GUIWindowLogin : GUIMyWindowBase
             UtilityGUI.ShowInfoPopupBig(this, "What Is Secret?", "A secret key is assigned to use the same name on different devices."
                                         + "\n\n" +
                                         "If you have a player name on another device then start the game on that device and click on the 'Player Account' button in the 'Play' menu to see your secret.");
-        }, true, MyConst.Skins.V3_BTN_HELP));
+        }, true, MyConst.Styles.BUTTON_HELP));
         title.rect = GetFixedBgBogRect(new Rect(nameInputRect.xMin, nameInputRect.yMin, infoBtnRect.xMax - nameInputRect.xMin, passInputRect.yMax - nameInputRect.yMin));
 
         Rect leftBtn, rightBtn;
@@ -179,12 +179,12 @@ public class GUIWindowLogin : GUIMyWindowBase
         {
             mSetPlayerNameUI.isDrawn = true;
             mLoginUI.isDrawn = false;
-        }, true, MyConst.Skins.V3_BTN_CLOSE));
+        }, true, MyConst.Styles.BUTTON_CLOSE));
 
         mLoginUI.Add(new GUIMyButton(rightBtn, string.Empty, delegate()
         {
             OnLoginBtn(mNameLogin.mInputText, mPass.mInputText, true);
-        }, true, MyConst.Skins.V3_BTN_ACCEPT));
+        }, true, MyConst.Styles.BUTTON_ACCEPT));
     }
     private void RebuildPlayerAccount()
     {
@@ -195,7 +195,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         string name = "Name: " + DB.GetString(DBVars.AccountName);
         string pass = "Secret: " + DB.GetString(DBVars.AccountPass);
 
-        GUIStyle nameTextStyle = MyConst.FBGUISkin.GetStyle(MyConst.Skins.V3_INPUT_BOX_LABEL);
+        GUIStyle nameTextStyle = MyConst.FBGUISkin.GetStyle(MyConst.Styles.INPUT_BOX_LABEL);
         var contentRect = nameTextStyle.CalcScreenSize(Vector2.Max(nameTextStyle.CalcSize(new GUIContent(name)), nameTextStyle.CalcSize(new GUIContent(pass))));
         float uiWidth = contentRect.x;
 
@@ -217,10 +217,10 @@ public class GUIWindowLogin : GUIMyWindowBase
            UtilityGUI.ShowInfoPopupBig(this, "What Is Secret?", "A secret key is assigned to use the same player name on different devices."
                                          + "\n\n" +
                                          "If you want to keep your player name after reinstalling the game write down your secret.");
-       }, true, MyConst.Skins.V3_BTN_HELP));
+       }, true, MyConst.Styles.BUTTON_HELP));
 
         background.rect = GetFixedBgBogRect(new Rect(nameRect.xMin - 30f, nameRect.yMin, Mathf.Max(nameRect.xMax + 10f, infoBtnRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
-        Rect backBtnRect = new Rect(background.rect.center.x - MyConst.Rects.BTN_SIZE * 0.5f, background.rect.yMax - MyConst.Rects.BTN_SIZE * 0.5f, MyConst.Rects.BTN_SIZE, MyConst.Rects.BTN_SIZE);
+        Rect backBtnRect = new Rect(background.rect.center.x - MyConst.BTN_SIZE_CIRCLE * 0.5f, background.rect.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         if (!WebDatabase.IsFacebookLogin && !WebDatabase.IsNamePassLogin)
         {
             Rect errorBtnRect = new Rect(backBtnRect);
@@ -229,7 +229,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                 AddElement(new GUIMyButton(errorBtnRect, string.Empty, delegate()
                 {
                     UtilityGUI.ShowErrorPopupBig(this, "Error", mLoginError + "\n\nYou are offline, cannot submit highscores, ghosts & replays!");
-                }, true, MyConst.Skins.V3_BTN_HELP_RED));
+                }, true, MyConst.Styles.BUTTON_HELP_RED));
             }
             else // we're not logged-in and no error occurred, we're logged-out for some reason
             {
@@ -245,17 +245,17 @@ public class GUIWindowLogin : GUIMyWindowBase
             var relogBtn = new GUIMyButton(errorBtnRect, string.Empty, delegate()
             {
                 OnLoginBtn(DB.GetString(DBVars.AccountName), DB.GetString(DBVars.AccountPass), true);
-            }, true, MyConst.Skins.V3_BTN_RESTART);
+            }, true, MyConst.Styles.BUTTON_RESTART);
             AddElementWithIcon(relogBtn, MyConst.Textures.MF_ICON_STAR, 10f);
         }
 
-        AddElement(new GUIMyText(nameRect, name, MyConst.Skins.V3_INPUT_BOX_LABEL));
-        AddElement(new GUIMyText(passRect, pass, MyConst.Skins.V3_INPUT_BOX_LABEL));
+        AddElement(new GUIMyText(nameRect, name, MyConst.Styles.INPUT_BOX_LABEL));
+        AddElement(new GUIMyText(passRect, pass, MyConst.Styles.INPUT_BOX_LABEL));
 
         AddElement(new GUIMyButton(backBtnRect, string.Empty, delegate()
         {
             m_onClose();
-        }, true, MyConst.Skins.V3_BTN_HOME));
+        }, true, MyConst.Styles.BUTTON_HOME));
     }
 
     private Rect GetFixedBgBogRect(Rect p_content)
@@ -264,7 +264,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         p_content.yMin -= 39 + 5;
 
         p_content.xMax += 30;
-        p_content.yMax += MyConst.Rects.BTN_SIZE * 0.5f + 10 + 5;
+        p_content.yMax += MyConst.BTN_SIZE_CIRCLE * 0.5f + 10 + 5;
 
         return p_content;
     }

@@ -28,16 +28,16 @@ public class GUIWindowMain : GUIMyWindowBase
         float Y = MyConst.SCREEN_HEIGHT - 60 - 5;
 
         float newW = 166.25f;
-        Rect setR = new Rect((MyConst.SCREEN_WIDTH - MyConst.Rects.BTN_SIZE) * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.Rects.BTN_SIZE - 10, MyConst.Rects.BTN_SIZE, MyConst.Rects.BTN_SIZE);
+        Rect setR = new Rect((MyConst.SCREEN_WIDTH - MyConst.BTN_SIZE_CIRCLE) * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         Rect playR = new Rect((MyConst.SCREEN_WIDTH - newW) * 0.5f, setR.yMin - newW - 5f, newW, newW);
 
-        AddElement(new GUIMyButton(playR, "Play", OnPlayButtonClick, true, MyConst.Skins.V3_BTN_PLAY));
-        AddElement(new GUIMyButton(setR, "Settings", OnSettingsButtonClick, true, MyConst.Skins.V3_BTN_SETTINGS));
+        AddElement(new GUIMyButton(playR, "Play", OnPlayButtonClick, true, MyConst.Styles.BUTTON_PLAY));
+        AddElement(new GUIMyButton(setR, "Settings", OnSettingsButtonClick, true, MyConst.Styles.BUTTON_SETTINGS));
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, X, Y), "Credits", OnCreditsButtonClick));
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(-1, X, Y), "Controls", OnControlsButtonClick));
 
         float creditsX = MyConst.SCREEN_WIDTH - 190 - 10;
-        AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, creditsX, Y), "More Games", UtilityPlatform.MoreGamesBtn, true, MyConst.Skins.V3_BTN_HIGHLIGHTED_SMALL_TEXT));
+        AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, creditsX, Y), "More Games", UtilityPlatform.MoreGamesBtn, true, MyConst.Styles.BUTTON_HIGHLIGHTED_SMALL_TEXT));
 
         Rect logoRect = new Rect(creditsX - 190f, 1, 1, 1);
         logoRect.width = MyConst.SCREEN_WIDTH - logoRect.xMax;

@@ -20,11 +20,11 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
     {
         base.Rebuild();
 
-        Rect backRect = new Rect(MyConst.Rects.CHARACTER_IMAGE_RECT.xMin - MyConst.Rects.BTN_SIZE * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.Rects.BTN_SIZE - 10, MyConst.Rects.BTN_SIZE, MyConst.Rects.BTN_SIZE);
+        Rect backRect = new Rect(MyConst.Rects.CHARACTER_IMAGE_RECT.xMin - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         m_uiContainer.Add(new GUIMyButton(backRect, string.Empty, delegate()
         {
             GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN);
-        }, true, MyConst.Skins.V3_BTN_HOME));
+        }, true, MyConst.Styles.BUTTON_HOME));
         m_uiContainer.Add(new GUIMyButton(UtilityGUI.GetButtonRect(0, MyConst.SCREEN_WIDTH - 190 - 10, MyConst.SCREEN_HEIGHT - 60 - 5), MyConst.ButtonNames.PLAYER_ACCOUNT, delegate() { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.LOGIN); }));
         m_uiContainer.Add(new GUIMyCharacterSelection(m_parent, this));
         RebuildLevelSelection();

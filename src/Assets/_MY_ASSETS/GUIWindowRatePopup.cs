@@ -8,7 +8,7 @@ public class GUIWindowRatePopup : GUIWindowPopupCircleButtons
     {
         Rect textRect = MyConst.MF_POPUP_WIDE_RECT;
         AddElement(new GUIMyText(textRect, "You like the game?" + "\n" +
-                                           "Why not rate it?" + "\n\n\n\n\n", MyConst.Skins.V3_POPUP_TEXT_BIG));
+                                           "Why not rate it?" + "\n\n\n\n\n", MyConst.Styles.POPUP_TEXT_BIG));
 
         Rect noThanksRect = new Rect(0, 0, 190, 60);
         noThanksRect.center = new Vector2(textRect.center.x - 190 - 20, textRect.yMax - 10 - 30);
@@ -46,7 +46,7 @@ public class GUIWindowRatePopup : GUIWindowPopupCircleButtons
             AddElement(new GUIMyButton(buyBtnRect, "<size=21>" + MyConst.ButtonNames.UNLOCK_ALL_LONG + "</size>", delegate()
             {
                 DatabaseHelper.OnUnlockAllButtonClick(UtilityGUI.ShowLoadingPopup(p_parent, this));
-            }, true, MyConst.Skins.V3_BTN_HIGHLIGHTED_SMALL_TEXT));
+            }, true, MyConst.Styles.BUTTON_HIGHLIGHTED_SMALL_TEXT));
         }
         else if(MyConst.IsAds)
         {
@@ -55,7 +55,7 @@ public class GUIWindowRatePopup : GUIWindowPopupCircleButtons
             AddElement(new GUIMyButton(buyBtnRect, "Remove Ads", delegate()
             {
                 DatabaseHelper.OnRemoveAdsButtonClick(UtilityGUI.ShowLoadingPopup(p_parent, this));
-            }, true, MyConst.Skins.V3_BTN_HIGHLIGHTED_SMALL_TEXT));
+            }, true, MyConst.Styles.BUTTON_HIGHLIGHTED_SMALL_TEXT));
         }
     }
 }

@@ -163,11 +163,11 @@ public abstract class GUIMyWindowBase
 	// two round buttons side by side, centered on the bottom edge of the box
 	protected void GetBackAndAcceptButtonRects(Rect p_boxRect, out Rect o_backBtnRect, out Rect o_acceptBtnRect)
 	{
-		o_backBtnRect = new Rect(0f, 0f, MyConst.Rects.BTN_SIZE, MyConst.Rects.BTN_SIZE);
-		o_backBtnRect.center = new Vector2(p_boxRect.center.x - (MyConst.Rects.BTN_SIZE + 10f) * 0.5f, p_boxRect.yMax);
+		o_backBtnRect = new Rect(0f, 0f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
+		o_backBtnRect.center = new Vector2(p_boxRect.center.x - (MyConst.BTN_SIZE_CIRCLE + 10f) * 0.5f, p_boxRect.yMax);
 
 		o_acceptBtnRect = new Rect(o_backBtnRect);
-		o_acceptBtnRect.x += MyConst.Rects.BTN_SIZE + 10f;
+		o_acceptBtnRect.x += MyConst.BTN_SIZE_CIRCLE + 10f;
 	}
 
 	#endregion

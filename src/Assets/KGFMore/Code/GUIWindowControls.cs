@@ -21,7 +21,7 @@ public class GUIWindowControls : GUIMyWindowBase
         Matrix4x4 moveMatrix = Matrix4x4.TRS(new Vector3(-moveX, moveY, 0), Quaternion.identity, Vector3.one);
         element.mGUIMatrix = moveMatrix;
         AddElement(element);
-        AddElement(new GUIMyControlSettingsMobile(new Rect(element.rect.xMax - moveX + MyConst.POSITION_BUTTON_SIZE * 0.5f + 10f, 10f, MyConst.SCREEN_WIDTH - 20f - (element.rect.xMax - moveX + MyConst.POSITION_BUTTON_SIZE * 0.5f), MyConst.SCREEN_HEIGHT - 20f), true));
+        AddElement(new GUIMyControlSettingsMobile(new Rect(element.rect.xMax - moveX + MyConst.BTN_SIZE_CIRCLE * 0.5f + 10f, 10f, MyConst.SCREEN_WIDTH - 20f - (element.rect.xMax - moveX + MyConst.BTN_SIZE_CIRCLE * 0.5f), MyConst.SCREEN_HEIGHT - 20f), true));
         //------------------------------------------------------------------------------------------------------------------
 
         //back button
