@@ -24,7 +24,7 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase {
 
   public GUIWindowPopupCircleButtons(GUIMyISoundHandler p_sound, Rect p_rect, string p_headLine, GUIMyElementBase p_content, 
       ButtonType[] p_buttons, GUIMyBoxWithHeading.Size p_headLineSize) : base(p_sound) {
-    if (p_content != null && p_content is GUIMyText) {
+    if (p_content is GUIMyText) {
       GUIMyText txt = (GUIMyText)p_content;
       GUIStyle style = MyConst.FBGUISkin.GetStyle(txt.m_style);
       GUIContent c = new GUIContent(txt.text);
@@ -41,24 +41,20 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase {
     m_bgBox = new GUIMyBoxWithHeading(p_rect, p_headLine, p_headLineSize);
     AddElement(m_bgBox);
 
-    float buttonBaseYPos;
-    buttonBaseYPos = p_rect.yMax - 47.5f;
+    float buttonBaseYPos = p_rect.yMax - 47.5f;
     float buttonBaseXPos;
     if (p_buttons.Length % 2 == 0) {
-      buttonBaseXPos = 0.5f * (p_rect.xMin + p_rect.xMax - 10f) - 95f - (0.5f * p_buttons.Length - 1f) * 105f;
+      buttonBaseXPos = 0.5f * (p_rect.xMin + p_rect.xMax - 10f) - MyConst.BTN_SIZE_CIRCLE - (0.5f * p_buttons.Length - 1f) * 105f;
     } else {
-      buttonBaseXPos = 0.5f * (p_rect.xMin + p_rect.xMax - 95f) - 0.5f * (p_buttons.Length - 1) * 105f;
+      buttonBaseXPos = 0.5f * (p_rect.xMin + p_rect.xMax - MyConst.BTN_SIZE_CIRCLE) - 0.5f * (p_buttons.Length - 1) * 105f;
     }
 
     for (int i = 0; i < p_buttons.Length; i++) {
-      Rect r = new Rect(buttonBaseXPos + i * 105, buttonBaseYPos, 95f, 95f);
-      Action a = null;
-      a += Close;
-      m_btnActions.Add(p_buttons[i], a);
+      Rect r = new Rect(buttonBaseXPos + i * 105, buttonBaseYPos, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
+      m_btnActions.Add(p_buttons[i], Close);
       ButtonType btnTypeCopy = p_buttons[i];
       GUIMyButton btn = new GUIMyButton(r, "", delegate() {
-        Action btnAction;
-        btnAction = m_btnActions[btnTypeCopy];
+        Action btnAction = m_btnActions[btnTypeCopy];
         if (btnAction != null) {
           btnAction();
         }
@@ -97,11 +93,9 @@ public class GUIWindowPopupCircleButtons : GUIMyWindowPopupBase {
   }
 
   public void AddOnButtonFunction(ButtonType p_btnType, GUIMyButton.ButtonFunction p_function) {
-    Action popupAction = m_btnActions[p_btnType];
-    popupAction += delegate() {
+    m_btnActions[p_btnType] += delegate() {
       p_function();
     };
-    m_btnActions[p_btnType] = popupAction;
   }
 
   public override void Update() {

@@ -7,7 +7,7 @@ public abstract class GUIWindowPopupSimpleBase : GUIMyWindowPopupBtnActionBase
 	#region constructor
 
 	public GUIWindowPopupSimpleBase(GUIBase parent, GUIMyWindowBase parentWindow, Rect rect, string headLine, GUIMyElementBase content, string[] buttonNames, string headLineStyle)
-		: base(parent, rect, buttonNames, 10.0f, 60.0f, 135.0f)
+		: base(parent, rect, buttonNames, MyConst.PADDING, MyConst.BTN_HEIGHT, MyConst.BTN_WIDTH_POPUP)
 	{
 		parentWindow.SetPopup(this);
 

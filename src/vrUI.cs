@@ -242,9 +242,9 @@ public class vrUI : MonoBehaviour {
         if (terrainCollider.Raycast(new Ray(pos - offset, Vector3.down), out hit, float.MaxValue)) {
           terrainBack = hit.point.y;
         }
-        Quaternion additionlRot = Quaternion.identity;
+        Quaternion additionalRot = Quaternion.identity;
         if (terrainFront > terrainBack) {
-          additionlRot = Quaternion.Euler(0f, 180f, 0f);
+          additionalRot = Quaternion.Euler(0f, 180f, 0f);
           offset = -offset;
         }
         if (terrainFront != float.MaxValue && terrainBack != float.MaxValue) {
@@ -252,7 +252,7 @@ public class vrUI : MonoBehaviour {
         }
 
         m_startCanvas.transform.position = pos + offset;
-        m_startCanvas.transform.rotation = additionlRot * headPoint.transform.rotation;
+        m_startCanvas.transform.rotation = additionalRot * headPoint.transform.rotation;
         m_offset = offset;
         m_isStartUIInitialized = true;
       }

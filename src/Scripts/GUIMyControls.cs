@@ -40,9 +40,9 @@ public class GUIMyControls : GUIMyElement
 		// triggers
 		Rect triggerRect = new Rect(rect.xMax - (MyConst.BTN_SIZE_CIRCLE * 0.5f), rect.yMax - (MyConst.BTN_SIZE_CIRCLE * 1.5f) - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 		mBtnRight = new GUIMyButton(triggerRect, string.Empty, delegate { mCurrAnim++; }, true, "v3_btn_right");
-		Rect _triggerRect = new Rect(triggerRect);
-		_triggerRect.x = rect.xMin - (MyConst.BTN_SIZE_CIRCLE * 0.5f);
-		mBtnLeft = new GUIMyButton(_triggerRect, string.Empty, delegate { mCurrAnim--; }, true, "v3_btn_left");
+		Rect leftTriggerRect = new Rect(triggerRect);
+		leftTriggerRect.x = rect.xMin - (MyConst.BTN_SIZE_CIRCLE * 0.5f);
+		mBtnLeft = new GUIMyButton(leftTriggerRect, string.Empty, delegate { mCurrAnim--; }, true, "v3_btn_left");
 	}
 
 

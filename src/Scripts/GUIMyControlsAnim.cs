@@ -30,12 +30,12 @@ public class GUIMyControlsAnim : GUIMyElement
 	{
 		mDurations = pDurations;
 
-		mOverlayRect = new Rect(0.5f * (MyConst.SCREEN_WIDTH - 400), 79, 400, 400);
+		mOverlayRect = new Rect(0.5f * (MyConst.SCREEN_WIDTH - MyConst.CONTROLS_IMG_SIZE), 79, MyConst.CONTROLS_IMG_SIZE, MyConst.CONTROLS_IMG_SIZE);
 
 		rect = new Rect(mOverlayRect);
 		rect.xMin -= 10;
 		rect.xMax += 10;
-		rect.yMin -= 39;
+		rect.yMin -= MyConst.BOX_HEADING_OFFSET;
 
 		mOverlayRect.yMin += 60;
 		mOverlayRect.xMin += 30;
@@ -90,8 +90,8 @@ public class GUIMyControlsAnim : GUIMyElement
 
 			if (mBlackScreen)
 			{
-				GUI.color = new Color(1, 1, 1, (float)(33.0 / 40.0));
-				GUI.Box(MyConst.Rects.FULL_SCREEN_OVERSIZED, string.Empty, (GUIStyle)"v3_black_screen");
+				GUI.color = new Color(1, 1, 1, 0.825f);
+				GUI.Box(MyConst.Rects.FULL_SCREEN_OVERSIZED, string.Empty, "v3_black_screen");
 			}
 
 			GUI.color = Color.white;

@@ -87,10 +87,9 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 
 	private void InitRects()
 	{
-		float levelWidth = 0;
-		float levelHeight = MyConst.Rects.LEVEL_BOX_RECT.height - 39 - MyConst.BTN_SIZE_CIRCLE - 5 - MyConst.Rects.COIN_INDICATOR_SIZE;
+		float levelHeight = MyConst.Rects.LEVEL_BOX_RECT.height - MyConst.BOX_HEADING_OFFSET - MyConst.BTN_SIZE_CIRCLE - 5 - MyConst.Rects.COIN_INDICATOR_SIZE;
 		// this ratio is dependent on the actual size of the image and will NOT change when changing letter image sizes as long as they keep the ratio
-		levelWidth = 1.328125f * levelHeight;
+		float levelWidth = 1.328125f * levelHeight;
 
 		// account for star separation
 		levelHeight += MyConst.Rects.COIN_INDICATOR_SIZE;
@@ -101,7 +100,7 @@ public class GUIMyLevelSelection : GUIMySelectionBase
 
 		// set the middle one first (needed for further calculation)
 		// !! Do not use "MyConst.Rects.LEVEL_RECT" here. But "LEVEL_BOX_RECT" !!
-		m_rects[RECT_MIDDLE_INDEX] = new Rect(MyConst.Rects.LEVEL_BOX_RECT.center.x - levelWidth * 0.5f, MyConst.Rects.LEVEL_BOX_RECT.yMin + 39 + 5, levelWidth, levelHeight);
+		m_rects[RECT_MIDDLE_INDEX] = new Rect(MyConst.Rects.LEVEL_BOX_RECT.center.x - levelWidth * 0.5f, MyConst.Rects.LEVEL_BOX_RECT.yMin + MyConst.BOX_HEADING_OFFSET + 5, levelWidth, levelHeight);
 
 		// hidden version of it
 		m_hiddenRect = new Rect(m_rects[RECT_MIDDLE_INDEX].center.x, m_rects[RECT_MIDDLE_INDEX].center.y, 0, 0);

@@ -35,7 +35,7 @@ public class GUIMyScreenFrameFX : GUIMyElementBase
 
 	public GUIMyScreenFrameFX()
 	{
-		m_texture = (MyConst.FBGUISkin.GetStyle("v3_black_screen")).normal.background;
+		m_texture = MyConst.FBGUISkin.GetStyle("v3_black_screen").normal.background;
         UpdateRectsAndMatrices();
 	}
 
@@ -88,17 +88,17 @@ public class GUIMyScreenFrameFX : GUIMyElementBase
 		// define GUI matrices
 		this.m_GUImatrixTop = Matrix4x4.identity;
 		this.m_GUImatrixTop *= Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(Vector3.forward * ANGLE_TOP), Vector3.one);
-		float height = (float)Screen.height * TOP_TO_BOT_SIZE_RATIO * m_intensity;
+		float height = Screen.height * TOP_TO_BOT_SIZE_RATIO * m_intensity;
 		float offset = height * 0.4f;
-		m_rectTop = new Rect(-offset, -5, (float)Screen.width + offset, height);
+		m_rectTop = new Rect(-offset, -5, Screen.width + offset, height);
 
 		// define GUI matrices
 		this.m_GUImatrixBot = Matrix4x4.identity;
-		this.m_GUImatrixBot *= Matrix4x4.TRS(new Vector3((float)Screen.width, (float)Screen.height, 0.0f), Quaternion.identity, Vector3.one);
+		this.m_GUImatrixBot *= Matrix4x4.TRS(new Vector3(Screen.width, Screen.height, 0.0f), Quaternion.identity, Vector3.one);
 		this.m_GUImatrixBot *= Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(Vector3.forward * Mathf.Lerp(ANGLE_BOT, ANGLE_TOP, m_intensity)), Vector3.one);
-		this.m_GUImatrixBot *= Matrix4x4.TRS(new Vector3((float)-Screen.width, (float)-Screen.height, 0.0f), Quaternion.identity, Vector3.one);
+		this.m_GUImatrixBot *= Matrix4x4.TRS(new Vector3(-Screen.width, -Screen.height, 0.0f), Quaternion.identity, Vector3.one);
 		height = Screen.height * 0.45f * m_intensity;
 		offset = height * 0.4f;
-		m_rectBot = new Rect(0, Screen.height - height, (float)Screen.width + offset, height + 5);
+		m_rectBot = new Rect(0, Screen.height - height, Screen.width + offset, height + 5);
     }
 }

@@ -21,7 +21,7 @@ public class GUIMyVignetteFX : GUIMyElementBase
 
     public GUIMyVignetteFX()
     {
-        this.m_rect = new Rect(0.0f, 0.0f, (float)Screen.width, (float)Screen.height);
+        this.m_rect = new Rect(0.0f, 0.0f, Screen.width, Screen.height);
         this.m_texture = (Texture2D)Resources.Load("Textures/GUIv3/Vignette");
         this.m_GUImatrix = Matrix4x4.identity;
         Intensity = DEFAULT_INTENSITY;

@@ -11,11 +11,6 @@ public class UtilityGUI
 	private const int MAX_LENGTH = 75;
 
 
-	public UtilityGUI()
-	{
-	}
-
-
 	public static void ShowFriendsPopup(GUIBase parent, GUIMyWindowBase window, string tableName, bool isNewRecord, int score)
 	{
 		GUIMyWindowPopupBase waitPopup = ShowLoadingPopup(parent, window);
@@ -123,7 +118,7 @@ public class UtilityGUI
 	}
 
 
-	public static float ButtonLeft { get { return MyConst.SCREEN_WIDTH - 190 - 20; } }
+	public static float ButtonLeft { get { return MyConst.SCREEN_WIDTH - MyConst.BTN_WIDTH - 20; } }
 
 
     public static Rect GetButtonRect(int buttonIndex)
@@ -140,7 +135,7 @@ public class UtilityGUI
 
     public static Rect GetButtonRect(int buttonIndex, float left, float top)
     {
-		return new Rect(left, top + buttonIndex * 65, 190, 60);
+		return new Rect(left, top + buttonIndex * 65, MyConst.BTN_WIDTH, MyConst.BTN_HEIGHT);
     }
 
 

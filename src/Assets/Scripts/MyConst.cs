@@ -351,7 +351,7 @@ public static class MyConst {
 	public static Rect MF_POPUP_WIDE_RECT {
 		get {
 			if(s_mfPopupWideRect.width == 0) {
-				s_mfPopupWideRect = new Rect(0.5f * (SCREEN_WIDTH - POPUP_BIG_WIDTH - BTN_WIDTH), SCREEN_HEIGHT - 320 - 47.5f - 20, POPUP_BIG_WIDTH + BTN_WIDTH, 320);
+				s_mfPopupWideRect = new Rect(0.5f * (SCREEN_WIDTH - POPUP_BIG_WIDTH - BTN_WIDTH), SCREEN_HEIGHT - POPUP_BIG_HEIGHT - 47.5f - 20, POPUP_BIG_WIDTH + BTN_WIDTH, POPUP_BIG_HEIGHT);
 			}
 			return s_mfPopupWideRect;
 		}
@@ -369,7 +369,7 @@ public static class MyConst {
 	public static Rect MF_POPUP_BIG_RECT {
 		get {
 			if(s_mfPopupBigRect.width == 0) {
-				s_mfPopupBigRect = new Rect(0.5f * (SCREEN_WIDTH - POPUP_BIG_WIDTH), SCREEN_HEIGHT - 320 - 47.5f - 20, POPUP_BIG_WIDTH, 320);
+				s_mfPopupBigRect = new Rect(0.5f * (SCREEN_WIDTH - POPUP_BIG_WIDTH), SCREEN_HEIGHT - POPUP_BIG_HEIGHT - 47.5f - 20, POPUP_BIG_WIDTH, POPUP_BIG_HEIGHT);
 			}
 			return s_mfPopupBigRect;
 		}
@@ -537,9 +537,9 @@ public static class MyConst {
 				}
 
 				s_characterImageRect = new Rect(CHARACTER_BOX_RECT.xMin + 47.5f, 
-				                                CHARACTER_BOX_RECT.yMin + 39 + 5,
+				                                CHARACTER_BOX_RECT.yMin + BOX_HEADING_OFFSET + 5,
 				                                CHARACTER_BOX_RECT.width - 95,
-				                                CHARACTER_BOX_RECT.height - 39 - 5 - 95);
+				                                CHARACTER_BOX_RECT.height - BOX_HEADING_OFFSET - 5 - 95);
 
 				return s_characterImageRect;
 					

@@ -32,20 +32,20 @@ public class GUIMyExitDialog : GUIMyElement {
         m_screenRect = MyConst.Rects.FULL_SCREEN_OVERSIZED;
         m_bg = new GUIMyBoxWithHeading(rect, "Exit Game?", GUILevelBase.WasAnyLevelEnded ? "If you like the game please rate it =)\n\n\n\n\n\n" : string.Empty, GUIMyBoxWithHeading.Size.BIG);
 
-        m_backBtnRect = new Rect(0, 0, 95, 95);
+        m_backBtnRect = new Rect(0, 0, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         m_backBtnRect.center = new Vector2(rect.center.x - 52.5f, rect.yMax);
 
         m_exitBtnRect = new Rect(m_backBtnRect);
         m_exitBtnRect.x += 105;
 
-        m_rateBtnRect = new Rect(rect.center.x - 95, rect.yMax - 60f - 47.5f - 5, 190, 60);
+        m_rateBtnRect = new Rect(rect.center.x - 95, rect.yMax - 60f - 47.5f - 5, MyConst.BTN_WIDTH, MyConst.BTN_HEIGHT);
 
         m_removeAdsOrUnlockAllRect = new Rect(rect.xMin + 10, m_rateBtnRect.yMin - 60f - 20f - 5, rect.width - 20, 80);
 
         if (DatabaseHelper.IsUnlockAllPossible() && (!MyConst.IsAds || UnityEngine.Random.value > 0.5f)) {
             m_isUnlockAllBtn = true;
         } else if (MyConst.IsAds) {
-            m_removeAdsOrUnlockAllRect.width = 190;
+            m_removeAdsOrUnlockAllRect.width = MyConst.BTN_WIDTH;
             m_removeAdsOrUnlockAllRect.center = new Vector2(rect.center.x, m_removeAdsOrUnlockAllRect.center.y);
             m_isRemoveAdsBtn = true;
         }

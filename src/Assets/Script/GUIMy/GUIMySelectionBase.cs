@@ -63,7 +63,7 @@ public abstract class GUIMySelectionBase : GUIMyElementBase {
     protected void InitSelectedButtons() {
 
         var selectionRect = SelectionRect;
-        var leftBtnRect = new Rect(selectionRect.xMin - 47.5f, selectionRect.center.y - 47.5f, 95, 95);
+        var leftBtnRect = new Rect(selectionRect.xMin - 47.5f, selectionRect.center.y - 47.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         var rightBtnRect = new Rect(leftBtnRect);
         rightBtnRect.x = selectionRect.xMax - 47.5f;
 

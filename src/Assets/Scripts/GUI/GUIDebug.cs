@@ -318,8 +318,8 @@ public class GUIDebug : MonoBehaviour
 
     void code_goFullscreenHigh()
     {
-        int higIndex = Screen.resolutions.Length - 1;
-        Screen.SetResolution(Screen.resolutions[higIndex].width, Screen.resolutions[higIndex].height, true);
+        int highIndex = Screen.resolutions.Length - 1;
+        Screen.SetResolution(Screen.resolutions[highIndex].width, Screen.resolutions[highIndex].height, true);
     }
 
     void code_toggleAntiAlias()

@@ -37,10 +37,10 @@ public class GUIMy3DText : GUIMyElementBase
                     // fadeout?
                     if (pos.z > FADEOUT_START_DIST)
                     {
-                        Color newCol = GUI.color;
+                        Color oldColor = GUI.color;
                         GUI.color *=  1 - Mathf.Clamp01(((pos.z - FADEOUT_START_DIST) / FADEOUT_DIST));
                         GUI.Label(mRect, mText, mStyle);
-                        GUI.color = newCol;
+                        GUI.color = oldColor;
                     }
                     else
                     {

@@ -49,7 +49,7 @@ public class GUIMyBoxWithHeading : GUIMyElementBase
         {
             this.m_bgRect = value;
             m_headRect = new Rect(this.m_bgRect);
-            m_headRect.height = this.m_size == Size.SMALL ? 59 : 69;
+            m_headRect.height = this.m_size == Size.SMALL ? MyConst.BOX_HEADING_SIZE_SMALL : MyConst.BOX_HEADING_SIZE;
 
             Vector2 headSize = m_headStyle.CalcScreenSize(m_headStyle.CalcSize(new GUIContent(m_headText)));
             m_headRect.x += (m_headRect.width - headSize.x) * 0.5f;

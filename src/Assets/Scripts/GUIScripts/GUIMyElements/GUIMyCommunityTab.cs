@@ -58,7 +58,7 @@ public class GUIMyCommunityTab : GUIMyElement
 		m_previewListingRectTemplate.xMin += 10;
 		m_previewListingRectTemplate.xMax -= 10;
 		m_previewListingRectTemplate.yMin += 10;
-		m_previewListingRectTemplate.height = 116;
+		m_previewListingRectTemplate.height = MyConst.LEVEL_DOWNLOAD_LISTING_HEIGHT;
 		
 		Rect scrollViewRect = new Rect(leftListRect);
 		scrollViewRect.xMin += 10;
@@ -181,8 +181,8 @@ public class GUIMyCommunityTab : GUIMyElement
 		btnRect.xMin += 10;
 		btnRect.xMax -= 10;
 		btnRect.width = btnRect.width * 0.4175f - 5;
-		btnRect.yMin += 39;
-		btnRect.height = 48;
+		btnRect.yMin += MyConst.BOX_HEADING_OFFSET_SMALL;
+		btnRect.height = MyConst.CHECK_SIZE;
 		GUIMyRadioButtonContainer radioBtnContainer = new GUIMyRadioButtonContainer();
 		m_elements.Add(radioBtnContainer);
 		m_playsCheckBtn = new GUIMyCheckButton(btnRect, "plays", OnSortCheckClick, true);
@@ -309,9 +309,9 @@ public class GUIMyCommunityTab : GUIMyElement
 			if (levelArray.Length >= 20) {
 				m_scrollView.m_viewRect.height += 70;
 				Rect btnRect = new Rect(p_previewListingRect);
-				btnRect.xMin += (btnRect.width - 190f) * 0.5f;
+				btnRect.xMin += (btnRect.width - MyConst.BTN_WIDTH) * 0.5f;
 				btnRect.width = 246.99998f;
-				btnRect.height = 60f;
+				btnRect.height = MyConst.BTN_HEIGHT;
 				m_showMoreBtn = new GUIMyButton(btnRect, "more levels",
 					delegate() {
 						m_isShowMoreBtn = true;

@@ -21,7 +21,7 @@ public class GUIMyControlModeButtonLeftRight : GUIMyControlModeButtonSlider
 		m_slider.rect.xMax -= 0.1f * p_rect.width;
 		m_slider.rect.x -= 72;
 		
-		Rect leftCheckRect = new Rect(m_slider.rect.xMax + 10, m_sliderBox.rect.yMin + 39, 134, 48);
+		Rect leftCheckRect = new Rect(m_slider.rect.xMax + 10, m_sliderBox.rect.yMin + MyConst.BOX_HEADING_OFFSET_SMALL, 134, MyConst.CHECK_SIZE);
 		m_leftCheck = new GUIMyCheckButton(leftCheckRect, "left", p_onLeftClick);
 		m_leftCheck.IsChecked = !p_isOnRight;
 		Rect rightRect = new Rect(leftCheckRect);

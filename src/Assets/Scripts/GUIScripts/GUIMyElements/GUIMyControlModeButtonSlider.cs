@@ -15,7 +15,7 @@ public class GUIMyControlModeButtonSlider : GUIMyControlModeButtonSimple
 		sliderBoxRect.yMin += 0.2f * p_rect.height;
 		sliderBoxRect.yMax -= 0.225f * p_rect.height;
 		m_sliderBox = new GUIMyBoxWithHeading(sliderBoxRect, text, GUIMyBoxWithHeading.Size.SMALL);
-		Rect sliderRect = new Rect(sliderBoxRect.xMin + 10, sliderBoxRect.yMin + 39, sliderBoxRect.width - 20, 64);
+		Rect sliderRect = new Rect(sliderBoxRect.xMin + 10, sliderBoxRect.yMin + MyConst.BOX_HEADING_OFFSET_SMALL, sliderBoxRect.width - 20, MyConst.SLIDER_SIZE);
 		m_slider = new GUIMySlider(sliderRect, text, p_onSliderClick, p_sliderValue);
 		
 		SetIsSelected(p_isSelected);

@@ -20,7 +20,7 @@ public class GUIMyControlSettingsMobile : GUIMyElement
 			m_bgBox = new GUIMyBoxWithHeading(rect, text, GUIMyBoxWithHeading.Size.BIG);
 		}
 		
-		Rect normalBtnContainerRect = new Rect(rect.xMin + 20, rect.yMin + 39 + 10, p_rect.width * 0.5f - 30, p_rect.height - 39 - 30);
+		Rect normalBtnContainerRect = new Rect(rect.xMin + 20, rect.yMin + MyConst.BOX_HEADING_OFFSET + 10, p_rect.width * 0.5f - 30, p_rect.height - MyConst.BOX_HEADING_OFFSET - 30);
 		m_arcadeCtrlModeBtn = new GUIMyButton(normalBtnContainerRect, "<size=41>Arcade</size>\n\n"
 			+ "<size=24>VR head is game independent.\nYour head is in 1-to-1 relation\nwith the VR head.\n\n\n\n"
 			+ "<color=green>Stable and easy.</color></size>", ArcadeCtrlModeBtnClick);

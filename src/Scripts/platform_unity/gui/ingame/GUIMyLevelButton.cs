@@ -54,10 +54,10 @@ public class GUIMyLevelButton : GUIMyLevelButtonBase
 
     protected override void LerpRect(Rect p_rect)
     {
-        m_rect.xMin = Mathf.Lerp(m_rect.xMin, p_rect.xMin, Time.deltaTime * 8f);
-        m_rect.yMin = Mathf.Lerp(m_rect.yMin, p_rect.yMin, Time.deltaTime * 8f);
-        m_rect.xMax = Mathf.Lerp(m_rect.xMax, p_rect.xMax, Time.deltaTime * 8f);
-        m_rect.yMax = Mathf.Lerp(m_rect.yMax, p_rect.yMax, Time.deltaTime * 8f);
+        m_rect.xMin = Mathf.Lerp(m_rect.xMin, p_rect.xMin, Time.deltaTime * RECT_LERP_SPEED);
+        m_rect.yMin = Mathf.Lerp(m_rect.yMin, p_rect.yMin, Time.deltaTime * RECT_LERP_SPEED);
+        m_rect.xMax = Mathf.Lerp(m_rect.xMax, p_rect.xMax, Time.deltaTime * RECT_LERP_SPEED);
+        m_rect.yMax = Mathf.Lerp(m_rect.yMax, p_rect.yMax, Time.deltaTime * RECT_LERP_SPEED);
 
         float ar = this.m_rect.width / this.m_initWidth;
         mBtnRect = new Rect(m_rect);
@@ -124,7 +124,7 @@ public class GUIMyLevelButton : GUIMyLevelButtonBase
         }
         else if (!mIsFinished)
         {
-            GUI.DrawTexture(HelperGUIMyElements.AnimateRect(mIconStarRect, 10f), MyConst.Textures.MF_ICON_STAR);
+            GUI.DrawTexture(HelperGUIMyElements.AnimateRect(mIconStarRect, MyConst.ANIM_ICON_OFFSET), MyConst.Textures.MF_ICON_STAR);
         }
         else
         {

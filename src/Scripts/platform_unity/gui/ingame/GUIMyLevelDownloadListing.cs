@@ -24,7 +24,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
     private Rect m_iconPlaysRect;
     private Rect m_textPlaysRect;
 
-    private Rect m_dowloadBtnRect;
+    private Rect m_downloadBtnRect;
     private Rect m_deleteBtnRect;
     private Rect m_errorBtnRect;
 
@@ -105,26 +105,26 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 
         m_textLevelName = p_levelName;
         m_textError = string.Empty;
-        m_textDownloads = UtilityGUI.FormatBigNumber((int)p_downloadsCount);
-        m_textPlays = UtilityGUI.FormatBigNumber((int)p_playsCount);
+        m_textDownloads = UtilityGUI.FormatBigNumber(p_downloadsCount);
+        m_textPlays = UtilityGUI.FormatBigNumber(p_playsCount);
 
         m_textDownloads = "<size=25>" + m_textDownloads + "</size><size=19>  (" + p_sizeInMB.ToString("0.00") + "Mb)</size>";
         m_textPlays = "<size=25>" + m_textPlays + "</size><size=19></size>";
 
-        m_dowloadBtnRect = new Rect(m_levelIconRect);
-        m_dowloadBtnRect.x = rect.xMax - 95f - 10f;
-        m_dowloadBtnRect.width = 95f;
-        m_dowloadBtnRect.height = 95f;
-        m_dowloadBtnRect.center = new Vector2(m_dowloadBtnRect.center.x, m_levelIconRect.center.y);
+        m_downloadBtnRect = new Rect(m_levelIconRect);
+        m_downloadBtnRect.x = rect.xMax - MyConst.BTN_SIZE_CIRCLE - 10f;
+        m_downloadBtnRect.width = MyConst.BTN_SIZE_CIRCLE;
+        m_downloadBtnRect.height = MyConst.BTN_SIZE_CIRCLE;
+        m_downloadBtnRect.center = new Vector2(m_downloadBtnRect.center.x, m_levelIconRect.center.y);
 
-        m_deleteBtnRect = new Rect(m_dowloadBtnRect);
+        m_deleteBtnRect = new Rect(m_downloadBtnRect);
         m_deleteBtnRect.height *= 0.6f;
         m_deleteBtnRect.width = m_deleteBtnRect.height;
         m_deleteBtnRect.x -= m_deleteBtnRect.width + 20f;
-        m_deleteBtnRect.y += m_dowloadBtnRect.height - m_deleteBtnRect.height;
+        m_deleteBtnRect.y += m_downloadBtnRect.height - m_deleteBtnRect.height;
 
         m_errorBtnRect = new Rect(m_deleteBtnRect);
-        m_errorBtnRect.y = m_dowloadBtnRect.yMin;
+        m_errorBtnRect.y = m_downloadBtnRect.yMin;
         m_errorBtnRect.x -= m_errorBtnRect.width + 20f;
 
         UpdateIsDownloadedState();
@@ -172,10 +172,10 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 
     public override void DrawActive(GUIMyISoundHandler pSound)
     {
-        UnityEngine.GUISkin mem = null;
+        GUISkin oldGUISkin = null;
         if (Application.loadedLevelName == "LevelEditor")
         {
-            mem = GUI.skin;
+            oldGUISkin = GUI.skin;
             GUI.skin = MyConst.FBGUISkin;
         }
 
@@ -235,7 +235,7 @@ public class GUIMyLevelDownloadListing : GUIMyElement
 
         if (m_isAlreadyDownloaded)
         {
-            if (GUIMySound.GUISoundButton(m_dowloadBtnRect, string.Empty, pSound, "v3_btn_play"))
+            if (GUIMySound.GUISoundButton(m_downloadBtnRect, string.Empty, pSound, "v3_btn_play"))
             {
                 if (m_isDownloading)
                 {
@@ -249,20 +249,20 @@ public class GUIMyLevelDownloadListing : GUIMyElement
         }
         else
         {
-            string skin;
+            string style;
             string downloadText;
             if (m_isDownloading)
             {
-                skin = "v3_btn_toggle_empty";
+                style = "v3_btn_toggle_empty";
                 downloadText = "<size=19>" + (int)(WebDatabase.Progress * 100f) + "%</size>";
             }
             else
             {
-                skin = "v3_btn_download";
+                style = "v3_btn_download";
                 downloadText = string.Empty;
             }
 
-            if (GUIMySound.GUISoundButton(m_dowloadBtnRect, downloadText, pSound, skin))
+            if (GUIMySound.GUISoundButton(m_downloadBtnRect, downloadText, pSound, style))
             {
                 if (m_isDownloading)
                 {
@@ -280,9 +280,9 @@ public class GUIMyLevelDownloadListing : GUIMyElement
             this.m_onDeleteFunction();
         }
 
-        if (mem != null)
+        if (oldGUISkin != null)
         {
-            GUI.skin = mem;
+            GUI.skin = oldGUISkin;
         }
     }
 
