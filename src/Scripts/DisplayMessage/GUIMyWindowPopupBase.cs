@@ -45,7 +45,7 @@ public class GUIMyWindowPopupBase : GUIMyWindowBase
 		o_top10BoxRectScoreArea.xMin = o_top10BoxRectTextArea.xMax;
 		o_top10BoxRectScoreArea.xMax = o_top10BoxRect.xMax - 10f;
 
-		o_replayBtnRect = new Rect(0f, 0f, 95f, 95f);
+		o_replayBtnRect = new Rect(0f, 0f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 		o_replayBtnRect.center = new Vector2(p_rightBoxRect.xMax - 20f - 47.5f, p_rightBoxRect.yMax);
 	}
 }

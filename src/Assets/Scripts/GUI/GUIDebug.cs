@@ -50,7 +50,7 @@ public class GUIDebug : MonoBehaviour
 
             this.addCode(new GUIDebugCode(1, 0, 0, 1), code_showCommands, "showCommands");
             this.addCode(new GUIDebugCode(1, 0, 1, 0), code_forceRecalculateResolution, "forceRecalculateResolution");
-            this.addCode(new GUIDebugCode(2, 1, 1, 8), code_toogleLog, "toogleLog");
+            this.addCode(new GUIDebugCode(2, 1, 1, 8), code_toggleLog, "toogleLog");
             this.addCode(new GUIDebugCode(2, 2, 2, 2), code_printUrls, "printUrls");
             this.addCode(new GUIDebugCode(3, 1, 1, 7), code_printResolution, "printResolution");
             this.addCode(new GUIDebugCode(3, 3, 3, 3), code_toggleAntiAlias, "toggleAntiAlias");
@@ -243,7 +243,7 @@ public class GUIDebug : MonoBehaviour
         this.m_debugLog = debugCodes + "\n" + this.m_debugLog;
     }
 
-    void code_toogleLog()
+    void code_toggleLog()
     {
         this.m_showLog = !this.m_showLog;
     }
