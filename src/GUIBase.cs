@@ -142,7 +142,7 @@ public abstract class GUIBase : MonoBehaviour, GUIMyISoundHandler
 		m_screenFrameFX = new GUIMyScreenFrameFX();
 		m_screenFrameFX.Intensity = s_isRestartingAScene ? 0.0f : 1.0f;
 
-		if (GUIMySettings.Quality != 0)
+		if (GUIMySettings.Quality != GameQualityType.LOW)
 		{
 			m_vignetteFX = new GUIMyVignetteFX();
 		}

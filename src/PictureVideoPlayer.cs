@@ -111,7 +111,7 @@ public class PictureVideoPlayer : UnityEngine.MonoBehaviour {
       int length = 40;
       m_textures = new UnityEngine.Texture[length * 3];
       for (int i = 0; i < length; i++) {
-        m_textures[i] = (UnityEngine.Texture)UnityEngine.Resources.Load(PictureVideoPlayer.LOADING_IMAGE);
+        m_textures[i] = (UnityEngine.Texture)UnityEngine.Resources.Load(LOADING_IMAGE);
       }
       for (int i = length; i < length * 2; i++) {
         m_textures[i] = (UnityEngine.Texture)UnityEngine.Resources.Load("Textures/Adds/gglogo");

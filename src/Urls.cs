@@ -10,7 +10,7 @@ public static class Urls
 	/**
 	 * Built-in levels (the level loader takes them from the resources by file name).
 	 */
-	public static string BUILD_IN_LEVEL_ROOT_URL
+	public static string BUILT_IN_LEVEL_ROOT_URL
 	{
 		get { return "file://" + Application.dataPath + "/Resources/"; }
 	}

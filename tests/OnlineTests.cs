@@ -166,7 +166,7 @@ public class OnlineRuleTests
 	[Fact]
 	public void SavedGameOfNewerVersionIsRefused()
 	{
-		DB.OnSave = DatabaseHelper.SaveDatabseInWeb;
+		DB.OnSave = DatabaseHelper.SaveDatabaseInWeb;
 		int level = DB.GetInt(DBVars.Level);
 		DatabaseHelper.LoadSynchronizedVarsFromString((DBVars.SavedGameDBVersion + 1) + "|999|1|99|99|99|||||");
 		Assert.Equal(level, DB.GetInt(DBVars.Level));

@@ -124,7 +124,7 @@ public static class UtilityLevelSerialization
 	{
 		if (p_isBuildInLevel)
 		{
-			return Urls.BUILD_IN_LEVEL_ROOT_URL + p_levelName;
+			return Urls.BUILT_IN_LEVEL_ROOT_URL + p_levelName;
 		}
 		if (p_isWriteAccess)
 		{

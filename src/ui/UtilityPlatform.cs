@@ -12,9 +12,7 @@ public static class UtilityPlatform
 
 	public static void MoreGamesBtn()
 	{
-		string androidUri = "market://search?q=pub:Melrerel Syneren";
-
-		Application.OpenURL(androidUri);
+		Application.OpenURL("market://search?q=pub:Melrerel Syneren");
 	}
 
 	public static IEnumerator Quit()

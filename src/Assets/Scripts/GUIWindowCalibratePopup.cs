@@ -12,7 +12,7 @@ public class GUIWindowCalibratePopup : GUIWindowPopupCircleButtons
 		boxRect.height = 123f;
 		boxRect.y = popupRect.yMax - 10f - 47.5f - boxRect.height;
 		AddElement(new GUIMyBoxWithHeading(boxRect, "tilt sensitivity", GUIMyBoxWithHeading.Size.SMALL));
-		Rect sliderRect = new Rect(boxRect.xMin + 10f, boxRect.yMin + 39f, boxRect.width - 20f, 64f);
+		Rect sliderRect = new Rect(boxRect.xMin + 10f, boxRect.yMin + MyConst.BOX_HEADING_OFFSET_SMALL, boxRect.width - 20f, MyConst.SLIDER_SIZE);
 		AddElement(new GUIMySlider(sliderRect, "Sensitivity", TiltSensitivitySliderClick, GUIMySettings.TiltSensitivity));
 		Rect textRect = new Rect(popupRect);
 		textRect.yMax = boxRect.yMin;

@@ -22,7 +22,7 @@ public class GUIWindowFriendsPopup : GUIWindowNameListPopupBase
 	}
 
 	public GUIWindowFriendsPopup(GUIBase p_parent, GUIMyWindowBase p_parentWindow, string p_friendNamesString, string p_highscoresTableName, bool p_isHighscoresNewRecord, int p_highscoresSubmitScore)
-		: base(p_parent, p_parentWindow, "Friends", new GUIWindowPopupCircleButtons.ButtonType[2]
+		: base(p_parent, p_parentWindow, "Friends", new GUIWindowPopupCircleButtons.ButtonType[]
 		{
 			GUIWindowPopupCircleButtons.ButtonType.PLUS,
 			GUIWindowPopupCircleButtons.ButtonType.ACCEPT
@@ -58,7 +58,7 @@ public class GUIWindowFriendsPopup : GUIWindowNameListPopupBase
 					removeFunctions[i] = delegate
 					{
 						GUIMyButton button = m_listButtons[localI];
-						m_listTextLines[localI].color = (button.color = UnityEngine.Color.gray);
+						m_listTextLines[localI].color = button.color = UnityEngine.Color.gray;
 						button.isActive = false;
 						WebDatabase.RemoveFriend(m_parent, friends[localI], delegate(string serverAnswer)
 						{
@@ -80,12 +80,12 @@ public class GUIWindowFriendsPopup : GUIWindowNameListPopupBase
 			{
 				Close();
 				GUIMyInputBox friendInputBox;
-				GUIWindowPopupCircleButtons inputPopup = UtilityGUI.ShowInputPopup(m_parent, m_parentWindow, "friend's name", "Add A Friend", "Add friends and fight with\nthem for the best highscores!", new GUIWindowPopupCircleButtons.ButtonType[2]
+				GUIWindowPopupCircleButtons inputPopup = UtilityGUI.ShowInputPopup(m_parent, m_parentWindow, "friend's name", "Add A Friend", "Add friends and fight with\nthem for the best highscores!", new GUIWindowPopupCircleButtons.ButtonType[]
 				{
 					GUIWindowPopupCircleButtons.ButtonType.CLOSE,
 					GUIWindowPopupCircleButtons.ButtonType.ACCEPT
 				}, out friendInputBox);
-				friendInputBox.mMaxLength = 22;
+				friendInputBox.mMaxLength = MyConst.MAX_NAME_LENGTH;
 				inputPopup.AddOnButtonFunction(GUIWindowPopupCircleButtons.ButtonType.ACCEPT, delegate
 				{
 					string friendName = friendInputBox.mInputText;
@@ -118,7 +118,7 @@ public class GUIWindowFriendsPopup : GUIWindowNameListPopupBase
 							{
 								UtilityGUI.ShowErrorMessage("You are always your friend,\nNEVER FORGET THIS!");
 							}
-							else if (serverAnswer == null || serverAnswer != "OK")
+							else if (serverAnswer != "OK")
 							{
 								UtilityGUI.ShowErrorMessage("Could not add friend!\nPlease check your internet connection!");
 							}

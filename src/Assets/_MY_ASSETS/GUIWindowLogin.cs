@@ -99,7 +99,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         Rect rect = NameInputRect;
         // NAME
         mNameSetPlayerName = new GUIMyInputBox(rect, string.Empty, MyConst.Styles.INPUT_BOX_LABEL);
-        mNameSetPlayerName.mMaxLength = 22;
+        mNameSetPlayerName.mMaxLength = MyConst.MAX_NAME_LENGTH;
         mSetPlayerNameUI.Add(mNameSetPlayerName);
 
         Rect infoBtnRect = rect;
@@ -116,7 +116,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                                                              "see friend's scores, ghosts & replays");
         }, true, MyConst.Styles.BUTTON_HELP));
         
-        title.rect = GetFixedBgBogRect(new Rect(rect.xMin, rect.yMin, infoBtnRect.xMax - rect.xMin, rect.height));
+        title.rect = GetFixedBgBoxRect(new Rect(rect.xMin, rect.yMin, infoBtnRect.xMax - rect.xMin, rect.height));
         
         Rect leftBtn, rightBtn;
         GetBackAndAcceptButtonRects(title.rect, out leftBtn, out rightBtn);
@@ -149,7 +149,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         nameInputRect.width *= 1.4f;
 
         mNameLogin = new GUIMyInputBox(nameInputRect, "Name:", MyConst.Styles.INPUT_BOX_LABEL, 0.2857143f);
-        mNameLogin.mMaxLength = 22;
+        mNameLogin.mMaxLength = MyConst.MAX_NAME_LENGTH;
         mLoginUI.Add(mNameLogin);
 
         var passInputRect = nameInputRect;
@@ -170,7 +170,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                                         + "\n\n" +
                                         "If you have a player name on another device then start the game on that device and click on the 'Player Account' button in the 'Play' menu to see your secret.");
         }, true, MyConst.Styles.BUTTON_HELP));
-        title.rect = GetFixedBgBogRect(new Rect(nameInputRect.xMin, nameInputRect.yMin, infoBtnRect.xMax - nameInputRect.xMin, passInputRect.yMax - nameInputRect.yMin));
+        title.rect = GetFixedBgBoxRect(new Rect(nameInputRect.xMin, nameInputRect.yMin, infoBtnRect.xMax - nameInputRect.xMin, passInputRect.yMax - nameInputRect.yMin));
 
         Rect leftBtn, rightBtn;
         GetBackAndAcceptButtonRects(title.rect, out leftBtn, out rightBtn);
@@ -196,8 +196,7 @@ public class GUIWindowLogin : GUIMyWindowBase
         string pass = "Secret: " + DB.GetString(DBVars.AccountPass);
 
         GUIStyle nameTextStyle = MyConst.FBGUISkin.GetStyle(MyConst.Styles.INPUT_BOX_LABEL);
-        var contentRect = nameTextStyle.CalcScreenSize(Vector2.Max(nameTextStyle.CalcSize(new GUIContent(name)), nameTextStyle.CalcSize(new GUIContent(pass))));
-        float uiWidth = contentRect.x;
+        float uiWidth = nameTextStyle.CalcScreenSize(Vector2.Max(nameTextStyle.CalcSize(new GUIContent(name)), nameTextStyle.CalcSize(new GUIContent(pass)))).x;
 
         Rect nameRect = NameInputRect;
         Rect passRect = new Rect(nameRect);
@@ -219,7 +218,7 @@ public class GUIWindowLogin : GUIMyWindowBase
                                          "If you want to keep your player name after reinstalling the game write down your secret.");
        }, true, MyConst.Styles.BUTTON_HELP));
 
-        background.rect = GetFixedBgBogRect(new Rect(nameRect.xMin - 30f, nameRect.yMin, Mathf.Max(nameRect.xMax + 10f, infoBtnRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
+        background.rect = GetFixedBgBoxRect(new Rect(nameRect.xMin - 30f, nameRect.yMin, Mathf.Max(nameRect.xMax + 10f, infoBtnRect.xMax) - Mathf.Min(nameRect.xMin, passRect.xMin), passRect.yMax - nameRect.yMin));
         Rect backBtnRect = new Rect(background.rect.center.x - MyConst.BTN_SIZE_CIRCLE * 0.5f, background.rect.yMax - MyConst.BTN_SIZE_CIRCLE * 0.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         if (!WebDatabase.IsFacebookLogin && !WebDatabase.IsNamePassLogin)
         {
@@ -258,10 +257,10 @@ public class GUIWindowLogin : GUIMyWindowBase
         }, true, MyConst.Styles.BUTTON_HOME));
     }
 
-    private Rect GetFixedBgBogRect(Rect p_content)
+    private Rect GetFixedBgBoxRect(Rect p_content)
     {
         p_content.xMin -= 30;
-        p_content.yMin -= 39 + 5;
+        p_content.yMin -= MyConst.BOX_HEADING_OFFSET + 5;
 
         p_content.xMax += 30;
         p_content.yMax += MyConst.BTN_SIZE_CIRCLE * 0.5f + 10 + 5;

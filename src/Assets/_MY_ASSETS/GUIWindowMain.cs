@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class GUIWindowMain : GUIMyWindowBase
@@ -25,7 +24,7 @@ public class GUIWindowMain : GUIMyWindowBase
         ClearElements();
 
         float X = 10;
-        float Y = MyConst.SCREEN_HEIGHT - 60 - 5;
+        float Y = MyConst.SCREEN_HEIGHT - MyConst.BTN_HEIGHT - 5;
 
         float newW = 166.25f;
         Rect setR = new Rect((MyConst.SCREEN_WIDTH - MyConst.BTN_SIZE_CIRCLE) * 0.5f, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
@@ -36,10 +35,10 @@ public class GUIWindowMain : GUIMyWindowBase
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, X, Y), "Credits", OnCreditsButtonClick));
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(-1, X, Y), "Controls", OnControlsButtonClick));
 
-        float creditsX = MyConst.SCREEN_WIDTH - 190 - 10;
+        float creditsX = MyConst.SCREEN_WIDTH - MyConst.BTN_WIDTH - 10;
         AddElement(new GUIMyButton(UtilityGUI.GetButtonRect(0, creditsX, Y), "More Games", UtilityPlatform.MoreGamesBtn, true, MyConst.Styles.BUTTON_HIGHLIGHTED_SMALL_TEXT));
 
-        Rect logoRect = new Rect(creditsX - 190f, 1, 1, 1);
+        Rect logoRect = new Rect(creditsX - MyConst.BTN_WIDTH, 1, 1, 1);
         logoRect.width = MyConst.SCREEN_WIDTH - logoRect.xMax;
         logoRect.height = logoRect.width * 0.5f;
         logoRect.y = MyConst.SCREEN_HEIGHT - logoRect.height;
@@ -51,7 +50,7 @@ public class GUIWindowMain : GUIMyWindowBase
     {
         if (s_fadeInAnim < 1)
         {
-            Matrix4x4 m = Matrix4x4.TRS(Vector3.up * (int)MyConst.SCREEN_HEIGHT * (1f - s_fadeInAnim) * 0.9f, Quaternion.identity, Vector3.one);
+            Matrix4x4 m = Matrix4x4.TRS(Vector3.up * MyConst.SCREEN_HEIGHT * (1f - s_fadeInAnim) * 0.9f, Quaternion.identity, Vector3.one);
             GUI.matrix *= m;
             if (Event.current.type == EventType.Repaint)
             {
@@ -69,7 +68,7 @@ public class GUIWindowMain : GUIMyWindowBase
         r.yMin = 30;
         // button
         Rect infoBtnRect = new Rect(r);
-        infoBtnRect.yMin += 39;
+        infoBtnRect.yMin += MyConst.BOX_HEADING_OFFSET;
         infoBtnRect.height -= 37.5f + 10;
         infoBtnRect.width = infoBtnRect.height;
         infoBtnRect.center = new Vector2(r.center.x, infoBtnRect.center.y);
@@ -82,7 +81,7 @@ public class GUIWindowMain : GUIMyWindowBase
 
         SetPopup(new GUIWindowPopupCircleButtons(m_parent, r, "Stand Up To Play", target, new GUIWindowPopupCircleButtons.ButtonType[1], GUIMyBoxWithHeading.Size.BIG));
         // only for play (mission 1)
-        OnPopupClose = (Action)Delegate.Combine(OnPopupClose, new Action(()=> {
+        OnPopupClose += () => {
             if (DB.GetBool(DBVars.IsLevelFinished(GUILevelDatabase.Instance.GetLevelName(0))))
             {
                 GUIMainMenu.Instance.SetNextWindow(GUIWindowType.PLAY);
@@ -91,7 +90,7 @@ public class GUIWindowMain : GUIMyWindowBase
             {
                 StartFirstMission();
             }
-        }));
+        };
     }
     private void OnSettingsButtonClick()
     {
@@ -112,7 +111,7 @@ public class GUIWindowMain : GUIMyWindowBase
     {
         if(OnPopupClose != null)
         {
-            OnPopupClose = (Action) Delegate.Remove(OnPopupClose, new Action(StartFirstMission));
+            OnPopupClose -= StartFirstMission;
         }
         GUIMainMenu.Instance.SetComeBackWindowType(GUIWindowType.PLAY);
 

@@ -25,7 +25,7 @@ public class GUIWindowPlay : GUIWindowWithLevelPreviewBase
         {
             GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN);
         }, true, MyConst.Styles.BUTTON_HOME));
-        m_uiContainer.Add(new GUIMyButton(UtilityGUI.GetButtonRect(0, MyConst.SCREEN_WIDTH - 190 - 10, MyConst.SCREEN_HEIGHT - 60 - 5), MyConst.ButtonNames.PLAYER_ACCOUNT, delegate() { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.LOGIN); }));
+        m_uiContainer.Add(new GUIMyButton(UtilityGUI.GetButtonRect(0, MyConst.SCREEN_WIDTH - MyConst.BTN_WIDTH - 10, MyConst.SCREEN_HEIGHT - MyConst.BTN_HEIGHT - 5), MyConst.ButtonNames.PLAYER_ACCOUNT, delegate() { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.LOGIN); }));
         m_uiContainer.Add(new GUIMyCharacterSelection(m_parent, this));
         RebuildLevelSelection();
         GUIMainMenuPlayerCharacterRenderer.s_isDrawing = true;

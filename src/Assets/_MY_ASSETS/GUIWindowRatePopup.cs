@@ -10,8 +10,8 @@ public class GUIWindowRatePopup : GUIWindowPopupCircleButtons
         AddElement(new GUIMyText(textRect, "You like the game?" + "\n" +
                                            "Why not rate it?" + "\n\n\n\n\n", MyConst.Styles.POPUP_TEXT_BIG));
 
-        Rect noThanksRect = new Rect(0, 0, 190, 60);
-        noThanksRect.center = new Vector2(textRect.center.x - 190 - 20, textRect.yMax - 10 - 30);
+        Rect noThanksRect = new Rect(0, 0, MyConst.BTN_WIDTH, MyConst.BTN_HEIGHT);
+        noThanksRect.center = new Vector2(textRect.center.x - MyConst.BTN_WIDTH - 20, textRect.yMax - 10 - 30);
         AddElement(new GUIMyButton(noThanksRect, "<size=23>No, thanks!</size>", delegate()
         {
             DB.SetBool(DBVars.HasRated, true);

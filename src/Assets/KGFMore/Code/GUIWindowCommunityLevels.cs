@@ -32,7 +32,7 @@ public class GUIWindowCommunityLevels : GUIWindowWithLevelPreviewBase
         m_uiContainer.Add(new GUIMyCommunityTab(m_parent, this, communityTabRect, OnLevelButtonClick, OnLevelDeleteButtonClick, OnLevelDataDownloaded));
 
         //create home button
-        Rect backBtnRect = new Rect(40, MyConst.SCREEN_HEIGHT - 95 - 10, 95, 95);
+        Rect backBtnRect = new Rect(40, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         m_uiContainer.Add(new GUIMyButton(backBtnRect, string.Empty, () => GUIMainMenu.Instance.SetNextWindow(GUIWindowType.PLAY), true, "v3_btn_home"));
     }
 

@@ -14,7 +14,7 @@ public class GUIWindowControls : GUIMyWindowBase
 
         //------------------------------------------------------------------------------------------------------------------
         //move mouse images so the screen is optically centered
-        Rect backBtnRect = new Rect(77.5f, MyConst.SCREEN_HEIGHT - 95 - 10, 95, 95);
+        Rect backBtnRect = new Rect(77.5f, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         GUIMyControls element = new GUIMyControls();
         float moveX = element.rect.xMin - 10f - 47.5f;
         float moveY = backBtnRect.center.y - element.rect.yMax;

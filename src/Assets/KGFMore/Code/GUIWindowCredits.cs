@@ -47,16 +47,16 @@ public class GUIWindowCredits : GUIMyWindowBase
         gameByRect.height *= 0.3f;
         AddElement(new GUIMyText(gameByRect, "<size=32>GAME BY</size>" + "\n" + "<size=50>Denis Syneren</size>", "v3_label_middle_left"));
 
-        Rect fbWorldButtonRect = new Rect(MyConst.Rects.BACK_BUTTON);
-        fbWorldButtonRect.width *= 2.25f;
-        fbWorldButtonRect.x = (MyConst.SCREEN_WIDTH - fbWorldButtonRect.width) * 0.5f;
-        fbWorldButtonRect.yMax = fbWorldButtonRect.yMin - 10;
-        fbWorldButtonRect.yMin -= 60;
-        AddElement(new GUIMyButton(fbWorldButtonRect, "Mad Snowboarding Webpage", () => Application.OpenURL("http://www.snowboard-game.example/index.php/mad-snowboarding"), true, "v3_btn_highlighted_small_text"));
+        Rect webpageButtonRect = new Rect(MyConst.Rects.BACK_BUTTON);
+        webpageButtonRect.width *= 2.25f;
+        webpageButtonRect.x = (MyConst.SCREEN_WIDTH - webpageButtonRect.width) * 0.5f;
+        webpageButtonRect.yMax = webpageButtonRect.yMin - 10;
+        webpageButtonRect.yMin -= MyConst.BTN_HEIGHT;
+        AddElement(new GUIMyButton(webpageButtonRect, "Mad Snowboarding Webpage", () => Application.OpenURL("http://www.snowboard-game.example/index.php/mad-snowboarding"), true, "v3_btn_highlighted_small_text"));
 
         //------------------------------------------------------------------------------------------------------------------
         //back button
-        Rect backButtonRect = new Rect(bgRect.xMin + 20, MyConst.SCREEN_HEIGHT - 95 - 10, 95, 95);
+        Rect backButtonRect = new Rect(bgRect.xMin + 20, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         AddElement(new GUIMyButton(backButtonRect, string.Empty, () => GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN), true, "v3_btn_home"));
     }
 

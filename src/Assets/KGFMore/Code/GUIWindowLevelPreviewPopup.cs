@@ -63,9 +63,9 @@ public class GUIWindowLevelPreviewPopup : GUIMyWindowPopupBase
 		};
 		Rect raceButtonRect = new Rect(raceBoxRect);
 		raceButtonRect.xMin -= 47.5f;
-		raceButtonRect.yMin = raceButtonRect.yMax - 95f - 20f;
-		raceButtonRect.width = 95f;
-		raceButtonRect.height = 95f;
+		raceButtonRect.yMin = raceButtonRect.yMax - MyConst.BTN_SIZE_CIRCLE - 20f;
+		raceButtonRect.width = MyConst.BTN_SIZE_CIRCLE;
+		raceButtonRect.height = MyConst.BTN_SIZE_CIRCLE;
 		AddElement(new GUIMyButton(raceButtonRect, string.Empty, raceButtonFunction, true, "v3_btn_play"));
 		AddElement(new GUIMyButton(raceBoxRect, string.Empty, raceButtonFunction, true, "v3_invisible"));
 
@@ -81,14 +81,14 @@ public class GUIWindowLevelPreviewPopup : GUIMyWindowPopupBase
 		};
 		Rect trickButtonRect = new Rect(trickBoxRect);
 		trickButtonRect.xMin = trickButtonRect.xMax - 47.5f;
-		trickButtonRect.yMin = trickButtonRect.yMax - 95f - 20f;
-		trickButtonRect.width = 95f;
-		trickButtonRect.height = 95f;
+		trickButtonRect.yMin = trickButtonRect.yMax - MyConst.BTN_SIZE_CIRCLE - 20f;
+		trickButtonRect.width = MyConst.BTN_SIZE_CIRCLE;
+		trickButtonRect.height = MyConst.BTN_SIZE_CIRCLE;
 		AddElement(new GUIMyButton(trickButtonRect, string.Empty, trickButtonFunction, true, "v3_btn_play"));
 		AddElement(new GUIMyButton(trickBoxRect, string.Empty, trickButtonFunction, true, "v3_invisible"));
 
 		//close button
-		Rect backButtonRect = new Rect(10, MyConst.SCREEN_HEIGHT - 95 - 10, 95, 95);
+		Rect backButtonRect = new Rect(10, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 		AddElement(new GUIMyButton(backButtonRect, string.Empty, Close, true, "v3_btn_close"));
 
 		//meta data, achievements

@@ -11,7 +11,7 @@ public static class DatabaseHelper
 {
 	private static bool s_isSaveWaitingForEndOfFrame = false;
 	
-	public static void SaveDatabseInWeb( DBVarType p_varType )
+	public static void SaveDatabaseInWeb( DBVarType p_varType )
 	{
 		if( p_varType == DBVarType.SPECIAL_1 )
 		{
@@ -85,7 +85,7 @@ public static class DatabaseHelper
 			else
 			{
 				UtilityGUI.ShowErrorMessage( "Saved game not loaded!\nPlease update you game!" ).mTime += 2;
-				DB.OnSave -= SaveDatabseInWeb;
+				DB.OnSave -= SaveDatabaseInWeb;
 			}
 		}
 	}

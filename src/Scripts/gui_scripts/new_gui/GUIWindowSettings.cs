@@ -23,7 +23,7 @@ public class GUIWindowSettings : GUIMyWindowBase
         Rect boxRect = new Rect(20, MyConst.SCREEN_HEIGHT - 60 - 70 - 10 - 78 - 159 - 148, 350 + 1, 218);
         GUIMyBoxWithHeading box = new GUIMyBoxWithHeading(boxRect, "Graphics", GUIMyBoxWithHeading.Size.BIG);
         AddElement(box);
-        Rect rect = new Rect(boxRect.xMin + 10, boxRect.yMin + 39 + 10, boxRect.width - 20, 48);
+        Rect rect = new Rect(boxRect.xMin + 10, boxRect.yMin + MyConst.BOX_HEADING_OFFSET + 10, boxRect.width - 20, MyConst.CHECK_SIZE);
         box.rect = boxRect;
 
         GUIMyRadioButtonContainer container = new GUIMyRadioButtonContainer();
@@ -58,7 +58,7 @@ public class GUIWindowSettings : GUIMyWindowBase
         volumeBoxRect.yMax = MyConst.SCREEN_HEIGHT - 47.5f - 10;
         AddElement(new GUIMyBoxWithHeading(volumeBoxRect, "Volume", GUIMyBoxWithHeading.Size.BIG));
 
-        Rect sliderRect = new Rect(volumeBoxRect.xMin + 10, volumeBoxRect.yMin + 39, volumeBoxRect.width - 20, 64);
+        Rect sliderRect = new Rect(volumeBoxRect.xMin + 10, volumeBoxRect.yMin + MyConst.BOX_HEADING_OFFSET, volumeBoxRect.width - 20, MyConst.SLIDER_SIZE);
         Rect labelRect = new Rect(sliderRect);
         sliderRect.xMin += (sliderRect.width * 0.3f);
         labelRect.xMax = sliderRect.xMin;
@@ -124,7 +124,7 @@ public class GUIWindowSettings : GUIMyWindowBase
             , true, "v3_btn_highlighted_small_text"));
 
         // Home Button
-        Rect btnRect = new Rect(volumeBoxRect.xMin + 20, MyConst.SCREEN_HEIGHT - 95 - 10, 95, 95);
+        Rect btnRect = new Rect(volumeBoxRect.xMin + 20, MyConst.SCREEN_HEIGHT - MyConst.BTN_SIZE_CIRCLE - 10, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         AddElement(new GUIMyButton(btnRect, "",
             () => { GUIMainMenu.Instance.SetNextWindow(GUIWindowType.MAIN); }
             , true, "v3_btn_home"));

@@ -157,8 +157,7 @@ public class MusicPlayer : MonoBehaviour
         // if player can play and is not playing by self -> choose random track and play it
         if (m_isPlaying && !m_source.isPlaying)
         {
-            AudioClip curTrack = (AudioClip)Resources.Load(m_playList[Random.Range(0, m_playList.Length)]);
-            m_source.clip = curTrack;
+            m_source.clip = (AudioClip)Resources.Load(m_playList[Random.Range(0, m_playList.Length)]);
             m_source.Play();
         }
     }

@@ -57,7 +57,7 @@ public class GUIStart : GUIBase
 
 			//SERVER 4.3: 
 			WebDatabase.SetRequestRetryHandler(WebRequestRetryHandler.Instance);
-			DB.OnSave += DatabaseHelper.SaveDatabseInWeb;
+			DB.OnSave += DatabaseHelper.SaveDatabaseInWeb;
 			
 			if(string.IsNullOrEmpty(DB.GetString(DBVars.InstallationDate)))
 				DB.SetString(DBVars.InstallationDate,DateTime.Now.ToString("o"));

@@ -129,8 +129,7 @@ public class GUIMainMenu : GUIBase
 
 				LevelLoader.CleanLevel(loadedLevel);
 
-				GameObject startPosition = GameObject.Find("Objects/GameLogic/PlayerStartPosition");
-				Destroy(startPosition);
+				Destroy(GameObject.Find("Objects/GameLogic/PlayerStartPosition"));
 			});
 
 		tryAutoLogin();
@@ -201,7 +200,7 @@ public class GUIMainMenu : GUIBase
 			player.transform.parent = m_menuReplay.transform;
 			m_menuReplay.Play(player);
 
-			if (GUIMySettings.Quality != 0)
+			if (GUIMySettings.Quality != GameQualityType.LOW)
 			{
 				m_menuReplay.OnFinish += OnReplayFinish_SaveTrail;
 			}
@@ -352,13 +351,13 @@ public class GUIMainMenu : GUIBase
 		if (m_menuReplay != null)
 		{
 			m_menuReplay.OnFinish -= OnReplayFinish_SaveTrail;
-			if (this != null && base.gameObject != null && m_menuReplay.Model != null)
+			if (this != null && gameObject != null && m_menuReplay.Model != null)
 			{
 				var trail = m_menuReplay.Model.GetComponentInChildren<MT_MeshTrail.MT_MeshTrailRenderer>();
 				if (trail != null)
 				{
 					trail.transform.parent = null;
-					Destroy(trail.gameObject, (int)GUIMySettings.Quality * 35);
+					Destroy(trail.gameObject, GUIMySettings.Quality * 35);
 				}
 			}
 		}

@@ -63,14 +63,14 @@ public abstract class GUIWindowNameListPopupBase : GUIWindowPopupCircleButtons
 		GUIMyContainer container = new GUIMyContainer();
 
 		Rect buttonRect = new Rect(viewRect);
-		buttonRect.height = 95f;
+		buttonRect.height = MyConst.BTN_SIZE_CIRCLE;
 
 		Rect textRect = new Rect(buttonRect);
 
 		buttonRect.width = buttonRect.height;
 		textRect.xMin = buttonRect.xMax + 5f;
 
-		const float c = 100f;
+		const float lineHeight = 100f;
 
 		for (int i = 0; i < p_btnTexts.Length; i++)
 		{
@@ -103,12 +103,12 @@ public abstract class GUIWindowNameListPopupBase : GUIWindowPopupCircleButtons
 				container.Add(b);
 				m_listButtons.Add(b);
 
-				textRect.y += c;
-				buttonRect.y += c;
+				textRect.y += lineHeight;
+				buttonRect.y += lineHeight;
 			}
 		}
 
-		viewRect.yMax = textRect.yMax - c;
+		viewRect.yMax = textRect.yMax - lineHeight;
 
 		GUIMyScrollView sv = new GUIMyScrollView(
 			scrollBounds,
