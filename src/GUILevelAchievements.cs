@@ -7,7 +7,6 @@ public class GUILevelAchievements
 	#region delegates
 
 	public delegate void LevelFinishedCallback(GUILevelAchievements p_achievements);
-	public static class GuiTypeEnum { public const LevelLoader.GUIType STAR = LevelLoader.GUIType.TRICK; } // name used by the level end popup
 
 	#endregion
 	//-------------------------------------------------------------------------------------------------------------------

@@ -34,7 +34,7 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
 
         if (AD_AdsManager.IsShowingBannerAds)
         {
-            float yMin = MyConst.ADS_BANNER_PIXEL_HEIGHT * ((float)MyConst.SCREEN_HEIGHT / (float)Screen.height);
+            float yMin = MyConst.ADS_BANNER_PIXEL_HEIGHT * ((float)MyConst.SCREEN_HEIGHT / Screen.height);
 
             float yMax = yMin + areaRect.yMax - MyConst.SCREEN_HEIGHT;
 
@@ -48,7 +48,7 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         }
 
         // Button rect
-        Rect btnRect = new Rect(25f, MyConst.SCREEN_HEIGHT - 20f - 5f - 142.5f, 95f, 95f);
+        Rect btnRect = new Rect(25f, MyConst.SCREEN_HEIGHT - 20f - 5f - 142.5f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 
         // Left box
         float leftBoxWidth = 345f;
@@ -206,7 +206,7 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
 
         // Common buttons (back and restart)
 
-        Rect commonBtnRect = new Rect(0f, 0f, 95f, 95f);
+        Rect commonBtnRect = new Rect(0f, 0f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
         commonBtnRect.center = new Vector2(leftBoxRect.xMin + 20f + 47.5f, leftBoxRect.yMax);
 
         if (Application.loadedLevelName == "Game")
@@ -232,11 +232,11 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         // On Enter
         if (Application.loadedLevelName != "Game")
         {
-            bool ctrlA = Input.GetKeyUp(KeyCode.Return);
+            bool isEnterReleased = Input.GetKeyUp(KeyCode.Return);
 
-            bool ctrlB = !(GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum == Time.frameCount);
+            bool isKeyFreeThisFrame = GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum != Time.frameCount;
 
-            if (ctrlA && ctrlB)
+            if (isEnterReleased && isKeyFreeThisFrame)
             {
                 GUIMyWindowPopupBtnActionBase.s_keyPressedFrameNum = Time.frameCount;
 
@@ -295,11 +295,11 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         {
             GUILevelBase parentLevel = (GUILevelBase)m_parent;
 
-            int rankScore = 0;
+            int rankIndex = 0;
 
-            for (; rankScore < 10; rankScore++)
+            for (; rankIndex < 10; rankIndex++)
             {
-                int foundScore = DB.GetInt(DBVars.LocalScore(p_tableName, rankScore));
+                int foundScore = DB.GetInt(DBVars.LocalScore(p_tableName, rankIndex));
 
                 if (foundScore == p_score || parentLevel.isBetterScore(foundScore, p_score))
                 {
@@ -307,7 +307,7 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
                 }
             }
 
-            rank = UtilityGUI.FormatRank(rankScore.ToString());
+            rank = UtilityGUI.FormatRank(rankIndex.ToString());
         }
 
         // Add left box elements
@@ -509,7 +509,7 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
         {
             // Create add replay button
 
-            Rect addReplayBtnRect = new Rect(0f, 0f, 95f, 95f);
+            Rect addReplayBtnRect = new Rect(0f, 0f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
             addReplayBtnRect.center = new Vector2(p_rightBoxRect.center.x, p_rightBoxRect.yMax);
             container.Add(new GUIMyButton(addReplayBtnRect, string.Empty, delegate()
             {
@@ -709,8 +709,8 @@ public class GUIWindowHighscoresPopup : GUIMyWindowPopupBase
     {
         // Button
         Rect rect = new Rect(p_leftBoxRect);
-        rect.height = 95f;
-        rect.width = 95f;
+        rect.height = MyConst.BTN_SIZE_CIRCLE;
+        rect.width = MyConst.BTN_SIZE_CIRCLE;
         rect.center = new Vector2(p_leftBoxRect.xMax - 20f - 47.5f, p_leftBoxRect.yMax);
 
         container.Add(new GUIMyButton(rect, string.Empty, delegate()

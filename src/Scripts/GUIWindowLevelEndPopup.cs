@@ -40,13 +40,13 @@ public class GUIWindowLevelEndPopup : GUIWindowLevelEndPopupBase
             
             // Add
             AddElement(new GUIMyMedal(bronzeMedalRect, -15f, p_levelAchievements.GuiType, p_levelAchievements.IsBronzeMedal, 0f, false));
-            if (p_levelAchievements.IsNewBronzeMedal) AddElement(new GUIMyText(bronzeMedalRect, "+" + 100 + "XP", "v3_medal_xp"));
+            if (p_levelAchievements.IsNewBronzeMedal) AddElement(new GUIMyText(bronzeMedalRect, "+" + UtilityRPG.XPforBronze + "XP", "v3_medal_xp"));
 
             AddElement(new GUIMyMedal(silverMedalRect, 15f, p_levelAchievements.GuiType, p_levelAchievements.IsSilverMedal, 0.5f, false));
-            if (p_levelAchievements.IsNewSilverMedal) AddElement(new GUIMyText(silverMedalRect, "+" + 200 + "XP", "v3_medal_xp"));
+            if (p_levelAchievements.IsNewSilverMedal) AddElement(new GUIMyText(silverMedalRect, "+" + UtilityRPG.XPforSilver + "XP", "v3_medal_xp"));
 
             AddElement(new GUIMyMedal(bigMedalRect, 0f, p_levelAchievements.GuiType, p_levelAchievements.IsGoldMedal, 1.35f, p_levelAchievements.IsGoldMedal));
-            if (p_levelAchievements.IsNewGoldMedal) AddElement(new GUIMyText(bigMedalRect, "+" + 500 + "XP", "v3_medal_xp"));
+            if (p_levelAchievements.IsNewGoldMedal) AddElement(new GUIMyText(bigMedalRect, "+" + UtilityRPG.XPforGold + "XP", "v3_medal_xp"));
             
         }
         else

@@ -23,19 +23,19 @@ public static class UtilityGhost
 	
 	public static string GetGhostText(string p_name, int p_score, bool p_isTrickLevel)
 	{
-		string r = p_name;
+		string ghostText = p_name;
 		if (p_score > 0)
 		{
 			if (p_isTrickLevel)
 			{
-				r += "\n" + UtilityGUI.FormatBigNumber(p_score);
+				ghostText += "\n" + UtilityGUI.FormatBigNumber(p_score);
 			}
 			else
 			{
-				r += "\n" + UtilityGUI.FormatTimeString(p_score * 0.001f);
+				ghostText += "\n" + UtilityGUI.FormatTimeString(p_score * 0.001f);
 			}
 		}
-		return r;
+		return ghostText;
 	}
 
 

@@ -12,13 +12,13 @@ public static class UtilityLevelSerialization
 	public const string LEVEL_META_DATA_KEY_GOLD_TIME = "5"; // int // optional: seconds for gold medal in time levels
 	
 	
-	public static void LoadLevel(string p_levelName, bool p_isBuildInLevel, bool p_isLoadLevelData, bool p_isLoadLevelMeta, Action<LevelLogicLoadSave.LoadedData> p_onLoaded)
+	public static void LoadLevel(string p_levelName, bool p_isBuiltInLevel, bool p_isLoadLevelData, bool p_isLoadLevelMeta, Action<LevelLogicLoadSave.LoadedData> p_onLoaded)
 	{
-		LoadLevel(p_levelName, p_isBuildInLevel, p_isLoadLevelData, p_isLoadLevelMeta, false, false, p_onLoaded);
+		LoadLevel(p_levelName, p_isBuiltInLevel, p_isLoadLevelData, p_isLoadLevelMeta, false, false, p_onLoaded);
 	}
 
 
-	public static void LoadLevel(string p_levelName, bool p_isBuildInLevel, bool p_isLoadLevelData, bool p_isLoadLevelMeta, bool p_isComputeFileHash, bool p_isSupressNotFoundWarning, Action<LevelLogicLoadSave.LoadedData> p_onLoaded)
+	public static void LoadLevel(string p_levelName, bool p_isBuiltInLevel, bool p_isLoadLevelData, bool p_isLoadLevelMeta, bool p_isComputeFileHash, bool p_isSuppressNotFoundWarning, Action<LevelLogicLoadSave.LoadedData> p_onLoaded)
 	{
 		if (p_levelName == null)
 		{
@@ -27,16 +27,16 @@ public static class UtilityLevelSerialization
 			return;
 		}
 
-		LevelLogicLoadSave.Load(GetFilePathWithoutExtension(p_levelName, p_isBuildInLevel, false), p_isLoadLevelData, p_isLoadLevelMeta, p_isComputeFileHash, delegate(LevelLogicLoadSave.LoadedData p_data)
+		LevelLogicLoadSave.Load(GetFilePathWithoutExtension(p_levelName, p_isBuiltInLevel, false), p_isLoadLevelData, p_isLoadLevelMeta, p_isComputeFileHash, delegate(LevelLogicLoadSave.LoadedData p_data)
 		{
-			if (p_isLoadLevelData && p_data.Data == null && !p_isSupressNotFoundWarning)
+			if (p_isLoadLevelData && p_data.Data == null && !p_isSuppressNotFoundWarning)
 			{
-				Debug.LogError("UtilityLevelSerialization: Level '"+p_levelName+"' not found at '"+GetFilePathData(p_levelName, p_isBuildInLevel, false)+"'!");
+				Debug.LogError("UtilityLevelSerialization: Level '"+p_levelName+"' not found at '"+GetFilePathData(p_levelName, p_isBuiltInLevel, false)+"'!");
 			}
 
-			if (p_isLoadLevelMeta && p_data.Meta == null && !p_isSupressNotFoundWarning)
+			if (p_isLoadLevelMeta && p_data.Meta == null && !p_isSuppressNotFoundWarning)
 			{
-				Debug.LogError("UtilityLevelSerialization: Level '" + p_levelName + "' not found at '" + GetFilePathMeta(p_levelName, p_isBuildInLevel, false) + "'!");
+				Debug.LogError("UtilityLevelSerialization: Level '" + p_levelName + "' not found at '" + GetFilePathMeta(p_levelName, p_isBuiltInLevel, false) + "'!");
 			}
 			
 			p_onLoaded(p_data);
@@ -44,9 +44,9 @@ public static class UtilityLevelSerialization
 	}
 	
 	
-	public static void LoadLevelMetaOnly(string p_levelName, bool p_isBuildInLevel, bool p_isSupressNotFoundWarning, bool p_isLevelIconLoaded, Action<LE_SaveLoad.LevelMetaData> p_onLoaded)
+	public static void LoadLevelMetaOnly(string p_levelName, bool p_isBuiltInLevel, bool p_isSuppressNotFoundWarning, bool p_isLevelIconLoaded, Action<LE_SaveLoad.LevelMetaData> p_onLoaded)
 	{		
-		LoadLevel(p_levelName, p_isBuildInLevel, false, true, false, p_isSupressNotFoundWarning, delegate(LevelLogicLoadSave.LoadedData p_data)
+		LoadLevel(p_levelName, p_isBuiltInLevel, false, true, false, p_isSuppressNotFoundWarning, delegate(LevelLogicLoadSave.LoadedData p_data)
 		{
 			if (p_data != null && p_data.Meta != null)
 			{
@@ -91,7 +91,7 @@ public static class UtilityLevelSerialization
 	}
 
 
-	public static void LoadAllMetaData(string[] p_levelNames, bool p_isSupressNotFoundWarning, bool p_isLevelIconLoaded, Action<LE_SaveLoad.LevelMetaData[]> p_onMetaAllLevelsLoaded)
+	public static void LoadAllMetaData(string[] p_levelNames, bool p_isSuppressNotFoundWarning, bool p_isLevelIconLoaded, Action<LE_SaveLoad.LevelMetaData[]> p_onMetaAllLevelsLoaded)
 	{
 		if (p_levelNames.Length == 0)
 		{
@@ -106,7 +106,7 @@ public static class UtilityLevelSerialization
 		{
 			int indexCopy = i;
 
-			LoadLevelMetaOnly(p_levelNames[i], false, p_isSupressNotFoundWarning, p_isLevelIconLoaded, delegate(LE_SaveLoad.LevelMetaData p_metaData)
+			LoadLevelMetaOnly(p_levelNames[i], false, p_isSuppressNotFoundWarning, p_isLevelIconLoaded, delegate(LE_SaveLoad.LevelMetaData p_metaData)
 			{
 				loadedLevelCount++;
 				metaAllLevels[indexCopy] = p_metaData;
@@ -120,9 +120,9 @@ public static class UtilityLevelSerialization
 	}
 	
 	
-	public static string GetFilePathWithoutExtension(string p_levelName, bool p_isBuildInLevel, bool p_isWriteAccess)
+	public static string GetFilePathWithoutExtension(string p_levelName, bool p_isBuiltInLevel, bool p_isWriteAccess)
 	{
-		if (p_isBuildInLevel)
+		if (p_isBuiltInLevel)
 		{
 			return Urls.BUILT_IN_LEVEL_ROOT_URL + p_levelName;
 		}
@@ -134,15 +134,15 @@ public static class UtilityLevelSerialization
 	}
 
 
-	public static string GetFilePathData(string p_levelName, bool p_isBuildInLevel = false, bool p_isWriteAccess = true)
+	public static string GetFilePathData(string p_levelName, bool p_isBuiltInLevel = false, bool p_isWriteAccess = true)
 	{
-		return GetFilePathWithoutExtension(p_levelName, p_isBuildInLevel, p_isWriteAccess) + ".lvl1";
+		return GetFilePathWithoutExtension(p_levelName, p_isBuiltInLevel, p_isWriteAccess) + ".lvl1";
 	}
 
 
-	public static string GetFilePathMeta(string p_levelName, bool p_isBuildInLevel = false, bool p_isWriteAccess = true)
+	public static string GetFilePathMeta(string p_levelName, bool p_isBuiltInLevel = false, bool p_isWriteAccess = true)
 	{
-		return GetFilePathWithoutExtension(p_levelName, p_isBuildInLevel, p_isWriteAccess) + ".lvl2";
+		return GetFilePathWithoutExtension(p_levelName, p_isBuiltInLevel, p_isWriteAccess) + ".lvl2";
 	}
 
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GUITrickLevel : GUILevelBase
 {
-	private const float MAX_TIME_MULTIPLYER = 5f;
+	private const float MAX_TIME_MULTIPLIER = 5f;
 
 	private static int s_lastScore;
 
@@ -108,7 +108,7 @@ public class GUITrickLevel : GUILevelBase
 			float multiplier = scoreWithTimeBonus - getTimeBonus();
 			if (multiplier != 0f)
 			{
-				multiplier = (float)scoreWithTimeBonus / multiplier;
+				multiplier = scoreWithTimeBonus / multiplier;
 			}
 			string text = "Rest time: " + UtilityGUI.FormatTimeString(LevelTime - m_finishTime) + " -> multiplier: " + ((multiplier != 0f) ? multiplier.ToString("n2") : "-") + "\n=> bonus: " + getTimeBonus() + " points";
 			if (s_bestTrick != string.Empty)
@@ -196,7 +196,7 @@ public class GUITrickLevel : GUILevelBase
 
 	private int getTimeBonus()
 	{
-		return (int)((1f - m_finishTime / LevelTime) * 5f * (float)m_score);
+		return (int)((1f - m_finishTime / LevelTime) * MAX_TIME_MULTIPLIER * m_score);
 	}
 
 	private int getScoreWithTimeBonus()
@@ -210,6 +210,6 @@ public class GUITrickLevel : GUILevelBase
 
 	public static int GetScoreWithTimeBonus(float p_finishTime, float p_levelTime, float p_scoreWithoutTimeBonus)
 	{
-		return (int)((1f - p_finishTime / p_levelTime) * 5f * p_scoreWithoutTimeBonus + p_scoreWithoutTimeBonus);
+		return (int)((1f - p_finishTime / p_levelTime) * MAX_TIME_MULTIPLIER * p_scoreWithoutTimeBonus + p_scoreWithoutTimeBonus);
 	}
 }

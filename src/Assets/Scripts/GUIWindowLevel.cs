@@ -7,7 +7,7 @@ public class GUIWindowLevel : GUIMyWindowBase
         PlayerInput.Create();
         if (!pIsSetGhostHidden && parent.IsReplayable())
         {
-            AddElement(new GUIMyButton(new Rect(10f, 10f, 95f, 95f), "Ghost", delegate() { new GUIWindowSetGhostPopup(parent, this); }));
+            AddElement(new GUIMyButton(new Rect(10f, 10f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE), "Ghost", delegate() { new GUIWindowSetGhostPopup(parent, this); }));
         }
     }
 

@@ -94,10 +94,10 @@ public class LevelEditorLogic : MonoBehaviour
 		LE_EventInterface.OnLoad += OnLoad;
 		LE_EventInterface.OnChangeLevelData += OnChangeLevelData;
 		LE_EventInterface.OnTerrainCreated += OnTerrainCreated;
-		LE_EventInterface.AddAdditionalLeftMenuButtonHandler("Exit Game", (EventHandler)OnExitGame);
-		LE_EventInterface.AddAdditionalLeftMenuButtonHandler("Back To Menu", (EventHandler)OnBackToMenu);
-		LE_EventInterface.AddAdditionalLevelTabButtonHandler("Play", (EventHandler)OnPlay);
-		LE_EventInterface.AddAdditionalLevelTabButtonHandler("Upload", (EventHandler)OnUpload);
+		LE_EventInterface.AddAdditionalLeftMenuButtonHandler("Exit Game", OnExitGame);
+		LE_EventInterface.AddAdditionalLeftMenuButtonHandler("Back To Menu", OnBackToMenu);
+		LE_EventInterface.AddAdditionalLevelTabButtonHandler("Play", OnPlay);
+		LE_EventInterface.AddAdditionalLevelTabButtonHandler("Upload", OnUpload);
 	}
 
 	// Update is called once per frame
@@ -127,12 +127,12 @@ public class LevelEditorLogic : MonoBehaviour
 			terrainZ = (int)Terrain.activeTerrain.terrainData.size.z;
 		}
 
-		p_args.LevelMetaData.Add("0", isLevelPlayable ? "1" : "0"); // is playable
-		p_args.LevelMetaData.Add("1", terrainX.ToString()); // terrain size x
-		p_args.LevelMetaData.Add("2", terrainZ.ToString()); // terrain size z
-		p_args.LevelMetaData.Add("3", m_trickModeLevelTime.ToString()); // trick level time
-		p_args.LevelMetaData.Add("4", m_goldScore.ToString()); // trick level gold score
-		p_args.LevelMetaData.Add("5", m_goldTime.ToString()); // trick level gold time
+		p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_IS_PLAYABLE, isLevelPlayable ? "1" : "0"); // is playable
+		p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_WIDTH, terrainX.ToString()); // terrain size x
+		p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_LENGTH, terrainZ.ToString()); // terrain size z
+		p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME, m_trickModeLevelTime.ToString()); // trick level time
+		p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE, m_goldScore.ToString()); // trick level gold score
+		p_args.LevelMetaData.Add(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME, m_goldTime.ToString()); // trick level gold time
 	}
 
 	/**
@@ -265,29 +265,29 @@ public class LevelEditorLogic : MonoBehaviour
 			m_goldTime = -1;
 
 			// load trick mode values
-			if(metaData.MetaData.ContainsKey("3"))
+			if(metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME))
 			{
-				m_trickModeLevelTime = int.Parse(metaData.MetaData["3"]);
+				m_trickModeLevelTime = int.Parse(metaData.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_TRICK_MODE_TIME]);
 			}
-			if(metaData.MetaData.ContainsKey("4"))
+			if(metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE))
 			{
-				m_goldScore = int.Parse(metaData.MetaData["4"]);
+				m_goldScore = int.Parse(metaData.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_SCORE]);
 			}
-			if(metaData.MetaData.ContainsKey("5"))
+			if(metaData.MetaData.ContainsKey(UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME))
 			{
-				m_goldTime = int.Parse(metaData.MetaData["5"]);
+				m_goldTime = int.Parse(metaData.MetaData[UtilityLevelSerialization.LEVEL_META_DATA_KEY_GOLD_TIME]);
 			}
 
 			// move cammera near player
-			GameObject player = GameObject.Find("Objects/GameLogic/PlayerStartPosition");
-			if(player != null)
+			GameObject playerStartPosition = GameObject.Find("Objects/GameLogic/PlayerStartPosition");
+			if(playerStartPosition != null)
 			{
 				RaycastHit hitInfo;
-				if (Physics.Raycast(new Ray(player.transform.position + Vector3.up * 1000f, Vector3.down), out hitInfo))
+				if (Physics.Raycast(new Ray(playerStartPosition.transform.position + Vector3.up * 1000f, Vector3.down), out hitInfo))
 				{
 					Camera.main.transform.position = hitInfo.point + Vector3.up * 50f;
 				}
-				Camera.main.transform.LookAt(player.transform.position, Vector3.up);
+				Camera.main.transform.LookAt(playerStartPosition.transform.position, Vector3.up);
 			}
 
 			StartCoroutine(UtilityQuality.HandleQuality(false));

@@ -46,9 +46,7 @@ public static class LevelLogicLoadSave
 	public static string Save(byte[] p_data, byte[] p_meta, string p_fileNameWithoutExtension)
 	{
 		Debug.LogError("LevelLogicLoadSave: Save: Level saving not supported on this platform!");
-		string message = "Level saving not supported on this platform!";
-		
-		return message;
+		return "Level saving not supported on this platform!";
 	}
 
 	public static void SaveMetaOnly(byte[] p_meta, string p_fileNameWithoutExtension)

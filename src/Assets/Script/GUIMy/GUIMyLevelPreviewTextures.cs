@@ -36,7 +36,7 @@ public static class GUIMyLevelPreviewTextures {
     }
 
 
-    public static void Get(string p_levelName, bool p_isBuiltIn, bool p_isSupressNotFoundWarning, System.Action<Texture2D> p_onTexLoaded) {
+    public static void Get(string p_levelName, bool p_isBuiltIn, bool p_isSuppressNotFoundWarning, System.Action<Texture2D> p_onTexLoaded) {
 
         if (!string.IsNullOrEmpty(p_levelName)) {
 
@@ -49,7 +49,7 @@ public static class GUIMyLevelPreviewTextures {
                 return;
             }
 
-            UtilityLevelSerialization.LoadLevelMetaOnly(p_levelName, p_isBuiltIn, p_isSupressNotFoundWarning, true, delegate(LE_SaveLoad.LevelMetaData p_metaData) {
+            UtilityLevelSerialization.LoadLevelMetaOnly(p_levelName, p_isBuiltIn, p_isSuppressNotFoundWarning, true, delegate(LE_SaveLoad.LevelMetaData p_metaData) {
 
                 Texture2D previewTex = null;
                 if (p_metaData != null && p_metaData.Icon != null) {
@@ -62,7 +62,7 @@ public static class GUIMyLevelPreviewTextures {
                 }
 
                 //---Don't try it again, save memory
-                if (previewTex == null && !p_isSupressNotFoundWarning && !s_textures.ContainsKey(p_levelName)) {
+                if (previewTex == null && !p_isSuppressNotFoundWarning && !s_textures.ContainsKey(p_levelName)) {
                     s_textures.Add(p_levelName, null);
                 }
 

@@ -22,9 +22,9 @@ public class BloodFlowScript : MonoBehaviour
 		m_BloodColor = color;
 		
 		if (m_BloodPlanes != null)
-			foreach (GameObject planePlane in m_BloodPlanes)
-				if (planePlane != null)
-					planePlane.GetComponent<Renderer>().material.color = color;
+			foreach (GameObject bloodPlane in m_BloodPlanes)
+				if (bloodPlane != null)
+					bloodPlane.GetComponent<Renderer>().material.color = color;
 	}
 
     private void DrawBlood()

@@ -23,11 +23,11 @@ public class CombineCombinedMeshes : MonoBehaviour {
         {
             for (int iBounds = 0; iBounds < wBounds.Length; iBounds++)
             {
-                Renderer rendered = wBuildings[iBuild].GetComponent<Renderer>();
+                Renderer wRenderer = wBuildings[iBuild].GetComponent<Renderer>();
 
-                if ((wBounds[iBounds].Contains(rendered.bounds.min)) && (wBounds[iBounds].Contains(rendered.bounds.max)))
+                if ((wBounds[iBounds].Contains(wRenderer.bounds.min)) && (wBounds[iBounds].Contains(wRenderer.bounds.max)))
                 { 
-                    rendered.gameObject.transform.parent = BoundingVolumes[iBounds].transform;
+                    wRenderer.gameObject.transform.parent = BoundingVolumes[iBounds].transform;
                     wBuildings[iBuild] = null;
                     break;
                 }

@@ -100,15 +100,15 @@ public class DeadlySurface : MonoBehaviour
         }
         m_player.SendMessage("OnPlayerCollisionDeadlySurface");
 
-        ((Camera)Camera.main).GetComponent<AudioSource>().PlayOneShot((AudioClip)(Resources.Load(DEATH_SOUND_PATH)), 0.2f);
+        Camera.main.GetComponent<AudioSource>().PlayOneShot((AudioClip)Resources.Load(DEATH_SOUND_PATH), 0.2f);
         if (IS_KICK_AWAY_ALROTIA)
         {
             PlayerController wPlayerController = m_player.GetComponent<PlayerController>();
-            if ((bool)wPlayerController)
+            if (wPlayerController)
             {
                 GameObject wDeadPlayerGo = GameObject.FindWithTag("DeadPlayer");
-                Transform wAlrotia = wDeadPlayerGo.transform.FindChild("Alrotia");
-                wAlrotia.GetComponent<Rigidbody>().velocity -= wPlayerController.BordUpVector * 2.5f;
+                Transform wBoard = wDeadPlayerGo.transform.FindChild("Alrotia");
+                wBoard.GetComponent<Rigidbody>().velocity -= wPlayerController.BordUpVector * 2.5f;
             }
             else
             {

@@ -12,13 +12,13 @@ public class QualityController : MonoBehaviour
 
     void Awake()
     {
-        if (DESTROY_ON_MOBILE_LOW_QUALITY && GUIMySettings.Quality == 0
+        if (DESTROY_ON_MOBILE_LOW_QUALITY && GUIMySettings.Quality == GameQualityType.LOW
             || DESTROY_ON_MOBILE)
         {
             DestroyImmediate(gameObject);
             return;
         }
-        if (DESTROY_ON_LOW_QUALITY && GUIMySettings.Quality == 0)
+        if (DESTROY_ON_LOW_QUALITY && GUIMySettings.Quality == GameQualityType.LOW)
         {
             DestroyImmediate(gameObject);
             return;

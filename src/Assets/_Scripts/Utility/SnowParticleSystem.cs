@@ -18,7 +18,7 @@ public class SnowParticleSystem : MonoBehaviour
             Object.Destroy(gameObject);
             return;
         }
-        if (GUIMySettings.Quality == 0)
+        if (GUIMySettings.Quality == GameQualityType.LOW)
         {
             Object.Destroy(gameObject);
         }

@@ -34,7 +34,7 @@ public static class UtilityPlayer
         }
         
         // disable raycasting
-        int wLayerID = (MyConst.Layers.IGNORE_RAYCAST);
+        int wLayerID = MyConst.Layers.IGNORE_RAYCAST;
         foreach (Transform wTransform in wPlayerGo.GetComponentsInChildren<Transform>())
         {
             wTransform.gameObject.layer = wLayerID;

@@ -14,7 +14,7 @@ public static class UtilityQuality
         if (GUIMySettings.Quality != 2 || !GUIMySettings.IsShadowsEnabled)
         {
             GameObject wBlobShadowPrefab = (GameObject)Resources.Load("Prefabs/PlayerBlobShadow");
-            GameObject wBlobShadow = (GameObject)(GameObject.Instantiate(wBlobShadowPrefab));
+            GameObject wBlobShadow = (GameObject)GameObject.Instantiate(wBlobShadowPrefab);
 
             wBlobShadow.transform.parent = pObjectTransform;
             wBlobShadow.transform.localPosition = wBlobShadowPrefab.transform.localPosition;
@@ -47,7 +47,7 @@ public static class UtilityQuality
         }
         s_cachedMats.Clear();
 
-        int originalCullingMusk = Camera.main.cullingMask;
+        int originalCullingMask = Camera.main.cullingMask;
         if (p_disableCamera)
         {
             Camera.main.cullingMask = 0;
@@ -91,7 +91,7 @@ public static class UtilityQuality
 
         if (p_disableCamera)
         {
-            Camera.main.cullingMask = originalCullingMusk;
+            Camera.main.cullingMask = originalCullingMask;
         }
     }
 
@@ -99,7 +99,7 @@ public static class UtilityQuality
     {
         if (Camera.main != null)
         {
-            if (GUIMySettings.Quality == 0)
+            if (GUIMySettings.Quality == GameQualityType.LOW)
             {
                 if (Application.loadedLevelName != "LevelEditor")
                 {
@@ -131,7 +131,7 @@ public static class UtilityQuality
 
     public static void HandleQualityForGameObject(GameObject pObject)
     {
-        if (GUIMySettings.Quality == 0)
+        if (GUIMySettings.Quality == GameQualityType.LOW)
         {
             Light[] wLights = pObject.GetComponentsInChildren<Light>();
             foreach (Light wLight in wLights)

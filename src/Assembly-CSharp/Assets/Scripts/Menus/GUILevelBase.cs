@@ -106,7 +106,7 @@ public abstract class GUILevelBase : GUIBase
 	#endregion
 
 
-	#region cONSTructors
+	#region CONSTRUCTORS
 
 	/// <summary>
 	/// Initializes a new instance of the <see cref="GUILevelBase"/> class.
@@ -114,7 +114,7 @@ public abstract class GUILevelBase : GUIBase
 	protected GUILevelBase() : base(){}
 
 	#endregion
-	#region PROPERTES
+	#region PROPERTIES
 	
 	/*Fill out for all trickdetector levels*/
 	protected static bool s_isTrickDetectedLevel = true; 
@@ -820,7 +820,7 @@ public abstract class GUILevelBase : GUIBase
 		//Continue:
 		if(!this.m_isPaused) 
         { 
-            Time.timeScale = (1f); 
+            Time.timeScale = 1f; 
         }
 		
 		GUIMySound.GUISoundButtonOnLevelWasLoaded();
@@ -914,7 +914,7 @@ public abstract class GUILevelBase : GUIBase
 	{
 		if(!this.m_isPaused)
 		{
-			Time.timeScale = (0.00000001f);
+			Time.timeScale = 0.00000001f;
 			this.m_isPaused = true;
 		}
 	}
@@ -926,7 +926,7 @@ public abstract class GUILevelBase : GUIBase
 	{
 		if(this.m_isPaused)
 		{
-			Time.timeScale = (1f);
+			Time.timeScale = 1f;
 			this.m_isPaused = false;
 		}
 	}

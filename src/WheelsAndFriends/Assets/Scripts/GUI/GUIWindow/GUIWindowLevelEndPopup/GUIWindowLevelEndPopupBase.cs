@@ -12,7 +12,7 @@ public abstract class GUIWindowLevelEndPopupBase : GUIWindowPopupCircleButtons
 		string p_header, int p_xp, string p_score, string p_scoreSmallText, string p_levelSummary, bool p_isNewRecord, ButtonType[] p_buttons)
 		: base(p_parent, MyConst.Rects.LEVEL_END, p_header, null, p_buttons, GUIMyBoxWithHeading.Size.BIG)
 	{
-		float a = 0.215f * MyConst.Rects.LEVEL_END.height;
+		float iconSize = 0.215f * MyConst.Rects.LEVEL_END.height;
 
 		// occupy almost 2/3 wide
 		Rect scoreRect = new Rect(MyConst.Rects.LEVEL_END);
@@ -20,37 +20,37 @@ public abstract class GUIWindowLevelEndPopupBase : GUIWindowPopupCircleButtons
 		scoreRect.height = 0.15f * MyConst.Rects.LEVEL_END.height;
 		scoreRect.width *= 0.65f;
 		scoreRect.x = MyConst.Rects.LEVEL_END.center.x - scoreRect.width * 0.5f;
-		scoreRect.xMin += a * 0.5f;
+		scoreRect.xMin += iconSize * 0.5f;
 
 		AddElement(new GUIMyBox(scoreRect, p_score, "v3_score_level_end_box"));
 
 		// Star or Clock.
 		Rect starOrClockRect = new Rect(scoreRect);
-		starOrClockRect.yMin = scoreRect.center.y - 0.5f * a;
-		starOrClockRect.xMin -= 0.5f * a;
-		starOrClockRect.width = a;
-		starOrClockRect.height = a;
+		starOrClockRect.yMin = scoreRect.center.y - 0.5f * iconSize;
+		starOrClockRect.xMin -= 0.5f * iconSize;
+		starOrClockRect.width = iconSize;
+		starOrClockRect.height = iconSize;
 
 		AddElement(new GUIMyBox(
 			starOrClockRect,
 			string.Empty,
-			(p_levelAchievements == null || p_levelAchievements.GuiType == GUILevelAchievements.GuiTypeEnum.STAR) ? "v3_btn_star" : "v3_btn_clock"));
+			(p_levelAchievements == null || p_levelAchievements.GuiType == LevelLoader.GUIType.TRICK) ? "v3_btn_star" : "v3_btn_clock"));
 
 		// Help button.
 		if (!string.IsNullOrEmpty(p_levelSummary))
 		{
-			GUIMyButton.ButtonFunction f = delegate
+			GUIMyButton.ButtonFunction showScoreDetails = delegate
 			{
 				UtilityGUI.ShowInfoPopupBig(this, "Score Details", p_levelSummary);
 			};
 
-			float l = 44f;
-			Rect buttonRect = new Rect(scoreRect.xMax - 0.6f * l, scoreRect.yMin - 0.4f * l, l, l);
-			AddElement(new GUIMyButton(buttonRect, string.Empty, f, true, "v3_btn_help"));
+			float helpBtnSize = 44f;
+			Rect buttonRect = new Rect(scoreRect.xMax - 0.6f * helpBtnSize, scoreRect.yMin - 0.4f * helpBtnSize, helpBtnSize, helpBtnSize);
+			AddElement(new GUIMyButton(buttonRect, string.Empty, showScoreDetails, true, "v3_btn_help"));
 
 			// invisible help button bigger to the left.
-			Rect n = new Rect(starOrClockRect.xMin, starOrClockRect.yMin, scoreRect.width + 0.5f * a, starOrClockRect.height);
-			AddElement(new GUIMyButton(n, string.Empty, f, true, "v3_invisible"));
+			Rect invisibleBtnRect = new Rect(starOrClockRect.xMin, starOrClockRect.yMin, scoreRect.width + 0.5f * iconSize, starOrClockRect.height);
+			AddElement(new GUIMyButton(invisibleBtnRect, string.Empty, showScoreDetails, true, "v3_invisible"));
 		}
 
 		// 'score'.
@@ -62,12 +62,12 @@ public abstract class GUIWindowLevelEndPopupBase : GUIWindowPopupCircleButtons
 		// NEW RECORD!.
 		if (p_isNewRecord)
 		{
-			Rect r = new Rect(scoreRect);
-			r.xMin -= 0.5f * a;
-			r.height = 36f;
-			r.y = starOrClockRect.yMin - 0.6f * r.height;
+			Rect newRecordRect = new Rect(scoreRect);
+			newRecordRect.xMin -= 0.5f * iconSize;
+			newRecordRect.height = 36f;
+			newRecordRect.y = starOrClockRect.yMin - 0.6f * newRecordRect.height;
 
-			AddElement(new GUIMyText(r, "<color=#f9e484ff>new record</color>", "label"));
+			AddElement(new GUIMyText(newRecordRect, "<color=#f9e484ff>new record</color>", "label"));
 		}
 
 		// Level and xp.
@@ -90,77 +90,77 @@ public abstract class GUIWindowLevelEndPopupBase : GUIWindowPopupCircleButtons
 		AddElement(new GUIMyText(earnedXpTextRect, "<size=21><color=#294766ff>experience:</color></size>", "v3_label_middle_left"));
 
 		// Mission complete.
-		Rect r3 = new Rect(MyConst.Rects.LEVEL_END);
-		r3.xMin += 20f;
-		r3.xMax -= 20f;
-		r3.yMin += 49f;
-		r3.yMax = starOrClockRect.yMin - 10f;
-		mMissionText = new GUIMyText(r3, string.Empty, "label");
+		Rect missionTextRect = new Rect(MyConst.Rects.LEVEL_END);
+		missionTextRect.xMin += 20f;
+		missionTextRect.xMax -= 20f;
+		missionTextRect.yMin += 49f;
+		missionTextRect.yMax = starOrClockRect.yMin - 10f;
+		mMissionText = new GUIMyText(missionTextRect, string.Empty, "label");
 		AddElement(mMissionText);
 
 		if (p_levelAchievements != null)
 		{
 			// icons.
 
-			Rect big = new Rect(MyConst.Rects.LEVEL_END);
-			big.xMin += 20f;
-			big.xMax -= 20f;
-			big.yMin = xpIconRect.yMax + 5f;
-			big.yMax -= 52.5f;
+			Rect medalsBoxRect = new Rect(MyConst.Rects.LEVEL_END);
+			medalsBoxRect.xMin += 20f;
+			medalsBoxRect.xMax -= 20f;
+			medalsBoxRect.yMin = xpIconRect.yMax + 5f;
+			medalsBoxRect.yMax -= 52.5f;
 
-			Texture2D texture = p_levelAchievements.GuiType == GUILevelAchievements.GuiTypeEnum.STAR ? MyConst.Textures.STAR_GOLD : MyConst.Textures.CLOCK_GOLD;
+			Texture2D texture = p_levelAchievements.GuiType == LevelLoader.GUIType.TRICK ? MyConst.Textures.STAR_GOLD : MyConst.Textures.CLOCK_GOLD;
 
-			Rect rect3 = new Rect(big);
-			rect3.yMin += 5f;
+			Rect medalTextRect = new Rect(medalsBoxRect);
+			medalTextRect.yMin += 5f;
 
-			AddElement(new GUIMyBox(big, string.Empty, "v3_box_inner"));
+			AddElement(new GUIMyBox(medalsBoxRect, string.Empty, "v3_box_inner"));
 
-			Rect rect4 = new Rect(big);
-			rect4.height = (rect4.height - 10f) * 0.5f;
-			rect4.width = rect4.height;
-			rect4.x += 10f;
-			rect4.center = new Vector2(rect4.center.x, big.center.y);
-			AddElement(new GUIMyIcon(rect4, texture));
-			rect3.xMin = rect4.xMax;
+			Rect medalIconRect = new Rect(medalsBoxRect);
+			medalIconRect.height = (medalIconRect.height - 10f) * 0.5f;
+			medalIconRect.width = medalIconRect.height;
+			medalIconRect.x += 10f;
+			medalIconRect.center = new Vector2(medalIconRect.center.x, medalsBoxRect.center.y);
+			AddElement(new GUIMyIcon(medalIconRect, texture));
+			medalTextRect.xMin = medalIconRect.xMax;
 
-			rect4.x = big.xMin + 0.345f * big.width;
-			rect4.y = big.yMin + 5f;
-			AddElement(new GUIMyIcon(rect4, texture));
-			rect4.y += rect4.height;
-			AddElement(new GUIMyIcon(rect4, texture));
-			rect3.xMax = rect4.xMin;
+			medalIconRect.x = medalsBoxRect.xMin + 0.345f * medalsBoxRect.width;
+			medalIconRect.y = medalsBoxRect.yMin + 5f;
+			AddElement(new GUIMyIcon(medalIconRect, texture));
+			medalIconRect.y += medalIconRect.height;
+			AddElement(new GUIMyIcon(medalIconRect, texture));
+			medalTextRect.xMax = medalIconRect.xMin;
 
-			string tempString = p_levelAchievements.GuiType == GUILevelAchievements.GuiTypeEnum.STAR
+			string medalText = p_levelAchievements.GuiType == LevelLoader.GUIType.TRICK
 				? ("<size=21>" + p_levelAchievements.BronzeScore.ToString() + "</size>")
 				: UtilityGUI.FormatTimeString(p_levelAchievements.BronzeTime);
-			AddElement(new GUIMyText(rect3, tempString, "v3_label_middle_left"));
-			rect3.xMin = rect4.xMax;
+			AddElement(new GUIMyText(medalTextRect, medalText, "v3_label_middle_left"));
+			medalTextRect.xMin = medalIconRect.xMax;
 			
-			rect4.x = big.xMin + 0.63f * big.width;
-			AddElement(new GUIMyIcon(rect4, texture));
-			rect3.xMax = rect4.xMin;
+			medalIconRect.x = medalsBoxRect.xMin + 0.63f * medalsBoxRect.width;
+			AddElement(new GUIMyIcon(medalIconRect, texture));
+			medalTextRect.xMax = medalIconRect.xMin;
 
-			tempString = p_levelAchievements.GuiType == GUILevelAchievements.GuiTypeEnum.STAR
+			medalText = p_levelAchievements.GuiType == LevelLoader.GUIType.TRICK
 				? ("<size=21>" + p_levelAchievements.SilverScore.ToString() + "</size>")
 				: UtilityGUI.FormatTimeString(p_levelAchievements.SilverTime);
 			AddElement(new GUIMyText(
-				rect3, tempString,
+				medalTextRect, medalText,
 				"v3_label_middle_left"));
 
-			rect4.x += rect4.width;
+			medalIconRect.x += medalIconRect.width;
 
-			rect3.xMin = rect4.xMax;
-			AddElement(new GUIMyIcon(rect4, texture));
-			rect4.x -= 0.5f * rect4.width;
-			rect4.y -= rect4.height;
-			AddElement(new GUIMyIcon(rect4, texture));
-			rect3.xMax = big.xMax;
+			medalTextRect.xMin = medalIconRect.xMax;
+			AddElement(new GUIMyIcon(medalIconRect, texture));
+			medalIconRect.x -= 0.5f * medalIconRect.width;
+			medalIconRect.y -= medalIconRect.height;
+			AddElement(new GUIMyIcon(medalIconRect, texture));
+			medalTextRect.xMax = medalsBoxRect.xMax;
 
-			tempString = p_levelAchievements.GuiType == GUILevelAchievements.GuiTypeEnum.STAR
+			medalText = p_levelAchievements.GuiType == LevelLoader.GUIType.TRICK
 				? ("<size=21>" + p_levelAchievements.GoldScore.ToString() + "</size>")
 				: UtilityGUI.FormatTimeString(p_levelAchievements.GoldTime);
 			AddElement(new GUIMyText(
-				rect3, tempString,
+				medalTextRect, medalText,
 				"v3_label_middle_left"));
 		}
 
@@ -184,8 +184,8 @@ public abstract class GUIWindowLevelEndPopupBase : GUIWindowPopupCircleButtons
 
 		GameObject ghost = UtilityPlayer.InstantiatePlayerGhost();
 		ghost.AddComponent<SphereCollider>();
-		Rigidbody r = ghost.AddComponent<Rigidbody>();
-		r.isKinematic = true;
+		Rigidbody rigidbody = ghost.AddComponent<Rigidbody>();
+		rigidbody.isKinematic = true;
 
 		PlayerReplay.Replay(ghost);
 	}

@@ -30,7 +30,7 @@ public class GUIWindowReplay : GUIMyWindowBase
 		ClearElements();
 
 		// Close button.
-		Rect closeButtonRect = new Rect(10f, 10f, 95f, 95f);
+		Rect closeButtonRect = new Rect(10f, 10f, MyConst.BTN_SIZE_CIRCLE, MyConst.BTN_SIZE_CIRCLE);
 		AddElement(new GUIMyButton(closeButtonRect, string.Empty, delegate() { PlayerReplay.Stop(); }, true, "v3_btn_close"));
 
 		closeButtonRect.x += closeButtonRect.width + 10f;

@@ -99,7 +99,7 @@ public class GUIWindowSetGhostPopup : GUIWindowNameListPopupBase
 				{
 					if (ghostArray[i].TableName.EndsWith("Race"))
 					{
-						name += "\n" + ((float)ghostArray[i].Score / 1000f).ToString("0.000").Replace(".", ",");
+						name += "\n" + (ghostArray[i].Score / 1000f).ToString("0.000").Replace(".", ",");
 					}
 					else
 					{

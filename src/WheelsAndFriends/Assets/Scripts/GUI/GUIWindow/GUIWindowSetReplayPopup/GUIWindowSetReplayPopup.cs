@@ -47,7 +47,7 @@ public class GUIWindowSetReplayPopup : GUIWindowNameListPopupBase
 			{
 				if (!GUILevelBase.IsTrickDetectedLevel)
 				{
-					data = ((float)value / 1000f).ToString("0.000").Replace(".", ","); //replace returns 16,376 instead of 16.376 whatever
+					data = (value / 1000f).ToString("0.000").Replace(".", ","); //replace returns 16,376 instead of 16.376 whatever
 				}
 				else
 				{
@@ -57,7 +57,7 @@ public class GUIWindowSetReplayPopup : GUIWindowNameListPopupBase
 				GhostData copyOfGhost = UtilityGhost.GetGhost(name, value);
 				if (copyOfGhost != null)
 				{
-					names.Add((name + "\n" + rankString + "   " + data));
+					names.Add(name + "\n" + rankString + "   " + data);
 					functions.Add(
 						delegate()
 						{
