@@ -60,7 +60,7 @@ public class GUITrickLevel : GUILevelBase
 
 	protected override void OnLevelEnd()
 	{
-		base.m_forcePause = true;
+		m_forcePause = true;
 		m_finishTime = Time.timeSinceLevelLoad;
 		updateScore();
 		if (s_levelAchievements != null)
@@ -90,7 +90,7 @@ public class GUITrickLevel : GUILevelBase
 	{
 		base.Start();
 		m_timer = new GUIMyTimer(MyConst.Rects.TIMER, LevelTime);
-		m_scoreGUI = new GUIMyTrickScore(base.gameObject.GetComponentInChildren<Light>().GetComponent<AudioSource>(), GetComponent<AudioSource>());
+		m_scoreGUI = new GUIMyTrickScore(gameObject.GetComponentInChildren<Light>().GetComponent<AudioSource>(), GetComponent<AudioSource>());
 	}
 
 	protected override void Update()
